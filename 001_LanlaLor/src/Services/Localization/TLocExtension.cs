@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using System.Reflection;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Xamarin.Forms.Xaml.Internals;
+
+namespace LanlaLor.Services.Localization
+{
+    [ContentProperty("Key")]
+    public class TLocExtension : IMarkupExtension
+    {
+        private static List<LocItem> _local = new List<LocItem>();
+
+        public string Key { get; set; }
+
+        public static void UpdateLocale()
+        {
+            foreach (LocItem locItem in _local)
+            {
+                PropertyInfo pr = locItem.VisualElement.GetType().GetRuntimeProperty(locItem.PropertyName);
+                var text = Translator.Translate(locItem.Key);
+                pr.SetValue(locItem.VisualElement, text);
+            }
+        }
+
+        public object ProvideValue(System.IServiceProvider serviceProvider)
+        {
+            if (string.IsNullOrEmpty(Key))
+                return "";
+
+            var targetProvider = (serviceProvider as XamlServiceProvider)?.GetService(typeof(IProvideValueTarget)) as IProvideValueTarget;
+
+            var resAttr = targetProvider?.TargetObject;
+
+            var attr = targetProvider?.TargetProperty as BindableProperty;
+            var fiel = targetProvider?.TargetProperty as PropertyInfo;
+            LocItem loc = new LocItem
+            {
+                PropertyName = attr?.PropertyName ?? fiel?.Name,
+                Key = Key,
+                VisualElement = resAttr
+            };
+
+            if (!string.IsNullOrEmpty(loc.PropertyName) && !string.IsNullOrEmpty(loc.Key) && loc.VisualElement != null)
+                _local.Add(loc);
+
+            return Translator.Translate(Key);
+        }
+
+        private class LocItem
+        {
+            public object VisualElement;
+            public string PropertyName;
+            public string Key;
+        }
+    }
+}

@@ -1,0 +1,67 @@
+using System.Collections;
+using System.Linq;
+using System.Resources;
+
+namespace LanlaLor.Services.Localization
+{
+    public static class Translator
+    {
+        public static string GetKeyByValue(string value)
+        {
+            foreach (var sm in App.StringResourceManagers)
+            {
+                var keysToValues = sm.GetResourceSet(App.CurrentApp.CurrentCulture, true, false)
+                    .Cast<DictionaryEntry>()
+                    .ToDictionary(r => r.Key.ToString(), r => r.Value.ToString());
+                string key = keysToValues.FirstOrDefault(x => x.Value == value).Key;
+
+                if (!string.IsNullOrWhiteSpace(key))
+                {
+                    return key;
+                }
+            }
+
+            return "";
+        }
+
+        public static string Translate(string key, int? count = null, CultureInfoExt culture = null)
+        {
+            if (string.IsNullOrEmpty(key))
+            {
+                return "";
+            }
+
+            if (!string.IsNullOrEmpty(App.CurrentApp.ConfigPrefix))
+            {
+                string result = GetStringByKey($"{key}.{App.CurrentApp.ConfigPrefix}", culture);
+                if (!string.IsNullOrEmpty(result))
+                    return result;
+            }
+
+            string s0 = GetStringByKey(key, culture);
+            if (!string.IsNullOrEmpty(s0))
+                return s0;
+
+            return key;
+        }
+
+        private static string GetStringByKey(string key, CultureInfoExt culture = null)
+        {
+            for (int i = 0; i < App.StringResourceManagers.Count; i++)
+            {
+                if (culture != null)
+                    return App.StringResourceManagers[i].GetString(key, culture);
+
+                var s0 = App.StringResourceManagers[i].GetString(key, App.CurrentApp.CurrentCulture);
+                if (!string.IsNullOrEmpty(s0))
+                    return s0;
+
+                var s1 = App.StringResourceManagers[i].GetString(key, App.CurrentApp.NeutralCulture);
+                if (!string.IsNullOrEmpty(s1))
+                    return s1;
+            }
+
+            return null;
+        }
+    }
+}

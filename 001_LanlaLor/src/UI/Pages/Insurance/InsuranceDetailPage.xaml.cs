@@ -1,0 +1,18 @@
+using LanlaLor.UI.Views.DefaultStates;
+using LanlaLor.UI.ViewModel;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace LanlaLor.UI.Pages.Insurance
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class InsuranceDetailPage : BasePage
+    {
+        public InsuranceDetailPage()
+        {
+            // Builds the compiled XAML; State and DownloadInsuranceCommand bindings need a
+            // BindingContext.
+            InitializeComponent();
+        }
+    }
+}

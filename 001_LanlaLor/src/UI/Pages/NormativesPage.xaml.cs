@@ -1,0 +1,20 @@
+using LanlaLor.UI.Constants;
+using LanlaLor.UI.Controls;
+using LanlaLor.UI.Interfaces;
+using LanlaLor.UI.ViewModels;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace LanlaLor.UI.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class NormativesPage : BasePage
+    {
+        public NormativesPage()
+        {
+            // Builds the XAML-declared tree; named elements such as ListView are null until this
+            // runs.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using LanlaLor.Resources;
+using LanlaLor.UI.Pages.Common;
+using LanlaLor.UI.Pages.Forms;
+using LanlaLor.UI.ViewModels;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace LanlaLor.UI.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class PersonalCardPage : BasePage
+    {
+        public PersonalCardPage()
+        {
+            // Builds the XAML-defined layout; named elements stay null until this call runs.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace LanlaLor.DAL.DataObjects
+{
+    public class EducationMaterialInfoObject
+    {
+        public string Link { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+
+namespace LanlaLor.DAL.DataObjects
+{
+    /// <summary>
+    /// The bounds of the last paid period. Each bound may be missing.
+    /// </summary>
+    public class LastPayedPeriodObject
+    {
+        public DateTime? From { get; set; }
+
+        public DateTime? To { get; set; }
+
+        public DateTime? IncludeTo { get; set; }
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+
+namespace LanlaLor.DAL.DataObjects
+{
+    /// <summary>
+    /// A notification with an optional link and HTML body.
+    /// </summary>
+    public class NotificationObject
+    {
+        public int Id { get; set; }
+        
+        public DateTime DateTime { get; set; }
+        
+        public string Title { get; set; }
+        
+        public string Text { get; set; }
+
+        public string MainLink { get; set; }
+
+        public string Html { get; set; }
+    }
+}

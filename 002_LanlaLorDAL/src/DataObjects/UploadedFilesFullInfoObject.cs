@@ -1,0 +1,14 @@
+namespace LanlaLor.DAL.DataObjects
+{
+    /// <summary>
+    /// Uploaded file record with its stored path and hash.
+    /// </summary>
+    public class UploadedFilesFullInfoObject
+    {
+		public int Id { get; set; }
+		public string FileName { get; set; }
+		public string Title { get; set; }
+		public string Path { get; set; }
+		public string Hash { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using LanlaLor.DAL.AdditionalModels;
+
+namespace LanlaLor.DAL.DataServices.Remote.Dto
+{
+    /// <summary>
+    /// A partner's website and logo.
+    /// </summary>
+    public class SchoolPartnerDto
+    {
+        public string WebSite { get; set; }
+        public string LogoPath { get; set; }
+    }
+}

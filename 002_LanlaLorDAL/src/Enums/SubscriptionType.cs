@@ -1,0 +1,16 @@
+namespace LanlaLor.DAL.Enums
+{
+    /// <summary>
+    /// Values are fixed numbers that get serialized. Month2 and Lessons2 are separate values from
+    /// Month and Lessons.
+    /// </summary>
+    public enum SubscriptionType
+    {
+        Time = 0,
+        Lessons = 1,
+        Month = 2,
+        Postpaid = 3,
+        Month2 = 4,
+        Lessons2 = 5
+    }
+}
