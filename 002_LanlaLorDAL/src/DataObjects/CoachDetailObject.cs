@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using LanlaLor.DAL.DataServices.Remote.Dto.Homework;
 
 namespace LanlaLor.DAL.DataObjects
 {

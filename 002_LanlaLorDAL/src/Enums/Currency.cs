@@ -22,6 +22,23 @@ namespace LanlaLor.DAL.Enums
         EgyptianPound,
         AzerbaijaniManat,
         MalaysianRinggit,
-        BruneiDollar
+        BruneiDollar,
+
+        // ISO code aliases of the same values, the names the app's converters use.
+        UZS = UzbekistanSum,
+        USD = UnitedStatesDollars,
+        KZT = Tenge,
+        BYN = BelarusianRubles,
+        IDR = IndonesianRupiah,
+        KGS = KyrgyzSom,
+        SGD = SingaporeDollars,
+        UAH = Hryvnia,
+        MDL = MoldovanLe,
+        AMD = ArmenianDram,
+        INR = IndianRupiah,
+        EGP = EgyptianPound,
+        AZN = AzerbaijaniManat,
+        MYR = MalaysianRinggit,
+        BND = BruneiDollar
     }
 }

@@ -8,6 +8,11 @@ namespace LanlaLor.DAL.Enums
         File = 0,
         Page = 1,
         Video = 2,
-        Slider = 3
+        Slider = 3,
+
+        // Aliases the app uses.
+        Slide = Slider,
+        YouTube = Video,
+        Article = Page
     }
 }

@@ -11,6 +11,10 @@ namespace LanlaLor.DAL.Enums
         Month = 2,
         Postpaid = 3,
         Month2 = 4,
-        Lessons2 = 5
+        Lessons2 = 5,
+
+        // Aliases the app's converters use: by period and by attended lesson.
+        Monthly = Time,
+        Attendance = Lessons
     }
 }

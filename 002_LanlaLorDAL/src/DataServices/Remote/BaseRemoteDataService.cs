@@ -4,7 +4,6 @@ using System.Net;
 using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
-using LanlaLor.DAL.DomainModel;
 using Microsoft.AppCenter.Crashes;
 using Newtonsoft.Json;
 using Refit;

@@ -1,5 +1,4 @@
 using LanlaLor.DAL.Enums;
-using LanlaLor.DAL.ViewModels.User;
 using System.ComponentModel.DataAnnotations;
 using System;
 using System.Web;

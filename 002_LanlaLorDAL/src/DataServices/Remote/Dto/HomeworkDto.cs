@@ -1,4 +1,3 @@
-using LanlaLor.DAL.ViewModels.Account;
 using System;
 using System.Collections.Generic;
 

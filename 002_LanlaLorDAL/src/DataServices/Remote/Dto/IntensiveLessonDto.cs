@@ -1,4 +1,3 @@
-using LanlaLor.DAL.ViewModels.TestAccounts;
 using System;
 using System.Collections.Generic;
 

@@ -1,5 +1,3 @@
-using LanlaLor.DAL.AdditionalModels;
-using LanlaLor.DAL.Repositories.StorageRepository;
 using System.Collections.Generic;
 
 namespace LanlaLor.DAL.DataServices.Remote.Dto

@@ -1,4 +1,3 @@
-using LanlaLor.DAL.AdditionalModels;
 
 namespace LanlaLor.DAL.DataServices.Remote.Dto
 {

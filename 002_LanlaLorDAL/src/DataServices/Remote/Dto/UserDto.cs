@@ -1,4 +1,3 @@
-using LanlaLor.DAL.AdditionalModels;
 using LanlaLor.DAL.Enums;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using LanlaLor.DAL.DataServices.Remote.Dto;
-using LanlaLor.DAL.ViewModels.Enums;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 

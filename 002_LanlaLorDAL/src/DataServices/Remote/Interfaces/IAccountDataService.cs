@@ -21,7 +21,7 @@ namespace LanlaLor.DAL.DataServices.Remote.Interfaces
     /// </summary>
     public interface IAccountDataService
     {
-        Task<RequestResult<AccessTokenObject>> Authorization(string login, string password, CancellationToken cancellationToken);
+        Task<RequestResult<AccessTokenObject>> Authorization(string login, string password, CancellationToken cancellationToken = default);
 
         /// <summary>
         /// schoolType is optional; when it is left null the call carries no school type.
@@ -52,7 +52,7 @@ namespace LanlaLor.DAL.DataServices.Remote.Interfaces
         /// Starts a chunked upload. The object it returns is expected to carry the file uuid that
         /// ChunkUploadAddFileBlock and ChunkUploadCommit take.
         /// </summary>
-        Task<RequestResult<ChunkUploadNewFileObject>> ChunkUploadNewFile(string name, string contentType, long fileSize, bool toCompress,
+        Task<RequestResult<ChunkUploadNewFileObject>> ChunkUploadNewFile(string fileName, string mimetype, long filesize, bool GenerateName,
             bool needVideoEncoding, CancellationToken token);
 
         Task<RequestResult<EducationMaterialSlideObject>> EducationMaterialGetSlider(int id, CancellationToken token);
@@ -156,7 +156,7 @@ namespace LanlaLor.DAL.DataServices.Remote.Interfaces
 
         Task<RequestResult<ClientIndicatorsObject>> GetClientIndicators(long chilId, string language, CancellationToken token);
 
-        Task<RequestResult<IEnumerable<OfferAgreementObject>>> GetOfferAgreements(CancellationToken token);
+        Task<RequestResult<IEnumerable<OfferAgreementObject>>> GetOfferAgreements(CancellationToken token = default);
 
         Task<RequestResult<IEnumerable<SchoolPartnerObject>>> GetSchoolPartners(int schoolId, CancellationToken token);
 
@@ -169,7 +169,7 @@ namespace LanlaLor.DAL.DataServices.Remote.Interfaces
         /// </summary>
         Task<RequestResult<object>> DeleteHomeworkClientFile(long childId, long homeworkId, long fileId, string dummy, CancellationToken token);
 
-        Task<RequestResult<object>> CheckRegisteredPhone(string phone, CancellationToken cancellationToken);
+        Task<RequestResult<bool>> CheckRegisteredPhone(string phone, CancellationToken cancellationToken);
 
         Task<RequestResult<object>> Register(int cityId, int schoolId, string name, string childName, string phone, int type, string schoolType, string password, CancellationToken token);
 
@@ -199,21 +199,21 @@ namespace LanlaLor.DAL.DataServices.Remote.Interfaces
 
         Task<RequestResult<object>> SendCoachFeedback(long coachStarId, string review, string messageToCoach, CancellationToken token);
 
-        Task<RequestResult<object>> SendFirebaseToken(string fcmToken, int project, CancellationToken token);
+        Task<RequestResult<object>> SendFirebaseToken(string fcmToken, int project = 1, CancellationToken token = default);
 
         Task<RequestResult<object>> ChangePassword(string Old, string New, CancellationToken token);
 
         /// <summary>
-        /// Sends one block of an upload started by ChunkUploadNewFile. chunkIndex places the block
-        /// within chunkTotalCount blocks under the same fileUuid.
+        /// Sends one block of an upload started by ChunkUploadNewFile. blockOffset places the block
+        /// within blockId blocks under the same uuid.
         /// </summary>
-        Task<RequestResult<object>> ChunkUploadAddFileBlock(string fileUuid, int chunkTotalCount, int chunkIndex, int chunkSize, bool fromStream, byte[] fileBytes, CancellationToken token);
+        Task<RequestResult<object>> ChunkUploadAddFileBlock(string uuid, int blockId, int blockOffset, int blockSize, bool fromStream, byte[] fileBytes, CancellationToken token);
 
         /// <summary>
         /// Finishes a chunked upload by tying the file uuid to a homework and a child. Call it only
         /// after all the blocks have been sent.
         /// </summary>
-        Task<RequestResult<object>> ChunkUploadCommit(string fileUuid, string contentType, long homeWorkId, long childId, CancellationToken token);
+        Task<RequestResult<object>> ChunkUploadCommit(string fileUuid, string file, long homeWorkId, long childId, CancellationToken token);
 
         Task<RequestResult<object>> ResetPasswordGenerateCode(string phoneNumber, CancellationToken token);
 
@@ -244,6 +244,6 @@ namespace LanlaLor.DAL.DataServices.Remote.Interfaces
 
         Task<RequestResult<object>> CustomInsurance(int childId, DateTime startDate, DateTime endDate, CancellationToken token);
 
-        Task<RequestResult<object>> DeleteFirebaseToken(string fcmToken, CancellationToken token);
+        Task<RequestResult<object>> DeleteFirebaseToken(string fcmToken, CancellationToken token = default);
     }
 }

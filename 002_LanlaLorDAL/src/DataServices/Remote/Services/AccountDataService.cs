@@ -48,13 +48,12 @@ namespace LanlaLor.DAL.DataServices.Remote.Services
                 DataConverters.CardTokenDtoToObject, cancellationToken);
         }
 
-        public Task<RequestResult<object>> CheckRegisteredPhone(string phone, CancellationToken cancellationToken)
+        public Task<RequestResult<bool>> CheckRegisteredPhone(string phone, CancellationToken cancellationToken)
         {
-            // The server reply is passed through untouched by the identity converter, so callers
-            // see only success or failure, not a typed payload.
-            return MakeRequest<object, object>(() => 
+            // The server reply (a boxed bool for JSON true/false) is true only when it is true.
+            return MakeRequest<object, bool>(() => 
                     ApiService.CheckRegisteredPhone(phone, cancellationToken), 
-                a => a, 
+                a => a is bool b && b, 
                 cancellationToken);
         }
 
@@ -212,7 +211,7 @@ namespace LanlaLor.DAL.DataServices.Remote.Services
                 token);
         }
 
-        public Task<RequestResult<IEnumerable<OfferAgreementObject>>> GetOfferAgreements(CancellationToken token)
+        public Task<RequestResult<IEnumerable<OfferAgreementObject>>> GetOfferAgreements(CancellationToken token = default)
         {
             return MakeRequest<IEnumerable<OfferAgreementDto>, IEnumerable<OfferAgreementObject>>(() =>
                     ApiService.GetOfferAgreements(token), DataConverters.OfferAgreementDtoToObject,
@@ -306,7 +305,7 @@ namespace LanlaLor.DAL.DataServices.Remote.Services
                 token);
         }
 
-        public Task<RequestResult<object>> SendFirebaseToken(string fcmToken, int project, CancellationToken token)
+        public Task<RequestResult<object>> SendFirebaseToken(string fcmToken, int project = 1, CancellationToken token = default)
         {
             return MakeRequest<object, object>(() =>
                     ApiService.SendFirebaseToken(fcmToken, project, token),
@@ -353,24 +352,24 @@ namespace LanlaLor.DAL.DataServices.Remote.Services
         /// Starts a chunked upload. The result carries what the later block and commit calls need,
         /// and the returned file identifier is the fileUuid they take.
         /// </summary>
-        public Task<RequestResult<ChunkUploadNewFileObject>> ChunkUploadNewFile(string name, string contentType, long fileSize, bool toCompress,
+        public Task<RequestResult<ChunkUploadNewFileObject>> ChunkUploadNewFile(string fileName, string mimetype, long filesize, bool GenerateName,
             bool needVideoEncoding, CancellationToken token)
         {
             return MakeRequest<ChunkUploadNewFileDto, ChunkUploadNewFileObject>(() =>
-                ApiService.ChunkUploadNewFile(name, contentType, fileSize, toCompress, needVideoEncoding, token),
+                ApiService.ChunkUploadNewFile(fileName, mimetype, filesize, GenerateName, needVideoEncoding, token),
             DataConverters.ChunkUploadNewFileDtoToObject,
             token);
         }
 
         /// <summary>
-        /// Sends one block of a chunked upload. chunkIndex and chunkTotalCount are passed through
+        /// Sends one block of a chunked upload. blockOffset and blockId are passed through
         /// without checks, so the caller keeps them consistent across blocks.
         /// </summary>
-        public Task<RequestResult<object>> ChunkUploadAddFileBlock(string fileUuid, int chunkTotalCount, int chunkIndex, int chunkSize, bool fromStream,
+        public Task<RequestResult<object>> ChunkUploadAddFileBlock(string uuid, int blockId, int blockOffset, int blockSize, bool fromStream,
             byte[] fileBytes, CancellationToken token)
         {
             return MakeRequest<object, object>(() =>
-                    ApiService.ChunkUploadAddFileBlock(fileUuid, chunkTotalCount, chunkIndex, chunkSize, fromStream, new MemoryStream(fileBytes),
+                    ApiService.ChunkUploadAddFileBlock(uuid, blockId, blockOffset, blockSize, fromStream, new MemoryStream(fileBytes),
                         token),
                 a => a,
                 token);
@@ -380,10 +379,10 @@ namespace LanlaLor.DAL.DataServices.Remote.Services
         /// Finishes a chunked upload and ties the file to a homework and a child. Call it only
         /// after all blocks have been sent.
         /// </summary>
-        public Task<RequestResult<object>> ChunkUploadCommit(string fileUuid, string contentType, long homeWorkId, long childId, CancellationToken token)
+        public Task<RequestResult<object>> ChunkUploadCommit(string fileUuid, string file, long homeWorkId, long childId, CancellationToken token)
         {
             return MakeRequest<object, object>(() => 
-                    ApiService.ChunkUploadCommit(fileUuid, contentType, homeWorkId, childId, token),
+                    ApiService.ChunkUploadCommit(fileUuid, file, homeWorkId, childId, token),
                 a => a,
                 token);
         }
@@ -633,7 +632,7 @@ namespace LanlaLor.DAL.DataServices.Remote.Services
                 token);
         }
 
-        public Task<RequestResult<object>> DeleteFirebaseToken(string fcmToken, CancellationToken token)
+        public Task<RequestResult<object>> DeleteFirebaseToken(string fcmToken, CancellationToken token = default)
         {
             return MakeRequest<object, object>(() => 
                     ApiService.DeleteFirebaseToken(fcmToken, token),
@@ -720,7 +719,7 @@ namespace LanlaLor.DAL.DataServices.Remote.Services
                 token);
         }
 
-        public Task<RequestResult<AccessTokenObject>> Authorization(string login, string password, CancellationToken cancellationToken)
+        public Task<RequestResult<AccessTokenObject>> Authorization(string login, string password, CancellationToken cancellationToken = default)
         {
             // Login and password are sent as the Username and Password of the body. The returned
             // token goes through AccessTokenDtoToObject, unlike AuthByCard, which uses the card

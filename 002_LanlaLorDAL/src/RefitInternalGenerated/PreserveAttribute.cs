@@ -3,7 +3,7 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 
-namespace LanlaLor.RefitInternalGenerated
+namespace LanlaLor.DAL.RefitInternalGenerated
 {
     /// <summary>
     /// Prevents annotated elements from being removed by code shrinking
