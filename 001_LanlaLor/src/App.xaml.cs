@@ -214,7 +214,7 @@ namespace LanlaLor
                 // server answers.
                 var result = DataService.AccountDataService.GetOfferAgreements().Result;
 
-                if (result.Status == System.Net.HttpStatusCode.OK && result.Data != null && result.Data.Any())
+                if (result.Status == RequestStatus.Ok && result.Data != null && result.Data.Any())
                 {
                     NavigationService.Init(
                         PageNameEnum.OfferAgreement,
@@ -274,7 +274,7 @@ namespace LanlaLor
                     }
 
                     var result = DataService.AccountDataService.Authorization(SettingsService.Login, password).Result;
-                    if (result.Status == System.Net.HttpStatusCode.OK && result.Data != null)
+                    if (result.Status == RequestStatus.Ok && result.Data != null)
                     {
                         SettingsService.AuthorizeToken = result.Data.AccessToken;
                         SettingsService.AuthorizeTokenExpiredDate = result.Data.Expires.GetValueOrDefault();

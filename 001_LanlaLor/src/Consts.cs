@@ -8,7 +8,7 @@ public class Consts
     /// Base server address with no trailing slash. The thumbnail templates below repeat this host
     /// in full, so changing it here does not move them.
     /// </summary>
-    public static readonly string ApiUrl = "https://erp.example";
+    public static readonly string ApiUrl = System.Environment.GetEnvironmentVariable("LANLALOR_API_URL") ?? "https://erp.example";
     public const string CompanyName = "Northfield Club";
     public const string SchoolType = "Football";
     public const string SchoolWebSite = "https://school.example/";
@@ -49,6 +49,16 @@ public class Consts
     public static string StoreCategories = "StoreCategories";
     public static string UpdateSlideMenuForLanguage = "UpdateSlideMenuForLanguage";
     public static string OpenOfferAgreements = "OpenOfferAgreements";
+
+    // Page-state names; each equals the State of its StateCondition.
+    public const string Loading = "Loading";
+    public const string Normal = "Normal";
+    public const string Error = "Error";
+    public const string NoData = "NoData";
+    public const string InternetConnectionError = "InternetConnectionError";
+
+    // Preferences key (read through nameof) of the last day the outdated version may be used.
+    public static readonly string LastDateForUpdate = nameof(LastDateForUpdate);
 
 
 

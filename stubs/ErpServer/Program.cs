@@ -2,6 +2,7 @@
 // Run: dotnet run --project stubs/ErpServer -- --urls http://127.0.0.1:5080
 // Seeded sign-in: phone +79161234567, password parent-pass1 (two children, store menu); +79160000002 / second-pass1 has a pending offer agreement.
 // Test-only routes (no auth; tests use them to act as the bank or to look at the server's state):
+//   POST /test/reset                  back to the seed (tests share one server)
 //   POST /test/pay/{id|last}          mark a payment paid (the billing stand-in then redirects to …/Success and its effect is applied)
 //   GET  /test/payments               the payments made so far (Id, Kind, Sum, Paid, Data)
 //   GET  /test/store                  the whole store as JSON
@@ -1190,6 +1191,9 @@ class Api(Store s)
         var parts = key.Split('/', StringSplitOptions.RemoveEmptyEntries);
         switch (m + " " + parts[1].ToLowerInvariant())
         {
+            case "POST reset":
+                s = new Store(Path.Combine(AppContext.BaseDirectory, "seed.json"));
+                return Ok(true);
             case "POST pay":
                 var p = parts.Length > 2 && parts[2] == "last" ? s.All("Payments").LastOrDefault() : s.ById("Payments", parts.Length > 2 && long.TryParse(parts[2], out var id) ? id : -1);
                 if (p == null) return NotFound;

@@ -21,7 +21,7 @@ public class Store
 
     public Store(string seedPath)
     {
-        Db = JsonNode.Parse(File.ReadAllText(seedPath), new JsonNodeOptions { PropertyNameCaseInsensitive = true })!.AsObject();
+        Db = JsonNode.Parse(File.ReadAllText(seedPath), new JsonNodeOptions { PropertyNameCaseInsensitive = true }, new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip })!.AsObject();
         Resolve(Db);
         // Lessons: every weekday of a group's timetable, four weeks back and forward.
         var lessons = A("Lessons");

@@ -380,6 +380,13 @@ namespace LanlaLor.Helpers
                 if (disposing) Func = null;
             }
 
+            public override Task Invoke<T2>(T2 data)
+            {
+                if (!SubscriberObjectReference.TryGetTarget(out var so)) return Task.CompletedTask;
+                if (Func == null) throw new ArgumentNullException(nameof(Func));
+                return InvokeWithParam<T2>((T)(object)data);
+            }
+
             private Task InvokeWithParam<T1>(T param)
             {
                 if (EventType.HasFlag(EventType.OnMainThread))
@@ -440,6 +447,14 @@ namespace LanlaLor.Helpers
             protected override void Dispose(bool disposing)
             {
                 if (disposing) Action = null;
+            }
+
+            public override Task Invoke<T2>(T2 data)
+            {
+                if (!SubscriberObjectReference.TryGetTarget(out var so)) return Task.CompletedTask;
+                if (Action == null) throw new ArgumentNullException(nameof(Action));
+                InvokeWithParam<T2>((T)(object)data);
+                return Task.CompletedTask;
             }
 
             private void InvokeWithParam<T1>(T param)

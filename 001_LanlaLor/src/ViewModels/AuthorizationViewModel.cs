@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using LanlaLor.DAL;
 using LanlaLor.DAL.DataObjects;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using LanlaLor.Helpers;
 using LanlaLor.Services;
 using LanlaLor.Services.Localization;
@@ -136,7 +136,7 @@ namespace LanlaLor.ViewModels
             ShowLoading();
             var result = await AccountDataService.Authorization(Login, Password,CancellationToken);
             HideLoading();
-            if (result.Status == System.Net.HttpStatusCode.OK && result.Data != null)
+            if (result.Status == RequestStatus.Ok && result.Data != null)
             {
                 SettingsService.AuthorizeToken = result.Data.AccessToken;
                 // A missing expiry is stored as the default date value.
@@ -147,7 +147,7 @@ namespace LanlaLor.ViewModels
                 var response = await AccountDataService.GetOfferAgreements(CancellationToken);
                 // Pending agreements replace the navigation root, so the user cannot go back to
                 // login before accepting them.
-                if (response.Status == System.Net.HttpStatusCode.OK && response.Data != null && response.Data.Any())
+                if (response.Status == RequestStatus.Ok && response.Data != null && response.Data.Any())
                 {
                     await NavigateToAsync(PageNameEnum.OfferAgreement,NavigationModeEnum.Root);
                     // The agreements are sent after the page has been pushed so its subscriber is

@@ -83,20 +83,20 @@ namespace LanlaLor.ViewModels
         /// then, not just until navigation ends. A caller dictionary that already has "tcs" makes
         /// Add throw.
         /// </summary>
-        public static async Task<T> NavigateToAsync<T>(PageNameEnum page, NavigationModeEnum mode = NavigationModeEnum.Normal, Dictionary<string, object> navigationParams = null)
+        public static async Task<T> NavigateToAsync<T>(PageNameEnum page, NavigationModeEnum mode = NavigationModeEnum.Normal, Dictionary<string, object> parameters = null)
         {
             TaskCompletionSource<T> tcs = new TaskCompletionSource<T>();
 
-            if (navigationParams == null)
+            if (parameters == null)
             {
-                navigationParams = new Dictionary<string, object> { { "tcs", tcs } };
+                parameters = new Dictionary<string, object> { { "tcs", tcs } };
             }
             else
             {
-                navigationParams.Add("tcs", tcs);
+                parameters.Add("tcs", tcs);
             }
 
-            await NavigateToAsync(page, mode, navigationParams);
+            await NavigateToAsync(page, mode, parameters);
             return await tcs.Task;
         }
 
@@ -128,14 +128,15 @@ namespace LanlaLor.ViewModels
         public static async Task NavigateToAsync(
             PageNameEnum page,
             NavigationModeEnum mode = NavigationModeEnum.Normal,
-            Dictionary<string, object> navigationParams = null, string master = null, int removePageCount = 0)
+            Dictionary<string, object> parameters = null, string master = null, int removePageCount = 0, int sleepDurationInMs = 0)
         {
+            if (sleepDurationInMs > 0) await Task.Delay(sleepDurationInMs);
             TaskCompletionSource<bool> tcs = new TaskCompletionSource<bool>();
             Dictionary<string, object> dictionary = new Dictionary<string, object>
             {
                 {"page", page.ToString()},
                 {"master", master},
-                {"navigationParams", navigationParams},
+                {"navigationParams", parameters},
                 {"mode", mode.ToString()},
                 {"completedTask", tcs},
                 {"removePageCount", removePageCount}
@@ -174,7 +175,7 @@ namespace LanlaLor.ViewModels
             EventBus.Send(Consts.DialogHideLoadingMessage);
         }
 
-        protected static Task ShowAlert(string title, string message, string cancel)
+        protected static Task ShowAlert(string title = null, string body = null, string okTxt = "Ok")
         {
             var tcs = new TaskCompletionSource<bool>();
             EventBus.Send(
@@ -182,8 +183,8 @@ namespace LanlaLor.ViewModels
                 new DialogAlertInfo
                 {
                     Title = title,
-                    Message = message,
-                    Cancel = cancel,
+                    Message = body,
+                    Cancel = okTxt,
                     OnCompleted = () => { tcs.SetResult(true); }
                 }
             );
@@ -192,7 +193,7 @@ namespace LanlaLor.ViewModels
         }
 
         protected static Task<string> ShowSheet(string title, string cancel, string destruction,
-            string[] items)
+            params string[] items)
         {
             var tcs = new TaskCompletionSource<string>();
             EventBus.Send(
@@ -209,8 +210,8 @@ namespace LanlaLor.ViewModels
             return tcs.Task;
         }
 
-        protected static Task<bool> ShowQuestion(string title, string question, string positive,
-            string negative)
+        protected static Task<bool> ShowQuestion(string title = null, string body = null, string questionTxt = null,
+            string cancelTxt = null)
         {
             var tcs = new TaskCompletionSource<bool>();
             EventBus.Send(
@@ -218,9 +219,9 @@ namespace LanlaLor.ViewModels
                 new DialogQuestionInfo
                 {
                     Title = title,
-                    Question = question,
-                    Positive = positive,
-                    Negative = negative,
+                    Question = body,
+                    Positive = questionTxt,
+                    Negative = cancelTxt,
                     OnCompleted = (b) => { tcs.SetResult(b); }
                 }
             );

@@ -1,7 +1,8 @@
 using System.Threading.Tasks;
 using System.Windows.Input;
+using LanlaLor.DAL;
 using LanlaLor.DAL.DataObjects;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using LanlaLor.Helpers;
 
 namespace LanlaLor.ViewModels
@@ -32,7 +33,7 @@ namespace LanlaLor.ViewModels
             var request = await AccountDataService.SendCoachFeedback(Review.Id, Review.Review, Review.MessageToCoach ?? "", CancellationToken);
             HideLoading();
             
-            if (request.Status == System.Net.HttpStatusCode.OK)
+            if (request.Status == RequestStatus.Ok)
             {
                 // Only a successful reply goes back to the coach list; a failure leaves the user
                 // on this page with no message.

@@ -2,8 +2,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using LanlaLor.DAL;
 using LanlaLor.DAL.DataObjects;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using LanlaLor.Helpers;
 using LanlaLor.Services.Localization;
 
@@ -67,7 +68,7 @@ namespace LanlaLor.ViewModels
             var setStarRequest = await AccountDataService.SetCoachStar(CurrentCoach.Id, CurrentReview.NumberOfStars, CancellationToken);
             HideLoading();
             
-            if(setStarRequest.Status == System.Net.HttpStatusCode.OK)
+            if(setStarRequest.Status == RequestStatus.Ok)
             {
                 var result = await ShowQuestion(null, Tx.T("Pages_Coach_SetCommentQuestion"), Tx.T("Dialogs_Yes"), Tx.T("Dialogs_No"));
                 if (result)
@@ -94,12 +95,12 @@ namespace LanlaLor.ViewModels
                     var reviewsRequest = await AccountDataService.GetCoachReviews(CurrentCoach.Id, 1, 500, CancellationToken);
                     var detailRequest = await AccountDataService.GetCoachDetail(CurrentCoach.Id, CancellationToken);
                     // Missing details do not fail the load; the page still shows with the reviews.
-                    if (detailRequest.Status == System.Net.HttpStatusCode.OK && detailRequest.Data != null) 
+                    if (detailRequest.Status == RequestStatus.Ok && detailRequest.Data != null) 
                     {
                         CoachDetail = detailRequest.Data;
                     }
 
-                    if (reviewsRequest.Status == System.Net.HttpStatusCode.OK && reviewsRequest.Data != null)
+                    if (reviewsRequest.Status == RequestStatus.Ok && reviewsRequest.Data != null)
                     {
                         // Newest reviews first.
                         Reviews = reviewsRequest.Data.OrderByDescending(x => x.CreateDateTime).ToList();
@@ -110,15 +111,15 @@ namespace LanlaLor.ViewModels
                     }
 
                     var currentUser = await AccountDataService.CurrentUser(CancellationToken);
-                    if (currentUser.Status == System.Net.HttpStatusCode.OK && currentUser.Data != null)
+                    if (currentUser.Status == RequestStatus.Ok && currentUser.Data != null)
                     {
                         var user = currentUser.Data;
                         var reviewRequest = await AccountDataService.GetCoachReview(user.Id, CurrentCoach.Id, CancellationToken);
-                        if(reviewRequest.Status == System.Net.HttpStatusCode.OK && reviewRequest.Data != null)
+                        if(reviewRequest.Status == RequestStatus.Ok && reviewRequest.Data != null)
                         {
                             CurrentReview = reviewRequest.Data;
                         }
-                        else if(reviewRequest.Status == System.Net.HttpStatusCode.OK)
+                        else if(reviewRequest.Status == RequestStatus.Ok)
                         {
                             // A successful reply with no data means the user has not rated yet, so
                             // an empty review is created to bind the rating to.

@@ -1,5 +1,6 @@
+using LanlaLor.DAL;
 using LanlaLor.DAL.DataObjects;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using LanlaLor.Services;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -59,7 +60,7 @@ namespace LanlaLor.ViewModels
                 // Coaches are fetched for whichever child SettingsService currently holds, so
                 // switching child requires reloading this model.
                 var result = await AccountDataService.GetChildCoaches(SettingsService.CurrentChildId, CancellationToken);
-                if (result.Status == 200 && result.Data != null)
+                if (result.Status == RequestStatus.Ok && result.Data != null)
                 {
                     Coaches = new List<CoachObject>(result.Data);
                     State = "Normal";

@@ -1,5 +1,6 @@
+using LanlaLor.DAL;
 using LanlaLor.DAL.DataObjects;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using LanlaLor.Helpers;
 using LanlaLor.Services.Localization;
 using System;
@@ -41,7 +42,7 @@ namespace LanlaLor.ViewModels
                 // 1, 1 for the default date.
                 var result = await AccountDataService.ConfirmChildData(((int)CurrentChild.Id), CurrentChild.FirstName, CurrentChild.LastName, ((DateTime)Birthday).Year, ((DateTime)Birthday).Month, ((DateTime)Birthday).Day, CurrentChild.Patronymic, CancellationToken);
                 HideLoading();
-                if (result.Status == 200)
+                if (result.Status == RequestStatus.Ok)
                 {
                     // The flag is set on the list entry with the matching Id so that the search on
                     // the next line skips this child.

@@ -1,6 +1,7 @@
+using LanlaLor.DAL;
 using LanlaLor.DAL.DataObjects;
 using LanlaLor.DAL.DataObjects.Donate;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using LanlaLor.Helpers;
 using System;
 using System.Threading.Tasks;
@@ -52,7 +53,7 @@ namespace LanlaLor.ViewModels
                     // The donation sum is converted to double for the request; the returned
                     // ShopUrl is the page the web view then loads.
                     var result = await AccountDataService.DonatePaymentDetail(availableDonation.ChildId, availableDonation.GroupId, (double)availableDonation.Sum, CancellationToken);
-                    if (result.Status == 200 && result.Data != null)
+                    if (result.Status == RequestStatus.Ok && result.Data != null)
                     {
                         PayUrl = result.Data.ShopUrl;
                         State = "Normal";

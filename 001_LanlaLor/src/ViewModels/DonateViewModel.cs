@@ -1,6 +1,7 @@
+using LanlaLor.DAL;
 using LanlaLor.DAL.DataObjects;
 using LanlaLor.DAL.DataObjects.Donate;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using LanlaLor.Helpers;
 using LanlaLor.Services;
 using LanlaLor.Services.Localization;
@@ -50,7 +51,7 @@ namespace LanlaLor.ViewModels
                 // The current child id is cast to int, so it must already be set before this page
                 // loads.
                 var result = await AccountDataService.GetAvailableDonations((int)SettingsService.CurrentChildId, CancellationToken);
-                if (result.Status == 200 && result.Data != null)
+                if (result.Status == RequestStatus.Ok && result.Data != null)
                 {
                     // An empty donation list counts as a successful load that shows the "NoData"
                     // state, and Donate is left unset.

@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using LanlaLor.Helpers;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

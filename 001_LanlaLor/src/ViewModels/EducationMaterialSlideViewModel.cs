@@ -1,5 +1,6 @@
+using LanlaLor.DAL;
 using LanlaLor.DAL.DataObjects;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using LanlaLor.Helpers;
 using System;
 using System.Threading.Tasks;
@@ -38,7 +39,7 @@ namespace LanlaLor.ViewModels
                     // The slider is requested by the id of the material passed under
                     // "EducationMaterial".
                     var result = await AccountDataService.EducationMaterialGetSlider(data.Id, CancellationToken);
-                    if (result.Status == 200 && result.Data != null)
+                    if (result.Status == RequestStatus.Ok && result.Data != null)
                     {
                         // A trailing null slide is added when a test is available, so the view can
                         // show its test entry point after the last real slide.

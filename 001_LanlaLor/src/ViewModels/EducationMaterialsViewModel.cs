@@ -1,5 +1,6 @@
+using LanlaLor.DAL;
 using LanlaLor.DAL.DataObjects;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using LanlaLor.DAL.Enums;
 using LanlaLor.Helpers;
 using LanlaLor.Services;
@@ -54,7 +55,7 @@ namespace LanlaLor.ViewModels
                     // Files open through the Google Drive viewer, which embeds a portal link built
                     // from the short-lived link returned for the material.
                     var response = await AccountDataService.GetMaterialUrl(educationMaterial.Id, 60, CancellationToken);
-                    if (response.Status == 200)
+                    if (response.Status == RequestStatus.Ok)
                     {
                         var path = $"https://school-portal.example/api/ru/ClientApplication/v1/Education?link={response.Data.Link}";
                         await Browser.OpenAsync(new Uri($"http://drive.google.com/viewerng/viewer?embedded=true&url={path}"));
@@ -80,7 +81,7 @@ namespace LanlaLor.ViewModels
                 {
                     ShowLoading();
                     var result = await AccountDataService.ReadEducationMaterial(educationMaterial.PublishingId.Value, CancellationToken);
-                    if (result.Status == 200)
+                    if (result.Status == RequestStatus.Ok)
                     {
                         // After a successful read the materials page is opened again in Detail
                         // mode, which reloads the list with updated read state.
@@ -132,7 +133,7 @@ namespace LanlaLor.ViewModels
             // foreach.
             MaterialsTypeInit(educationMaterialsResult.Data);
             HideLoading();
-            if (educationMaterialsResult.Status == 200 && educationMaterialsResult.Data != null)
+            if (educationMaterialsResult.Status == RequestStatus.Ok && educationMaterialsResult.Data != null)
             {
                 EducationMaterials =
                 new List<EducationMaterialObject>(
@@ -146,7 +147,7 @@ namespace LanlaLor.ViewModels
         await LoadDataLayer(async () =>
         {
             var educationMaterialsResult = await AccountDataService.GetEducationMaterials(50, CancellationToken);
-            if (educationMaterialsResult.Status == 200 && educationMaterialsResult.Data != null)
+            if (educationMaterialsResult.Status == RequestStatus.Ok && educationMaterialsResult.Data != null)
             {
 
                 MaterialsTypeInit(educationMaterialsResult.Data);

@@ -1,4 +1,3 @@
-using LanlaLor.Controls.Alerts;
 using LanlaLor.Helpers;
 using System.Threading.Tasks;
 

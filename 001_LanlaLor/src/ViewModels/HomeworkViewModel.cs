@@ -5,7 +5,7 @@ using LanlaLor.DAL.DataObjects;
 using LanlaLor.Services;
 using LanlaLor.Helpers;
 using Xamarin.Forms;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using System.Collections.ObjectModel;
 using FFImageLoading;
 using DynamicData;
@@ -45,7 +45,7 @@ namespace LanlaLor.ViewModels
                     // Page advances even on a failed request, so that page is skipped rather than
                     // retried.
                     Page++;
-                    if (homeworkAccordingPage.Status == System.Net.HttpStatusCode.OK)
+                    if (homeworkAccordingPage.Status == RequestStatus.Ok)
                     {
                         Homework.AddRange(homeworkAccordingPage.Data);
                     }
@@ -176,7 +176,7 @@ namespace LanlaLor.ViewModels
                     }
                     var fileBytes = (await file.OpenReadAsync()).ToByteArray();
                     var startFileUploadRequest = await DataService.AccountDataService.ChunkUploadNewFile(fileName: file.NameWithoutExtension + "." + file.Extension, mimetype: mimeType, filesize: fileBytes.Length, GenerateName: false, true, CancellationToken);
-                    if (startFileUploadRequest.Status == System.Net.HttpStatusCode.OK)
+                    if (startFileUploadRequest.Status == RequestStatus.Ok)
                     {
                         var uuid = startFileUploadRequest.Data.Uuid;
                         // Files of at least one chunk go through the block splitter; smaller ones
@@ -196,7 +196,7 @@ namespace LanlaLor.ViewModels
                         // treated as stale.
                         SettingsService.LastHomeworkCountUpdateTime = default(DateTime);
                         var commit = await DataService.AccountDataService.ChunkUploadCommit(uuid, file: mimeType, data.Id, SettingsService.CurrentChildId, CancellationToken);
-                        if (commit.Status != System.Net.HttpStatusCode.OK)
+                        if (commit.Status != RequestStatus.Ok)
                         {
                             await DataService.AccountDataService.ChangeHomeworkStatus(data.Id, SettingsService.CurrentChildId, false, false, "", new byte[0], CancellationToken);
                         }
@@ -239,7 +239,7 @@ namespace LanlaLor.ViewModels
                         ShowLoading();
                         var response =  await DataService.AccountDataService.DeleteHomeworkClientFile(SettingsService.CurrentChildId, homework.Id, file.Id, false.ToString().ToLower(), CancellationToken);
                         HideLoading();
-                        if(response.Status == System.Net.HttpStatusCode.OK)
+                        if(response.Status == RequestStatus.Ok)
                         {
                             await NavigateToAsync(PageNameEnum.Homework, NavigationModeEnum.Detail);
                         }
@@ -376,7 +376,7 @@ namespace LanlaLor.ViewModels
             {
                 var res = await AccountDataService.GetHomework(SettingsService.CurrentChildId, 10, 0, CancellationToken);
 
-                if (res.Status == System.Net.HttpStatusCode.OK && res.Data != null)
+                if (res.Status == RequestStatus.Ok && res.Data != null)
                 {
                     if (res.Data.Any() != true)
                     {

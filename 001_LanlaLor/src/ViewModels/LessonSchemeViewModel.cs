@@ -40,7 +40,7 @@ namespace LanlaLor.ViewModels
 
                 // If the fetch fails, the state still becomes Normal and LessonPlan keeps its
                 // previous value, which may be null.
-                if (request.Status == System.Net.HttpStatusCode.OK && request.Data != null)
+                if (request.Status == RequestStatus.Ok && request.Data != null)
                 {
                     LessonPlan = request.Data;
                 }

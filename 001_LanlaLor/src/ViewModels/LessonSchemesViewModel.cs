@@ -50,7 +50,7 @@ namespace LanlaLor.ViewModels
 
             // A non-OK status or null data counts as an error, while an empty list counts as
             // NoData.
-            if (request.Status == System.Net.HttpStatusCode.OK && request.Data != null)
+            if (request.Status == RequestStatus.Ok && request.Data != null)
             {
                 if (request.Data.Any())
                 {

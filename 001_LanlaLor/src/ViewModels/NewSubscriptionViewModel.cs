@@ -207,7 +207,7 @@ namespace LanlaLor.ViewModels
 
                 var request = await DataService.AccountDataService.GetSubscriptionPrice(CancellationToken);
 
-                if (request.Status == System.Net.HttpStatusCode.OK && request.Data != null)
+                if (request.Status == RequestStatus.Ok && request.Data != null)
                 {
                         SubscriptionInfo = request.Data.ToList();
                 }
@@ -219,7 +219,7 @@ namespace LanlaLor.ViewModels
                 
                 
                 
-                if (currentUserRequest.Status == System.Net.HttpStatusCode.OK && currentUserRequest.Data != null)
+                if (currentUserRequest.Status == RequestStatus.Ok && currentUserRequest.Data != null)
                 {
                     var children = currentUserRequest.Data.Children.Where(x => !x.IsDeleted).ToList();
 

@@ -41,7 +41,7 @@ namespace LanlaLor.ViewModels
             // The current user is fetched only to obtain the city for the news request.
             var cityRequest = await DataService.AccountDataService.CurrentUser(CancellationToken);
 
-            if (cityRequest.Status == System.Net.HttpStatusCode.OK && cityRequest.Data != null)
+            if (cityRequest.Status == RequestStatus.Ok && cityRequest.Data != null)
             {
                 var city = cityRequest.Data;
 
@@ -55,7 +55,7 @@ namespace LanlaLor.ViewModels
                                                                             CancellationToken);
 
                 // A failed news request gives Error, and an empty list gives NoData.
-                if (request.Status == System.Net.HttpStatusCode.OK && request.Data != null)
+                if (request.Status == RequestStatus.Ok && request.Data != null)
                 {
                     if (request.Data.Any())
                     {

@@ -34,7 +34,7 @@ namespace LanlaLor.ViewModels
 
             var request = await DataService.AccountDataService.GetNormatives(SettingsService.CurrentChildId, CancellationToken);
 
-            if (request.Status == System.Net.HttpStatusCode.OK && request.Data != null)
+            if (request.Status == RequestStatus.Ok && request.Data != null)
             {
                 if (request.Data.Any())
                 {

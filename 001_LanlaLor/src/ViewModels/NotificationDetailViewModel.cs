@@ -2,8 +2,9 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using LanlaLor.DAL;
 using LanlaLor.DAL.DataObjects;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using LanlaLor.Helpers;
 using LanlaLor.Services;
 using LanlaLor.Services.Localization;
@@ -50,7 +51,7 @@ namespace LanlaLor.ViewModels
                 var lessons = await AccountDataService.Lessons(SettingsService.CurrentChildId, startDate, endDate, Language, CancellationToken);
                 HideLoading();
 
-                if (lessons.Status == System.Net.HttpStatusCode.OK && lessons.Data != null)
+                if (lessons.Status == RequestStatus.Ok && lessons.Data != null)
                 {
                     // Matching is by substring, so plan id 12 also matches a link that contains
                     // 123; the first match in the returned order wins.
@@ -97,7 +98,7 @@ namespace LanlaLor.ViewModels
         {
             ShowLoading();
             var card = await AccountDataService.ReadNotification(Notification.Id, CancellationToken);
-            if (card.Status == System.Net.HttpStatusCode.OK)
+            if (card.Status == RequestStatus.Ok)
             {
                 await NavigateToAsync(PageNameEnum.Notifications, NavigationModeEnum.Detail);
             }
@@ -120,7 +121,7 @@ namespace LanlaLor.ViewModels
                 if (NavigationParams.TryGetValue("Notification", out NotificationObject notification))
                 {
                     var notificationData = await AccountDataService.GetNotification(notification.Id, CancellationToken);
-                    if (notificationData.Status == System.Net.HttpStatusCode.OK && notificationData.Data != null)
+                    if (notificationData.Status == RequestStatus.Ok && notificationData.Data != null)
                     {
                         notification = notificationData.Data;
                         if(Device.RuntimePlatform == Device.iOS)

@@ -6,8 +6,9 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using DynamicData;
+using LanlaLor.DAL;
 using LanlaLor.DAL.DataObjects;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using LanlaLor.DAL.Enums;
 using LanlaLor.Helpers;
 using LanlaLor.Services;
@@ -98,7 +99,7 @@ namespace LanlaLor.ViewModels
             // appending.
             pastMeetingsPage = 1;
             var notifications = await AccountDataService.GetNotifications(null, count, pastMeetingsPage, SelectedNotificationStatus.Status, CancellationToken.None);
-            if (notifications.Status == System.Net.HttpStatusCode.OK && notifications.Data != null)
+            if (notifications.Status == RequestStatus.Ok && notifications.Data != null)
             {
                 Notifications = new ObservableCollection<NotificationObject>(notifications.Data.ToList());
             }
@@ -118,7 +119,7 @@ namespace LanlaLor.ViewModels
             // page is skipped.
             pastMeetingsPage++;
             var notifications = await AccountDataService.GetNotifications(null, count, pastMeetingsPage, SelectedNotificationStatus.Status, CancellationToken.None);
-            if (notifications.Status == System.Net.HttpStatusCode.OK && notifications.Data != null && notifications.Data.Any())
+            if (notifications.Status == RequestStatus.Ok && notifications.Data != null && notifications.Data.Any())
             {
                 Notifications.AddRange(notifications.Data.ToList());
             }
@@ -145,7 +146,7 @@ namespace LanlaLor.ViewModels
 
             // Uses the current page number, which is 1 on first load.
             var notifications = await AccountDataService.GetNotifications(null, count, pastMeetingsPage, SelectedNotificationStatus.Status, CancellationToken.None);
-            if(notifications.Status == System.Net.HttpStatusCode.OK && notifications.Data != null)
+            if(notifications.Status == RequestStatus.Ok && notifications.Data != null)
             {
                 Notifications = new ObservableCollection<NotificationObject>(notifications.Data.ToList());
                 State = "Normal";

@@ -1,11 +1,13 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using LanlaLor.DAL;
 using LanlaLor.DAL.DataObjects;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using LanlaLor.Helpers;
 using LanlaLor.Services;
 using Xamarin.CommunityToolkit.UI.Views;
+using LayoutState = Xamarin.CommunityToolkit.UI.Views.LayoutState;
 
 namespace LanlaLor.ViewModels
 {
@@ -66,7 +68,7 @@ namespace LanlaLor.ViewModels
             ButtonState = LayoutState.Loading;
             // Accepting sends one call for all agreements rather than per document.
             var contracts = await AccountDataService.AcceptOfferAgreements(true, CancellationToken);
-            if (contracts.Status == System.Net.HttpStatusCode.OK)
+            if (contracts.Status == RequestStatus.Ok)
             {
                 ButtonState = LayoutState.Success;
                 await NavigateToAsync(PageNameEnum.PersonalCard, NavigationModeEnum.Master);

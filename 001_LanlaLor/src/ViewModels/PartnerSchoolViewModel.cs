@@ -1,7 +1,8 @@
 using System.Threading.Tasks;
 using System.Windows.Input;
+using LanlaLor.DAL;
 using LanlaLor.DAL.DataObjects;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using LanlaLor.Helpers;
 using LanlaLor.Services.Localization;
 
@@ -45,7 +46,7 @@ namespace LanlaLor.ViewModels
                 // The application is sent for the user id that came with the partner school data.
                 var response = await AccountDataService.PostPartnerSchool(school.Id, PartnerSchool.UserId, CancellationToken);
                 HideLoading();
-                if (response.Status == System.Net.HttpStatusCode.OK)
+                if (response.Status == RequestStatus.Ok)
                 {
                     // Only success gives feedback; a failed request leaves the page as it was.
                     await ShowAlert("", string.Format(Tx.T("Pages_Partner_School_Apply_Success"), school.Name), "Ok");
@@ -71,7 +72,7 @@ namespace LanlaLor.ViewModels
             if (NavigationParams.TryGetValue("PartnerSchool", out SchoolTypeObject schoolType))
             {
                 var partnerSchools = await AccountDataService.GetPartnerSchools(schoolType.Id, CancellationToken);
-                if (partnerSchools.Status == System.Net.HttpStatusCode.OK && partnerSchools.Data != null)
+                if (partnerSchools.Status == RequestStatus.Ok && partnerSchools.Data != null)
                 {
                     this.PartnerSchool = partnerSchools.Data;
 

@@ -1,10 +1,12 @@
 using System;
 using System.Linq;
 using System.Net;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using LanlaLor.DAL;
 using LanlaLor.DAL.DataObjects;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using LanlaLor.Helpers;
 using Xamarin.Essentials;
 
@@ -61,7 +63,7 @@ namespace LanlaLor.ViewModels
             }
 
             var partnerSchools = await AccountDataService.GetSchoolTypes(CancellationToken.None);
-            if (partnerSchools.Status == System.Net.HttpStatusCode.OK && partnerSchools.Data != null)
+            if (partnerSchools.Status == RequestStatus.Ok && partnerSchools.Data != null)
             {
                 // A successful response with no school types shows NoData rather than an empty
                 // list.

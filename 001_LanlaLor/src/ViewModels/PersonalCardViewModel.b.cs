@@ -207,7 +207,7 @@ namespace LanlaLor.ViewModels
                                       .AccountDataService.CurrentUser(CancellationToken);
                 // Both a 200 status and non-null data are required; otherwise the load reports
                 // false and nothing is assigned.
-                if (currentUserResult.Status == HttpStatusCode.OK && currentUserResult.Data != null)
+                if (currentUserResult.Status == RequestStatus.Ok && currentUserResult.Data != null)
                 {
                     var user = currentUserResult.Data;
                     ShowMedSpravka = user.ShowMedicalCert;
@@ -249,7 +249,7 @@ namespace LanlaLor.ViewModels
                     if (CurrentUser.CurrentChild != null)
                     {
                         var lessonResult = await DataService.AccountDataService.Lessons(CurrentUser.CurrentChild.Id, DateTime.Now,DateTime.Now.AddDays(10),Language, CancellationToken).ConfigureAwait(true);
-                        if (lessonResult.Status == HttpStatusCode.OK && lessonResult.Data != null)
+                        if (lessonResult.Status == RequestStatus.Ok && lessonResult.Data != null)
                         {
                             // Lessons are requested for the next ten days, then filtered again to
                             // those strictly after now, because the range starts at the current

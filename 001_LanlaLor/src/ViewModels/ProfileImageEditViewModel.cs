@@ -8,7 +8,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using LanlaLor.DAL.DataObjects;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
 using StoreCameraMediaOptions = Plugin.Media.Abstractions.StoreCameraMediaOptions;
@@ -123,13 +123,13 @@ namespace LanlaLor.ViewModels
                     var request = await AccountDataService.UploadImages(CurrentUser.Id, fileName, true, filestream, CancellationToken);
                     // On a non-OK status the page stays open with no message, and the loading
                     // indicator is hidden below.
-                    if (request.Status == System.Net.HttpStatusCode.OK)
+                    if (request.Status == RequestStatus.Ok)
                         await NavigateToAsync(PageNameEnum.UserCard, NavigationModeEnum.Detail);
                 }
                 else if (CurrentChild != null)
                 {
                     var request = await AccountDataService.UploadImages(CurrentChild.Id, fileName, false, filestream, CancellationToken);
-                    if (request.Status == System.Net.HttpStatusCode.OK)
+                    if (request.Status == RequestStatus.Ok)
                         await NavigateToAsync(PageNameEnum.PersonalCard, NavigationModeEnum.Detail);
                 }
             }
@@ -214,7 +214,7 @@ namespace LanlaLor.ViewModels
         {
             var currentUserRequest = await AccountDataService.CurrentUser(CancellationToken);
 
-            if (currentUserRequest.Status != System.Net.HttpStatusCode.OK)
+            if (currentUserRequest.Status != RequestStatus.Ok)
             {
                 // Navigation back is started, but execution continues, so Data is still read below
                 // even when the request failed.

@@ -1,8 +1,9 @@
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using LanlaLor.DAL;
 using LanlaLor.DAL.DataObjects;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using LanlaLor.Helpers;
 using LanlaLor.Services.Localization;
 
@@ -156,7 +157,7 @@ namespace LanlaLor.ViewModels
             HideLoading();
 
             // On a non-OK status the user gets no message and stays on the page.
-            if (request.Status == System.Net.HttpStatusCode.OK)
+            if (request.Status == RequestStatus.Ok)
             {
                 ShowToast(Tx.T("Pages_Login_Successful_Registration"));
                 await NavigateToAsync(PageNameEnum.Authorization, NavigationModeEnum.Normal);
@@ -171,7 +172,7 @@ namespace LanlaLor.ViewModels
         {
             State = "Loading";
             var result = await AccountDataService.GetCities("Football", Language, CancellationToken);
-            if (result.Status == System.Net.HttpStatusCode.OK)
+            if (result.Status == RequestStatus.Ok)
             {
                 // A failed request leaves an empty list, never null, so the city picker always has
                 // a collection to bind to.

@@ -1,6 +1,7 @@
 using System.Threading.Tasks;
 using System.Windows.Input;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
+using LanlaLor.DAL;
 using LanlaLor.Helpers;
 using LanlaLor.Services.Localization;
 
@@ -81,7 +82,7 @@ namespace LanlaLor.ViewModels
             ShowLoading();
             var result = await AccountDataService.ResetPassword(Phone, NewPassword, NewPasswordConfirmation, CodeWithSms, CancellationToken);
             HideLoading();
-            if (result.Status == System.Net.HttpStatusCode.OK)
+            if (result.Status == RequestStatus.Ok)
             {
                 await NavigateBackAsync(nameof(NavigationModeEnum.Normal));
             } else
@@ -103,7 +104,7 @@ namespace LanlaLor.ViewModels
                 {
                     var result = await AccountDataService.ResetPasswordGenerateCode(phone, CancellationToken);
                     Phone = phone;
-                    if (result.Status != System.Net.HttpStatusCode.OK)
+                    if (result.Status != RequestStatus.Ok)
                     {
                         await ShowAlert(null, Tx.T("Pages_ResetPassword_IncorrectPhone"), "Ok");
                         await NavigateBackAsync(nameof(NavigationModeEnum.Normal));

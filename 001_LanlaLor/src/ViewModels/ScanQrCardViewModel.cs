@@ -1,7 +1,8 @@
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Acr.UserDialogs;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
+using LanlaLor.DAL;
 using LanlaLor.Helpers;
 using LanlaLor.Services;
 using LanlaLor.Services.Localization;
@@ -58,14 +59,14 @@ namespace LanlaLor.ViewModels
                 ShowLoading();
                 var response = await AccountDataService.AuthByCard(guid, password, CancellationToken);
 
-                if (response.Status == System.Net.HttpStatusCode.OK)
+                if (response.Status == RequestStatus.Ok)
                 {
                     // The token is stored before navigation so the next page makes authorized
                     // requests.
                     SettingsService.AuthorizeToken = response.Data.AccessToken;
                     await NavigateToAsync(PageNameEnum.PersonalCard, NavigationModeEnum.Master);
                 }
-                else if (response.Status == System.Net.HttpStatusCode.BadRequest)
+                else if (response.Status == RequestStatus.BadRequest)
                 {
                     await ShowAlert(null, Tx.T("Pages_InvalidCardPassword"), "Ok");
                     // A wrong card password sends the user back to the root authorization page.

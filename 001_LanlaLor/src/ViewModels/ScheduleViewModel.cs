@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using LanlaLor.DAL;
 using LanlaLor.DAL.DataObjects;
 using LanlaLor.Helpers;
 using LanlaLor.UI.Pages;
@@ -157,7 +158,7 @@ namespace LanlaLor.ViewModels
                 // Loading is hidden before the status is checked, so it is also hidden when the
                 // request fails.
                 HideLoading();
-                if (response.Status == System.Net.HttpStatusCode.OK && response.Data!=null)
+                if (response.Status == RequestStatus.Ok && response.Data!=null)
                 {
                     // Only a successful, non-null response replaces the cache; failed requests
                     // keep the earlier offline data.

@@ -3,8 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using LanlaLor.DAL;
 using LanlaLor.DAL.DataObjects;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using LanlaLor.Helpers;
 using Xamarin.Essentials;
 
@@ -49,7 +50,7 @@ namespace LanlaLor.ViewModels
             {
                 var response = await AccountDataService.GetChildInfo(Services.SettingsService.CurrentChildId, CancellationToken);
 
-                if (response.Status == System.Net.HttpStatusCode.OK && response.Data != null)
+                if (response.Status == RequestStatus.Ok && response.Data != null)
                 {
                     CurrentChild = response.Data;
                     // A child with no schools is shown as NoData rather than as an error.

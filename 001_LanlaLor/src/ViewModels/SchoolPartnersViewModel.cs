@@ -4,8 +4,9 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using LanlaLor.DAL;
 using LanlaLor.DAL.DataObjects;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using Xamarin.Essentials;
 
 namespace LanlaLor.ViewModels
@@ -29,7 +30,7 @@ namespace LanlaLor.ViewModels
                     int id = (int)idObj;
                     var schoolPartnersResult = await AccountDataService.GetSchoolPartners(id, CancellationToken);
 
-                    if (schoolPartnersResult.Data != null && schoolPartnersResult.Status == System.Net.HttpStatusCode.OK)
+                    if (schoolPartnersResult.Data != null && schoolPartnersResult.Status == RequestStatus.Ok)
                     {
                         // An empty list sets NoData and leaves SchoolPartners untouched, but still
                         // counts as success.

@@ -1,7 +1,7 @@
 using LanlaLor.DAL;
 using LanlaLor.DAL.DataObjects;
 using LanlaLor.DAL.DataServices.Remote.RequestDto.Selection;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using LanlaLor.Helpers;
 using LanlaLor.Services;
 using LanlaLor.Services.Localization;
@@ -177,7 +177,7 @@ namespace LanlaLor.ViewModels
             // shown to the user.
             HideLoading();
 
-            if (requestResult.Status == System.Net.HttpStatusCode.OK)
+            if (requestResult.Status == RequestStatus.Ok)
             {
                 // Анкета отправлена, ожидайте звонка
                 await ShowAlert("", Tx.T("Pages_Selection_SendMessage"));
@@ -330,7 +330,7 @@ namespace LanlaLor.ViewModels
                 //getting user info
                 var userResult = await AccountDataService.CurrentUser(CancellationToken);
 
-                if (userResult.Status == System.Net.HttpStatusCode.OK && userResult.Data != null)
+                if (userResult.Status == RequestStatus.Ok && userResult.Data != null)
                 {
                     var user = userResult.Data;
 

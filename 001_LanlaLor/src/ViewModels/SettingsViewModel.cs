@@ -1,11 +1,7 @@
 using LanlaLor.DAL;
 using LanlaLor.Helpers;
-using LanlaLor.Resources;
 using LanlaLor.Services;
 using LanlaLor.Services.Localization;
-using LanlaLor.Services.Pictures;
-using LanlaLor.Styles;
-using LanlaLor.Validation;
 using System;
 using System.Threading.Tasks;
 using System.Windows.Input;

@@ -3,7 +3,7 @@ using System.Windows.Input;
 using Xamarin.Essentials;
 using LanlaLor.DAL;
 using LanlaLor.DAL.DataObjects;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using LanlaLor.Helpers;
 using LanlaLor.Services;
 using LanlaLor.Services.Localization;

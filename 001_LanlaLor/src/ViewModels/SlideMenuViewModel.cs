@@ -4,7 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using LanlaLor.DAL;
 using LanlaLor.DAL.DataObjects;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using LanlaLor.Helpers;
 using LanlaLor.Services;
 using System.Windows.Input;
@@ -190,7 +190,7 @@ namespace LanlaLor.ViewModels
 
             var countResult = await AccountDataService.GetClientIndicators(CurrentChild.Id, Language, CancellationToken);
 
-            if (countResult.Data != null && countResult.Status == RequestResultStatus.OK)
+            if (countResult.Data != null && countResult.Status == RequestStatus.Ok)
             {
                 SettingsService.LastHomeworkCount = NotDoneHomeworkCount = countResult.Data.HomeworksCount;
                 SettingsService.LastMeetingCount = MeetingCount = countResult.Data.AvailableMeetingsCount;
@@ -239,7 +239,7 @@ namespace LanlaLor.ViewModels
 
             var userResult = await AccountDataService.CurrentUser(CancellationToken.None);
 
-            if (userResult.Status == RequestResultStatus.OK)
+            if (userResult.Status == RequestStatus.Ok)
             {
                 var user = userResult.Data;
 

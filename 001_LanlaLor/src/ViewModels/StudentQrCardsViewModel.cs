@@ -1,5 +1,5 @@
 using LanlaLor.DAL;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using LanlaLor.Services;
 using System.Threading.Tasks;
 using System.Windows.Input;
@@ -41,7 +41,7 @@ namespace LanlaLor.ViewModels
             {
                 var result = await AccountDataService.GetStudentQrCards((int)SettingsService.CurrentChildId, CancellationToken);
 
-                if (result.Status == RequestResultStatus.OK && result.Data != null)
+                if (result.Status == RequestStatus.Ok && result.Data != null)
                 {
                     QrCardsStr = GenerateQR(result.Data.ToString());
                 }

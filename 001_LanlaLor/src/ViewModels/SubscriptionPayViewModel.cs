@@ -1,6 +1,6 @@
 using LanlaLor.DAL;
 using LanlaLor.DAL.DataObjects;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using LanlaLor.Helpers;
 using System;
 using System.Globalization;
@@ -116,7 +116,7 @@ namespace LanlaLor.ViewModels
 
                 var result = await AccountDataService.SubscriptionDebtPayment(CurrentSubscription.Id, CurrentChild.Id, CancellationToken);
 
-                if (result.Status == RequestResultStatus.OK && result.Data != null)
+                if (result.Status == RequestStatus.Ok && result.Data != null)
                 {
                     PaymentDetails = result.Data;
                 }
@@ -158,7 +158,7 @@ namespace LanlaLor.ViewModels
                 (CurrentChild.Id, CurrentSubscriptionInfoGroup.Id, starttime.ToString("yyyy'-'MM'-'dd"),
                 (int)CurrentSubscriptionPrice.SubscriptionType, datetime.ToString("yyyy'-'MM'-'dd"), CurrentSubscriptionPrice.Id, CancellationToken);
 
-                if (result.Status == RequestResultStatus.OK && result.Data != null)
+                if (result.Status == RequestStatus.Ok && result.Data != null)
                 {
                     PaymentDetails = result.Data;
                 }

@@ -2,7 +2,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using LanlaLor.DAL;
 using LanlaLor.DAL.DataObjects;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using LanlaLor.Helpers;
 
 namespace LanlaLor.ViewModels
@@ -34,7 +34,7 @@ namespace LanlaLor.ViewModels
                     // loaded.
                     var requestResult = await AccountDataService.GetSubscriptionVisit(subscription.Id, 1, 100, CancellationToken);
 
-                    if (requestResult.Status == System.Net.HttpStatusCode.OK && requestResult.Data != null)
+                    if (requestResult.Status == RequestStatus.Ok && requestResult.Data != null)
                     {
                         // An empty visit list counts as a handled load and shows NoData rather
                         // than an error.

@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using LanlaLor.DAL;
 using LanlaLor.DAL.DataObjects;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using LanlaLor.Helpers;
 using LanlaLor.Services;
 using LanlaLor.Services.Localization;
@@ -126,7 +126,7 @@ namespace LanlaLor.ViewModels
 
             // The club card button stays hidden unless the list is non-empty, so the popup is
             // never opened for an empty list.
-            if(clubCardsRequest.Status == System.Net.HttpStatusCode.OK && clubCardsRequest.Data != null && clubCardsRequest.Data.Any())
+            if(clubCardsRequest.Status == RequestStatus.Ok && clubCardsRequest.Data != null && clubCardsRequest.Data.Any())
             {
                 ClubCards = clubCardsRequest.Data.ToList();
                 // The last card is flagged so the list can treat it differently from the rest; the
@@ -135,7 +135,7 @@ namespace LanlaLor.ViewModels
                 IsClubCardsButtonVisible = true;
             }
 
-            if (childRequest.Status == System.Net.HttpStatusCode.OK && childRequest.Data != null)
+            if (childRequest.Status == RequestStatus.Ok && childRequest.Data != null)
             {
                 // Active and future subscriptions come first, then each group runs newest start
                 // first.
@@ -150,7 +150,7 @@ namespace LanlaLor.ViewModels
 
                 // A failed or empty deposit response still leaves the page in the Normal state;
                 // only the deposit button stays hidden.
-                if(depositsRequest.Data != null && depositsRequest.Status == System.Net.HttpStatusCode.OK && depositsRequest.Data.Any())
+                if(depositsRequest.Data != null && depositsRequest.Status == RequestStatus.Ok && depositsRequest.Data.Any())
                 {
                     Deposits = depositsRequest.Data.ToList();
                     // Same last-item flag as for club cards; non-null because the list was checked

@@ -2,7 +2,7 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using LanlaLor.DAL;
 using LanlaLor.DAL.DataObjects;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using LanlaLor.Helpers;
 
 namespace LanlaLor.ViewModels
@@ -48,7 +48,7 @@ namespace LanlaLor.ViewModels
                 {
                     var requestResult = await AccountDataService.GetTestAttemptResult(value.AttemptId, CancellationToken);
 
-                    if (requestResult.Status == System.Net.HttpStatusCode.OK && requestResult.Data != null)
+                    if (requestResult.Status == RequestStatus.Ok && requestResult.Data != null)
                     {
                         TestAttemptResult = requestResult.Data;
 

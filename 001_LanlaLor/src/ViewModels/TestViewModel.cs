@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using LanlaLor.DAL;
 using LanlaLor.DAL.DataObjects;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using LanlaLor.Helpers;
 using LanlaLor.Services;
 
@@ -92,7 +92,7 @@ namespace LanlaLor.ViewModels
 
             var requestResult = await AccountDataService.SendTestResult(Test.Id, multipleAnswers, singleAnswers, CancellationToken);
 
-            if (requestResult.Status == System.Net.HttpStatusCode.OK && requestResult.Data != null)
+            if (requestResult.Status == RequestStatus.Ok && requestResult.Data != null)
             {
                 // Resetting the timestamp to MinValue makes the education count look stale.
                 SettingsService.LastEducationCountUpdateTime = DateTime.MinValue;
@@ -119,7 +119,7 @@ namespace LanlaLor.ViewModels
                 {
                     var requestResult = await AccountDataService.GetTest(material.TestId, CancellationToken);
 
-                    if (requestResult.Status == System.Net.HttpStatusCode.OK && requestResult.Data != null)
+                    if (requestResult.Status == RequestStatus.Ok && requestResult.Data != null)
                     {
                         Test = requestResult.Data;
 

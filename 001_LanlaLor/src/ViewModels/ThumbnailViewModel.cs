@@ -1,7 +1,8 @@
 using System;
 using System.Threading.Tasks;
+using LanlaLor.DAL;
 using LanlaLor.DAL.DataObjects;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using LanlaLor.DAL.DataServices.Remote.Interfaces;
 using LanlaLor.Helpers;
 
@@ -69,7 +70,7 @@ namespace LanlaLor.ViewModels
             {
                 var requestResult = await AccountDataService.UploadThumbnail(CurrentUser.Id, false, "image.jpg", value, CancellationToken);
 
-                if (requestResult.Status == System.Net.HttpStatusCode.OK)
+                if (requestResult.Status == RequestStatus.Ok)
                 {
                     await NavigateToAsync(PageNameEnum.UserCard, NavigationModeEnum.Detail);
                 }
@@ -80,7 +81,7 @@ namespace LanlaLor.ViewModels
                 // for the call.
                 var requestResult = await AccountDataService.UploadThumbnail((int)CurrentChild.Id, true, "image.jpg", value, CancellationToken);
 
-                if (requestResult.Status == System.Net.HttpStatusCode.OK)
+                if (requestResult.Status == RequestStatus.Ok)
                 {
                     // Other views are told the child's thumbnail URL changed so they can reload
                     // it.

@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using LanlaLor.DAL;
 using LanlaLor.DAL.DataObjects;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using LanlaLor.Helpers;
 using LanlaLor.Services;
 using LanlaLor.Services.Localization;
@@ -69,7 +69,7 @@ namespace LanlaLor.ViewModels
             {
                 var requestResult = await AccountDataService.ChangePassword(OldPassword, NewPassword, CancellationToken);
 
-                if (requestResult.Status == HttpStatusCode.OK)
+                if (requestResult.Status == RequestStatus.Ok)
                 {
                     await ShowAlert(null, Tx.T("Pages_UserCard_PasswordHasBeenChanged"), "Ok");
 
@@ -165,7 +165,7 @@ namespace LanlaLor.ViewModels
 
             var request = await AccountDataService.CurrentUser(CancellationToken);
 
-            if (request.Status == HttpStatusCode.OK && request.Data != null)
+            if (request.Status == RequestStatus.Ok && request.Data != null)
             {
                 CurrentUser = request.Data;
 

@@ -1,6 +1,6 @@
 using LanlaLor.DAL;
 using LanlaLor.DAL.DataObjects;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using LanlaLor.Helpers;
 using LanlaLor.Services;
 using System.Threading.Tasks;
@@ -26,7 +26,7 @@ namespace LanlaLor.ViewModels
                 {
                     var result = await AccountDataService.GetVideoLessonDetail((int)SettingsService.CurrentChildId, subscription.IntensiveId, subscription.PriceId, CancellationToken);
 
-                    if (result.Status == RequestResultType.Ok && result.Data != null)
+                    if (result.Status == RequestStatus.Ok && result.Data != null)
                     {
                         VideoLessonDetail = result.Data;
 

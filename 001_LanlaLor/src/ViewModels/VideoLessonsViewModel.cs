@@ -1,6 +1,6 @@
 using LanlaLor.DAL;
 using LanlaLor.DAL.DataObjects;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using LanlaLor.Helpers;
 using LanlaLor.Services;
 using System;
@@ -39,7 +39,7 @@ namespace LanlaLor.ViewModels
             {
                 var result = await AccountDataService.GetVideoLessons((int)SettingsService.CurrentChildId, CancellationToken);
 
-                if (result.Status == RequestResultType.Ok && result.Data != null)
+                if (result.Status == RequestStatus.Ok && result.Data != null)
                 {
                     // With no active subscription in any intensive, the page shows NoData. It
                     // still returns true, because the request itself succeeded.

@@ -1,4 +1,3 @@
-using FFImageLoading.Helpers;
 using System.Resources;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -10,7 +10,6 @@ using LanlaLor.DAL.DataObjects.Store;
 using LanlaLor.DAL.DataServices.Remote;
 using LanlaLor.DAL.DataServices.Remote.Interfaces;
 using LanlaLor.DAL.Enums;
-using LanlaLor.DAL.FileLoading;
 using LanlaLor.Services;
 using LanlaLor.Services.Localization;
 using LanlaLor.UI.Converters.ConverterObject;
@@ -18,8 +17,6 @@ using LanlaLor.UI.Styles;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Device = Xamarin.Forms.Device;
-using LanlaLor.DAL.FileLoading.Materials;
-using LanlaLor.DAL.FileLoading.Homeworks;
 
 namespace LanlaLor.UI.Converters
 {
@@ -136,8 +133,6 @@ namespace LanlaLor.UI.Converters
                     return new CultureInfo("uk");
                 case Currency.MDL:
                     return new CultureInfo("ro-MD");
-                case Currency.TJS:
-                    return new CultureInfo("fr");
                 case Currency.AMD:
                     return new CultureInfo("hy-Am");
                 case Currency.INR:
@@ -155,7 +150,7 @@ namespace LanlaLor.UI.Converters
             }
         }
 
-        public static string SubscriptionName(SubscriptionType type)
+        public static string SubscriptionName(this SubscriptionType type)
         {
             switch (type)
             {
@@ -310,15 +305,15 @@ namespace LanlaLor.UI.Converters
             }
             switch (labelType)
             {
-                case LabelTypeEnum.Default:
+                case LabelTypeEnum.None:
                     return new SolidColorBrush(Color.FromHex("#bbbbbb"));
-                case LabelTypeEnum.Exam:
+                case LabelTypeEnum.SkipValidReason:
                     return new SolidColorBrush(Color.FromHex("#ffc107"));
-                case LabelTypeEnum.Event:
+                case LabelTypeEnum.SkipInvalidReason:
                     return new SolidColorBrush(Color.FromHex("#EA6759"));
-                case LabelTypeEnum.Workshop:
+                case LabelTypeEnum.Confirm:
                     return new SolidColorBrush(Color.FromHex("#01A28A"));
-                case LabelTypeEnum.Seminar:
+                case LabelTypeEnum.SkipNotIndividualDay:
                     return new SolidColorBrush(Color.FromHex("#708090"));
                 default:
                     return new SolidColorBrush();
@@ -612,16 +607,16 @@ namespace LanlaLor.UI.Converters
         public static readonly IValueConverter HtmlFormatForVideoCode =
             ConverterFactory.Make<String>(value => (String.Format(Consts.EducationMaterialHtmlForVideo, value)));
 
-        public static bool IsHomeworkOverdue(HomeworkObject homework, bool param)
+        public static bool IsHomeworkOverdue(HomeworkObject homework, bool notFileConcern)
         {
             // An end date that is unset or the default DateTimeOffset never counts as overdue.
             // Otherwise the homework is overdue only once now, minus one day, is past the end
             // date, so a due moment stays open for a further 24 hours. Example: due at 10:00 on
             // one day, still not overdue until just after 10:00 the next day.
             var res = homework.EndDate != null && homework.EndDate != default(DateTimeOffset) && DateTime.Now.AddDays(-1) > homework.EndDate;
-            // When param is true the result is inverted, so a single method feeds both "overdue"
+            // When notFileConcern is true the result is inverted, so a single method feeds both "overdue"
             // and "not overdue" bindings.
-            return param ? !res : res;
+            return notFileConcern ? !res : res;
         }
     }
 }

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Threading.Tasks;
 using LanlaLor.UI.Controls;
 using LanlaLor.ViewModels;
+using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace LanlaLor.UI.Pages

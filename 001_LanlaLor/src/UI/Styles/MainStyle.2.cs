@@ -49,14 +49,9 @@ namespace LanlaLor.UI.Styles
         /// transformations, take a hex string instead of a Color. The two must be kept in agreement
         /// by whoever assigns them.
         /// </summary>
-        public static string BlackColorHex { get; private set; }
-        public static string ColorPrimaryHex { get; private set; }
 
-        public static Color BlackColor { get; private set; }
 
-        public static string WhiteColorHex { get; private set; }
 
-        public static Color WhiteColor { get; private set; }
 
         public static string ColorPrimaryRedHex { get; private set; }
 
@@ -80,9 +75,10 @@ namespace LanlaLor.UI.Styles
 
         public static Color EditorTextColorPlaceholder { get; private set; }
 
+        public static Color ColorPlaceholder { get; private set; }
+
         public static Color EditorColorPrimary { get; private set; }
 
-        public static Color EditorBorderColor { get; private set; }
 
         public static Color WhiteColor2 { get; private set; }
 
@@ -154,7 +150,6 @@ namespace LanlaLor.UI.Styles
 
         public static string BackgroundColorHex { get; private set; }
 
-        public static Color BackgroundColor { get; private set; }
 
         public static Color NavBarBackgroundColor { get; private set; }
 

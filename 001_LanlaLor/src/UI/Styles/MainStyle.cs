@@ -5,7 +5,7 @@ namespace LanlaLor.UI.Styles
     /// <summary>
     /// Shared app colours; the Hex strings repeat the Color values for places that need text.
     /// </summary>
-    public static class MainStyle
+    public static partial class MainStyle
     {
         public static readonly Color BackgroundColor = Color.FromHex("#F1F1F1");
         public static readonly Color WhiteColor = Color.FromHex("#FFFFFF");

@@ -1,6 +1,6 @@
 using LanlaLor.DAL;
 using LanlaLor.DAL.DataObjects;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using LanlaLor.DAL.Enums;
 using LanlaLor.Helpers;
 using System;
@@ -174,7 +174,7 @@ namespace LanlaLor.ViewModels.Insurance
                                                         CancellationToken);
 
             // On a failed request the text stays "Считаем..." and the cost stays hidden.
-            if (result.Status == 200)
+            if (result.Status == RequestStatus.Ok)
             {
                 Cost = (int)result.Data.InsuranceSum;
 

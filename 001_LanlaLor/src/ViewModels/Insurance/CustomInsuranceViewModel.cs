@@ -1,7 +1,6 @@
 using LanlaLor.DAL;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using LanlaLor.Helpers;
-using LanlaLor.Messages;
 using LanlaLor.Services;
 using System;
 using System.Threading.Tasks;
@@ -38,7 +37,7 @@ namespace LanlaLor.ViewModels.Insurance
 
             HideLoading();
 
-            if (result.Status == 200)
+            if (result.Status == RequestStatus.Ok)
             {
                 await NavigateToAsync(PageNameEnum.Insurances, NavigationModeEnum.Detail);
             }

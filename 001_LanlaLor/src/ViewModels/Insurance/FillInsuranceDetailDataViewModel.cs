@@ -1,5 +1,5 @@
 using LanlaLor.DAL;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using LanlaLor.Helpers;
 using LanlaLor.Services;
 using System;
@@ -74,7 +74,7 @@ namespace LanlaLor.ViewModels.Insurance
 
             HideLoading();
             // Only a 200 response opens the payment page; a failure just hides the loader.
-            if (result.Status == 200)
+            if (result.Status == RequestStatus.Ok)
             {
                 await NavigateToAsync(PageNameEnum.InsurancePay, NavigationModeEnum.Normal, new Dictionary<string, object>
                 {
@@ -91,7 +91,7 @@ namespace LanlaLor.ViewModels.Insurance
                 {
                     var userDataResult = await AccountDataService.CurrentUser(CancellationToken);
 
-                    if (userDataResult.Status == 200)
+                    if (userDataResult.Status == RequestStatus.Ok)
                     {
                         // The user data may hold no matching child; then the child name fields
                         // stay null.

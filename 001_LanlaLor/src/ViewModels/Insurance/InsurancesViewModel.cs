@@ -1,5 +1,5 @@
 using LanlaLor.DAL.DataObjects.Insurance;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using LanlaLor.Helpers;
 using LanlaLor.Services;
 

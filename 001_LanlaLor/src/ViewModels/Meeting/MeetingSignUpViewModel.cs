@@ -1,5 +1,6 @@
+using LanlaLor.DAL;
 using LanlaLor.DAL.DataObjects.Meeting;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using LanlaLor.Services;
 using LanlaLor.Helpers;
 using System.Threading.Tasks;
@@ -18,7 +19,7 @@ namespace LanlaLor.ViewModels.Meeting
             ShowLoading();
             // CurrentChildId is cast to int and is expected to be set before this page opens.
             var result = await AccountDataService.SignUpMeeting(Meeting.Id, (int)SettingsService.CurrentChildId, CancellationToken);
-            if (result.Status == HttpStatusCode.OK)
+            if (result.Status == RequestStatus.Ok)
             {
                 // Only an OK result leaves the page, to the schedule; on failure the user stays
                 // here and the loading indicator is hidden.
@@ -37,7 +38,7 @@ namespace LanlaLor.ViewModels.Meeting
                 if (NavigationParams.TryGetValue<int>("Id", out var id))
                 {
                     var result = await AccountDataService.GetMeeting(id, (int)SettingsService.CurrentChildId, CancellationToken);
-                    if(result.Status == HttpStatusCode.OK && result.Data != null)
+                    if(result.Status == RequestStatus.Ok && result.Data != null)
                     {
                         Meeting = result.Data;
                         State = "Normal";

@@ -1,5 +1,6 @@
+using LanlaLor.DAL;
 using LanlaLor.DAL.DataObjects.Meeting;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using LanlaLor.Services;
 using System.Threading.Tasks;
 using Xamarin.Forms;
@@ -37,7 +38,7 @@ namespace LanlaLor.ViewModels.Meeting
                                                                                     (int)SettingsService.CurrentChildId,
                                                                                     meeting.TicketСategoryId,
                                                                                     CancellationToken);
-                    if(result.Status == System.Net.HttpStatusCode.OK &&
+                    if(result.Status == RequestStatus.Ok &&
                         result.Data != null)
                     {
                         // The web view is pointed at the returned shop URL; a failed request

@@ -5,7 +5,7 @@ using System.Windows.Input;
 using LanlaLor.DAL;
 using LanlaLor.DAL.DataObjects;
 using LanlaLor.DAL.DataObjects.Meeting;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using LanlaLor.Helpers;
 using LanlaLor.Services;
 using DynamicData;
@@ -80,7 +80,7 @@ namespace LanlaLor.ViewModels.Meeting
                 if (NavigationParams.TryGetValue("Id", out int id))
                 {
                     var requestResult = await AccountDataService.GetMeetingTicket(id, (int)SettingsService.CurrentChildId, CancellationToken);
-                    if (requestResult.Status == 200 && requestResult.Data != null)
+                    if (requestResult.Status == RequestStatus.Ok && requestResult.Data != null)
                     {
                         MeetingTicket = requestResult.Data;      
                         // Zero sum means the price depends on a category, so the picker is shown;

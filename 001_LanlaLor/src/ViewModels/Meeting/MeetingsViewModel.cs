@@ -1,6 +1,7 @@
 using DynamicData;
+using LanlaLor.DAL;
 using LanlaLor.DAL.DataObjects.Meeting;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using LanlaLor.Helpers;
 using LanlaLor.Services;
 using System;
@@ -65,7 +66,7 @@ namespace LanlaLor.ViewModels.Meeting
             var futureMeetings =
                 await AccountDataService.GetMeetings((int)SettingsService.CurrentChildId, CancellationToken, ++PastMeetingsPage, 10, true);
 
-            if (futureMeetings.Status == System.Net.HttpStatusCode.OK && futureMeetings.Data != null &&
+            if (futureMeetings.Status == RequestStatus.Ok && futureMeetings.Data != null &&
                     futureMeetings.Data.Meetings.Any())
             {
 
@@ -90,7 +91,7 @@ namespace LanlaLor.ViewModels.Meeting
 
                 var pastMeeting =
                     await AccountDataService.GetMeetings((int)SettingsService.CurrentChildId, CancellationToken, 1, 10, true);
-                if (futureMeetings.Status == System.Net.HttpStatusCode.OK && futureMeetings.Data != null )
+                if (futureMeetings.Status == RequestStatus.Ok && futureMeetings.Data != null )
                 {
                     EventMeetings = futureMeetings.Data;
                     FutureMeetings = new ObservableCollection<EventObject>(futureMeetings.Data.Meetings);

@@ -3,8 +3,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using LanlaLor.Helpers;
-using LanlaLor.DAL.DataObjects.Account;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using Xamarin.Forms;
 
 namespace LanlaLor.ViewModels.Selection

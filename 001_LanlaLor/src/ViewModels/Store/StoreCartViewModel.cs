@@ -1,6 +1,6 @@
 using LanlaLor.DAL;
 using LanlaLor.DAL.DataObjects.Store;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using LanlaLor.DAL.DataServices.Remote.Interfaces;
 using LanlaLor.Helpers;
 using System;
@@ -58,7 +58,7 @@ namespace LanlaLor.ViewModels.Store
             ShowLoading();
             var result = await StoreDataService.GetStoreCart(CancellationToken, 1);
 
-            if (result.Status == RequestResultType.Ok)
+            if (result.Status == RequestStatus.Ok)
             {
                 // Picks the first cart that holds an order for the school's franchisee. The result
                 // is null when none does.
@@ -95,7 +95,7 @@ namespace LanlaLor.ViewModels.Store
 
                 HideLoading();
 
-                if (result.Status == RequestResultType.Ok)
+                if (result.Status == RequestStatus.Ok)
                 {
                     // Locates the row by OrderId and writes the server's totals into it.
                     var index = Orders.IndexOf(Orders.First(x => x.OrderId == item.OrderId));
@@ -117,7 +117,7 @@ namespace LanlaLor.ViewModels.Store
 
                 HideLoading();
 
-                if (result.Status == RequestResultType.Ok)
+                if (result.Status == RequestStatus.Ok)
                 {
                     var index = Orders.IndexOf(Orders.First(x => x.OrderId == item.OrderId));
                     Orders[index].TotalCost = result.Data.TotalOrderCost;
@@ -147,7 +147,7 @@ namespace LanlaLor.ViewModels.Store
 
                     HideLoading();
 
-                    if (result.Status == RequestResultType.Ok)
+                    if (result.Status == RequestStatus.Ok)
                     {
                         ShowToast("Заказ создан");
                         await NavigateBackAsync();
@@ -172,7 +172,7 @@ namespace LanlaLor.ViewModels.Store
 
                 HideLoading();
 
-                if (result.Status == RequestResultType.Ok)
+                if (result.Status == RequestStatus.Ok)
                 {
                     // Removes by OrderId, then takes the cart total from the server's response.
                     Orders.Remove(Orders.FirstOrDefault(x => x.OrderId == item.OrderId));
@@ -188,14 +188,14 @@ namespace LanlaLor.ViewModels.Store
             {
                 var getCart = await StoreDataService.GetStoreCart(CancellationToken, 1);
 
-                if(getCart.Status == RequestResultType.Ok)
+                if(getCart.Status == RequestStatus.Ok)
                 {
                     // More than one cart means more than one school, so the picker is shown.
                     if(getCart.Data.Count() > 1)
                     {
                         var getSchools = await StoreDataService.GetStoreSchools(CancellationToken);
 
-                        if(getSchools.Status == RequestResultType.Ok)
+                        if(getSchools.Status == RequestStatus.Ok)
                         {
                             Schools = new ObservableCollection<StoreSchoolObject>(getSchools.Data);
                         }

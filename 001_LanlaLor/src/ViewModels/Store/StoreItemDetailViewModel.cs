@@ -1,13 +1,13 @@
+using LanlaLor.DAL;
 using LanlaLor.DAL.DataServices.Remote.RequestDto.Store;
 using LanlaLor.DAL.DataObjects;
 using LanlaLor.DAL.DataObjects.Store;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using LanlaLor.Helpers;
 using System.Drawing;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using LanlaLor.Models.NavigationParams;
 
 namespace LanlaLor.ViewModels.Store;
 
@@ -82,7 +82,7 @@ class StoreItemDetailViewModel : BaseViewModel
             {
                 FranchiseeId = franchiseeId;
                 var requestResut = await StoreDataService.GetStoreItem(franchiseeId, storeItem.Id, CancellationToken);
-                if (requestResut.Status == 200)
+                if (requestResut.Status == RequestStatus.Ok)
                 {
                     StoreItem = requestResut.Data;
                     foreach (var item in StoreItem.Characteristics)
@@ -152,7 +152,7 @@ class StoreItemDetailViewModel : BaseViewModel
         };
 
         var result = await StoreDataService.AddItemToCart(requestDto, CancellationToken);
-        if (result.Status == 200)
+        if (result.Status == RequestStatus.Ok)
         {
             ShowToast("Товар добавлен в корзину");
             // Returns to the previous page only on success. On failure the page stays open and the
@@ -222,7 +222,7 @@ class StoreItemDetailViewModel : BaseViewModel
                 OnPropertiesChanged(new[] { nameof(CalculatedStoreItemPrice), nameof(CalculatedStoreItemPriceWithoutDiscount) });
             }
             HideLoading();
-            if (result.Status == 200)
+            if (result.Status == RequestStatus.Ok)
             {
                 StoreItem.Price = result.Data.TotalPrice;
             }

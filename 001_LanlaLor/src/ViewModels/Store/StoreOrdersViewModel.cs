@@ -5,8 +5,7 @@ using Syncfusion.XForms.TabView;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using LanlaLor.DAL.DataService;
-using LanlaLor.Models.NavigationParams;
+using static LanlaLor.DAL.DataService;
 
 namespace LanlaLor.ViewModels.Store;
 
@@ -62,7 +61,7 @@ class StoreOrdersViewModel : BaseViewModel
         {
             // The first load shows status 1, the same status as the first case in the tab switch.
             var requestResult = await StoreDataService.GetStoreOrders(1, 1, CancellationToken);
-            if (requestResult.Status == 200)
+            if (requestResult.Status == RequestStatus.Ok)
             {
                 Orders = new(requestResult.Data.Orders);
                 State = "Normal";

@@ -2,7 +2,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using LanlaLor.DAL.DataObjects.Store;
 using LanlaLor.Helpers;
-using LanlaLor.Models.NavigationParams;
 using Xamarin.Forms;
 
 namespace LanlaLor.ViewModels.Store;

@@ -1,9 +1,9 @@
 using System.Threading.Tasks;
 using System.Windows.Input;
+using LanlaLor.DAL;
 using LanlaLor.DAL.DataObjects.Store;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using LanlaLor.Helpers;
-using LanlaLor.Models.NavigationParams;
 
 namespace LanlaLor.ViewModels.Store;
 
@@ -25,7 +25,7 @@ class StorePaymentDetailViewModel : BaseViewModel
         // opens only if that call returns 200.
         var requestResult = await StoreDataService.SetOrdersToProcessedState(StoreConfirmPayment.PaymentId, CancellationToken);
         HideLoading();
-        if (requestResult.Status == 200)
+        if (requestResult.Status == RequestStatus.Ok)
         {
             await NavigateToAsync(PageNameEnum.StorePayWebView,
                 NavigationModeEnum.Normal, new() { ["Url"] = StoreConfirmPayment.ShopUrl });
@@ -41,7 +41,7 @@ class StorePaymentDetailViewModel : BaseViewModel
             if (NavigationParams.TryGetValue("InventoryId", out int inventoryId))
             {
                 var requestresult = await StoreDataService.ConfirmStorePayment(inventoryId, 1, CancellationToken);
-                if (requestresult.Status == 200)
+                if (requestresult.Status == RequestStatus.Ok)
                 {
                     StoreConfirmPayment = requestresult.Data;
                     State = "Normal";

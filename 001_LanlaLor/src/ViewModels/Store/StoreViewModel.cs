@@ -1,17 +1,16 @@
 using System;
 using System.Threading.Tasks;
 using DynamicData;
+using LanlaLor.DAL;
 using LanlaLor.DAL.DataObjects.Store;
-using LanlaLor.DAL.DataService;
+using static LanlaLor.DAL.DataService;
 using LanlaLor.Helpers;
-using LanlaLor.Services.MessageService;
 using System.Windows.Input;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Transactions;
 using Xamarin.Forms;
 using LanlaLor.Services;
-using LanlaLor.DAL.DataService.Store;
 using DynamicData.Binding;
 using System.Collections.Generic;
 using Xamarin.Forms.PlatformConfiguration;
@@ -112,7 +111,7 @@ namespace LanlaLor.ViewModels.Store
         private async void GetCategoryTree(int id)
         {
             var categories = await StoreDataService.GetCategoriesTree(id, CancellationToken);
-            if (categories.Status == System.Net.HttpStatusCode.OK)
+            if (categories.Status == RequestStatus.Ok)
             {
                 StoreCategories = new ObservableCollection<StoreCategoryObject>(categories.Data.Where(x => !x.ParentId.HasValue));
             }
@@ -129,7 +128,7 @@ namespace LanlaLor.ViewModels.Store
                 ShowLoading();
                 var storeItems = await StoreDataService.GetStoreItems(SelectedSchool.FranchiseeId, LastSelectedCategoriesIds, LastSearchItemName, Page, 10, CancellationToken);
                 HideLoading();
-                if (storeItems.Status == System.Net.HttpStatusCode.OK)
+                if (storeItems.Status == RequestStatus.Ok)
                 {
                     if (Page == 1)
                         StoreItems = new ObservableCollection<StoreItemObject>(storeItems.Data);
@@ -203,7 +202,7 @@ namespace LanlaLor.ViewModels.Store
         {
             await LoadDataLayer(async () => {
                 var schools = await StoreDataService.GetStoreSchools(CancellationToken);
-                if(schools.Status == System.Net.HttpStatusCode.OK && schools.Data != null)
+                if(schools.Status == RequestStatus.Ok && schools.Data != null)
                 {
                     Schools = new ObservableCollection<StoreSchoolObject>(schools.Data);
 
@@ -225,7 +224,7 @@ namespace LanlaLor.ViewModels.Store
                     State = "Normal";
                     return true;
                 }
-                else if (schools.Status == System.Net.HttpStatusCode.NotFound)
+                else if (schools.Status == RequestStatus.NotFound)
                 {
                     await ShowAlert(null,
                         "Интернет-магазин пока не подключен в вашей школе. Вы можете обратиться к менеджеру школы, чтобы уточнить, когда он будет добавлен");
@@ -244,7 +243,7 @@ namespace LanlaLor.ViewModels.Store
             // The cart count is fetched with a fixed id of 11; a null Data leaves the previous
             // count.
             var count = await StoreDataService.GetNumberOfOrdersInCart(11, CancellationToken);
-            if (count.Status == System.Net.HttpStatusCode.OK && count.Data != null)
+            if (count.Status == RequestStatus.Ok && count.Data != null)
                 CartCount = Convert.ToInt32(count.Data);
         }
     }

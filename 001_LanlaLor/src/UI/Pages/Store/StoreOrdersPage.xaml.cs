@@ -1,11 +1,6 @@
-using LanlaLor.DAL.Stores;
 using LanlaLor.Services.Localization;
-using LanlaLor.UI.Dialogs;
-using LanlaLor.UI.Pages.Services;
 using LanlaLor.UI.Pages.Store.ViewTemplate;
-using LanlaLor.UI.Services;
 using LanlaLor.UI.Styles;
-using LanlaLor.UI.TemplateSelectors;
 using Newtonsoft.Json;
 using Syncfusion.XForms.TabView;
 using Xamarin.Forms;

@@ -1,0 +1,46 @@
+using System;
+using System.IO;
+using System.Net.Http;
+using HeadlessPlatform;
+using Xamarin.Essentials;
+
+namespace LanlaLor.Tests
+{
+    // One run of the app from 003_LanlaLorHeadless's start code, on a fresh device, against ErpServer back at its seed.
+    // The server is started once per test process: Consts.ApiUrl is read once from LANLALOR_API_URL.
+    public sealed class AppSession : IDisposable
+    {
+        static ErpServerProcess server;
+        public static readonly HttpClient Http = new HttpClient();
+        public HeadlessPhone Phone { get; }
+        public string ServerUrl => server.Url;
+
+        public AppSession(Action beforeStart = null)
+        {
+            if (server == null)
+            {
+                server = new ErpServerProcess();
+                Environment.SetEnvironmentVariable("LANLALOR_API_URL", server.Url);
+            }
+            else
+                Http.PostAsync(server.Url + "/test/reset", null).Result.EnsureSuccessStatusCode();
+            DeviceStandIn.Folder = Directory.CreateTempSubdirectory("lanlalor-device-").FullName;
+            beforeStart?.Invoke();
+            Phone = Headless.Program.Start();
+        }
+
+        public string Screen => Phone.Screen();
+
+        public string WaitFor(string text, int seconds = 20) => Phone.WaitFor(s => s.Contains(text), TimeSpan.FromSeconds(seconds));
+
+        public string Tap(string text) { Phone.Tap(Phone.Find(text)); Phone.WaitIdle(); return Phone.Screen(); }
+
+        public void Type(string field, string text) => Phone.Type(Phone.Find(field), text);
+
+        public string Get(string path) => Http.GetStringAsync(server.Url + path).Result;
+
+        public void Post(string path) => Http.PostAsync(server.Url + path, null).Result.EnsureSuccessStatusCode();
+
+        public void Dispose() => DeviceStandIn.Opened.Clear();
+    }
+}
