@@ -37,6 +37,15 @@ namespace LanlaLor.Tests
 
         public void Type(string field, string text) => Phone.Type(Phone.Find(field), text);
 
+        /// <summary>Signs in from the Authorization screen as a person would; returns the screen that follows.</summary>
+        public string SignIn(string phone = Seed.Phone, string password = Seed.Password)
+        {
+            WaitFor("Войти");
+            Type("Номер телефона", phone);
+            Type("Пароль", password);
+            return Tap("Войти");
+        }
+
         public string Get(string path) => Http.GetStringAsync(server.Url + path).Result;
 
         public void Post(string path) => Http.PostAsync(server.Url + path, null).Result.EnsureSuccessStatusCode();
