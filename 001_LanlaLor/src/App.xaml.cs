@@ -189,6 +189,13 @@ namespace LanlaLor
                 return;
             }
 
+            Task.Run(SetAppUsageStatus).Wait();
+            if (!_isUsageAllowed)
+            {
+                NavigationService.Init(PageNameEnum.AppUpdate, PageNameEnum.SlideMenu, () => MainPage, (page) => MainPage = new NavigationPage(page), false);
+                return;
+            }
+
             FirstNavigation();
         }
 

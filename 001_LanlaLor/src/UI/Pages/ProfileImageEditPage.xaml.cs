@@ -1,4 +1,3 @@
-using LanlaLor.Settings;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
