@@ -1,5 +1,4 @@
 using LanlaLor.DAL.DataObjects;
-using LanlaLor.Globals;
 using LanlaLor.Services.Localization;
 using LanlaLor.UI.Styles;
 using LanlaLor.ViewModels;
@@ -9,21 +8,12 @@ using FFImageLoading.Transformations;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ValueConverters = LanlaLor.UI.Converters.Converters;
+using Style = Xamarin.Forms.Style;
 
 namespace LanlaLor.UI.Pages
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class PersonalCardPage : BasePage
 	{
-		/// <summary>
-		/// InitializeComponent must run first so the XAML-defined elements exist before anything
-		/// touches them.
-		/// </summary>
-		public PersonalCardPage()
-		{
-			InitializeComponent();
-		}
-
 		/// <summary>
 		/// Builds the visual tree for one subscription row in code; referenceSource is the element
 		/// whose BindingContext exposes the page commands.

@@ -1,7 +1,3 @@
-using LanlaLor.Resources;
-using LanlaLor.UI.Pages.Common;
-using LanlaLor.UI.Pages.Forms;
-using LanlaLor.UI.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -14,6 +10,7 @@ namespace LanlaLor.UI.Pages
         {
             // Builds the XAML-defined layout; named elements stay null until this call runs.
             InitializeComponent();
+            SubscriptionsList.ItemTemplate = new DataTemplate(new SubscriptionCellTemplate(this).LoadDataTemplate);
         }
     }
 }

@@ -1,5 +1,3 @@
-using LanlaLor.Consts;
-using LanlaLor.DAL.Dtos;
 using LanlaLor.Helpers;
 using System;
 using Xamarin.Forms;
@@ -21,7 +19,7 @@ namespace LanlaLor.UI.Pages
 
             // Each UpdateThumbnail message carries the new picture's address; caching is off so
             // the same address reloads the changed picture instead of a stored copy.
-            EventBus.Subscribe(this, Consts.Consts.UpdateThumbnail, (string x) => {
+            EventBus.Subscribe(this, Consts.UpdateThumbnail, (string x) => {
                 ThumbnailImage.Source = new UriImageSource { Uri = new Uri(x), CachingEnabled = false };
             });
         }
