@@ -31,6 +31,9 @@ namespace LanlaLor.Tests
 
         public string Screen => Phone.Screen();
 
+        /// <summary>Starts the app again on the same device (its stored settings kept), as after closing it.</summary>
+        public void Restart() => Headless.Program.Start();
+
         public string WaitFor(string text, int seconds = 20) => Phone.WaitFor(s => s.Contains(text), TimeSpan.FromSeconds(seconds));
 
         public string Tap(string text) { Phone.Tap(Phone.Find(text)); Phone.WaitIdle(); return Phone.Screen(); }

@@ -6,7 +6,6 @@ using System.Resources;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using LanlaLor.Helpers.DependencyService;
-using LanlaLor.Resx;
 using LanlaLor.Services.Localization;
 using Xamarin.Essentials;
 using Xamarin.Forms;

@@ -1,6 +1,3 @@
-using LanlaLor.Core.I18N.Properties;
-using LanlaLor.Global.Constants;
-using LanlaLor.Global.Enums;
 using LanlaLor.UI.Controls;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Extensions;
@@ -15,11 +12,6 @@ namespace LanlaLor.UI.Pages
     {
         #region XamlFields
 
-        /// <summary>
-        /// Held in the XamlFields region as a reference to this page, so the layout can point back
-        /// at the page itself.
-        /// </summary>
-        private BasePage ThisPage;
 
 
         #endregion
