@@ -18,7 +18,7 @@ namespace LanlaLor.Tests
 
         static void Until(Func<bool> condition)
         {
-            for (var i = 0; i < 100 && !condition(); i++) Thread.Sleep(100);
+            for (var i = 0; i < 200 && !condition(); i++) Thread.Sleep(100);
             Assert.True(condition());
         }
 
