@@ -16,6 +16,9 @@ namespace LanlaLor.Headless
     {
         CultureInfo current = new CultureInfo(Environment.GetEnvironmentVariable("LANLALOR_DEVICE_LANGUAGE") ?? "ru");
 
+        // The phone runs in its own language, as a device does (dates, weekdays, first day of the week).
+        public Localize() => SetLocale(current);
+
         public CultureInfo GetCurrentCultureInfo() => current;
 
         public void SetLocale(CultureInfo ci)

@@ -1,4 +1,5 @@
 // Stands in for ChartView of package Microcharts.Forms: keeps the chart, draws nothing.
+using System.Linq;
 using Xamarin.Forms;
 
 namespace Microcharts.Forms
@@ -9,5 +10,8 @@ namespace Microcharts.Forms
             BindableProperty.Create(nameof(Chart), typeof(Chart), typeof(ChartView));
 
         public Chart Chart { get => (Chart)GetValue(ChartProperty); set => SetValue(ChartProperty, value); }
+
+        /// <summary>What a person reads off the drawn chart: each point's label and value.</summary>
+        public string Text => Chart?.Entries == null ? null : string.Join(", ", Chart.Entries.Select(e => $"{e.Label} = {e.ValueLabel}"));
     }
 }

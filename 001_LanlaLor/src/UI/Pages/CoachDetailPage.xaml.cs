@@ -1,7 +1,6 @@
 using LanlaLor.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static LanlaLor.UI.Pages.ParentHomePage;
 using DynamicData;
 
 namespace LanlaLor.UI.Pages

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 using LanlaLor.UI.Controls;
 using LanlaLor.UI.Converters;
-using LanlaLor.UI.Extensions;
 using LanlaLor.ViewModels;
 using FFImageLoading.Transformations;
 using FFImageLoading.Forms;

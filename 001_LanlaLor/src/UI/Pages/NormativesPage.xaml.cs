@@ -1,7 +1,4 @@
-using LanlaLor.UI.Constants;
 using LanlaLor.UI.Controls;
-using LanlaLor.UI.Interfaces;
-using LanlaLor.UI.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,6 +1,4 @@
 using LanlaLor.UI.Converters;
-using LanlaLor.UI.Pages.ClientPages;
-using LanlaLor.UI.ViewModels;
 using Xamarin.Forms ;
 using Xamarin.Forms.Xaml;
 
