@@ -651,7 +651,7 @@ class Api(Store s)
 
     R SetStar()
     {
-        if (s.ById("Coaches", Ql("coachId")) == null || Qi("stars") < 1 || Qi("stars") > 5) return Bad("No such coach or stars not 1..5");
+        if (s.ById("Coaches", Ql("coachId")) == null || Qi("stars") < 1 || Qi("stars") > 10) return Bad("No such coach or stars not 1..10");
         var x = s.All("CoachStars").FirstOrDefault(x => I(x["ClientId"]) == Uid && L(x["CoachId"]) == Ql("coachId"));
         if (x == null)
         {
