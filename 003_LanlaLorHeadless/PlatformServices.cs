@@ -14,7 +14,7 @@ namespace LanlaLor.Headless
     // This machine's implementations of the app's DependencyService interfaces.
     public class Localize : ILocalize
     {
-        CultureInfo current = new CultureInfo(Environment.GetEnvironmentVariable("LANLALOR_DEVICE_LANGUAGE") ?? "ru");
+        CultureInfo current = new CultureInfo(Environment.GetEnvironmentVariable("LANLALOR_DEVICE_LANGUAGE") ?? "ru-RU");
 
         // The phone runs in its own language, as a device does (dates, weekdays, first day of the week).
         public Localize() => SetLocale(current);

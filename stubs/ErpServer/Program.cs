@@ -8,7 +8,7 @@
 //   GET  /test/store                  the whole store as JSON
 //   GET  /test/reset-code?phone=      the last SMS code sent for a password reset
 //   POST /test/token-life?hours=N     lifetime of tokens issued from now on (default 14 days)
-//   POST /test/child/{id}?confirmedData=False   set a child's ConfirmedData
+//   POST /test/child/{id}?confirmedData=False&groups=11,13   set a child's ConfirmedData / groups
 // Payment pages: GET /pay/{id}?… redirects to /pay/{id}/Fail unless /test/pay marked it paid (then /pay/{id}/Success).
 using System.Globalization;
 using System.Security.Cryptography;
@@ -1206,7 +1206,8 @@ class Api(Store s)
             case "POST child":
                 var c = s.ById("Children", parts.Length > 2 && long.TryParse(parts[2], out var cid) ? cid : -1);
                 if (c == null) return NotFound;
-                c["ConfirmedData"] = Qb("confirmedData");
+                if (Has("confirmedData")) c["ConfirmedData"] = Qb("confirmedData");
+                if (Has("groups")) c["Groups"] = new JsonArray(Q("groups").Split(',', StringSplitOptions.RemoveEmptyEntries).Select(g => (JsonNode)long.Parse(g)).ToArray());
                 return Ok(C(c));
         }
         return NotFound;
