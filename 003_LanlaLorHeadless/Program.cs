@@ -1,9 +1,11 @@
 using System;
 using System.IO;
+using System.Linq;
 using HeadlessPlatform;
 using LanlaLor.Helpers.DependencyService;
 using LanlaLor.Services;
 using LanlaLor.Services.Localization;
+using Plugin.FirebasePushNotification;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 
@@ -33,6 +35,9 @@ namespace LanlaLor.Headless
 
         public static void Main()
         {
+            // LANLALOR_PUSH_OPENED=_id=401: the person tapped a push notification with this payload to start the app.
+            if (Environment.GetEnvironmentVariable("LANLALOR_PUSH_OPENED") is { Length: > 0 } push)
+                CrossFirebasePushNotification.RaiseNotificationOpened(push.Split(',').Select(p => p.Split('=', 2)).ToDictionary(p => p[0].Trim(), p => (object)p[1].Trim()));
             var phone = Start();
             phone.QuitRequested += (s, e) => Environment.Exit(0);
             Console.WriteLine(phone.Execute("screen"));

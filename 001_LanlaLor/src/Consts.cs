@@ -5,13 +5,14 @@ namespace LanlaLor;
 public class Consts
 {
     /// <summary>
-    /// Base server address with no trailing slash. The thumbnail templates below repeat this host
-    /// in full, so changing it here does not move them.
+    /// Base server address with no trailing slash. The thumbnail templates below are built on it.
     /// </summary>
     public static readonly string ApiUrl = System.Environment.GetEnvironmentVariable("LANLALOR_API_URL") ?? "https://erp.example";
     public const string CompanyName = "Northfield Club";
     public const string SchoolType = "Football";
     public const string SchoolWebSite = "https://school.example/";
+    // The school portal (skills card); LANLALOR_API_URL points it at the same server as ApiUrl.
+    public static readonly string PortalUrl = System.Environment.GetEnvironmentVariable("LANLALOR_API_URL") ?? "https://portal.example";
     public const string AppStoreUrl = "https://apps.apple.com/us/app/sample-school/id0000000000";
     public const string GooglePlayUrl = "https://play.google.com/store/apps/details?id=com.example.schoolapp";
     public const FirebaseProjType FirebaseProj = FirebaseProjType.DravaRex;
@@ -69,8 +70,8 @@ public class Consts
     /// <summary>
     /// Format template: {0} takes the child id. UserThumbnail below takes a user id the same way.
     /// </summary>
-    public static readonly string ChildThumbnail = "https://erp.example/api/ru/ClientApplication/v1/Thumb?childId={0}";
-    public static readonly string UserThumbnail = "https://erp.example/api/ru/ClientApplication/v1/Thumb?userId={0}";
+    public static readonly string ChildThumbnail = ApiUrl + "/api/ru/ClientApplication/v1/Thumb?childId={0}";
+    public static readonly string UserThumbnail = ApiUrl + "/api/ru/ClientApplication/v1/Thumb?userId={0}";
     public static readonly string InsuranceOfferUrl = "https://www.goprotect.ru/doc/ofertaNS.pdf";
     public static readonly string InsuranceLicenseUrl = "https://www.goprotect.ru/doc/uslovia.pdf";
 
