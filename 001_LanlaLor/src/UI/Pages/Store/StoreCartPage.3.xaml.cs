@@ -1,9 +1,7 @@
 using System.Windows.Input;
 using LanlaLor.DAL.DataObjects;
 using LanlaLor.DAL.DataObjects.Store;
-using LanlaLor.UI.Pages.Store.StoreItem;
 using LanlaLor.UI.Styles;
-using LanlaLor.UI.Utils;
 using LanlaLor.ViewModels;
 using LanlaLor.ViewModels.Store;
 using FFImageLoading.Forms;
@@ -14,6 +12,7 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
+using Style = Xamarin.Forms.Style;
 
 namespace LanlaLor.UI.Pages.Store
 {
@@ -23,18 +22,12 @@ namespace LanlaLor.UI.Pages.Store
         public StoreCartPage()
         {
             InitializeComponent();
-
-            // The page binds to a shared view model instance, so cart state outlives this page.
-            BindingContext = ViewModelsStore.StoreCartViewModel;
+            ListView.ItemTemplate = new DataTemplate(CreateCartItemCell);
         }
 
         protected override void OnAppearing()
         {
             base.OnAppearing();
-
-            // Refreshes the cart every time the page appears, so changes made elsewhere, such as
-            // on item details, show up on return.
-            ViewModelsStore.StoreCartViewModel.UpdateCommandInvoke();
         }
 
         private ViewCell CreateCartItemCell()
@@ -90,9 +83,9 @@ namespace LanlaLor.UI.Pages.Store
             // missing list leaves no blank gap in the card.
             characteristics.SetBinding(VisualElement.IsVisibleProperty,
                 new Binding("ItemCharacteristicValues", converter: Converters.Converters.CheckArrayHasItem));
-            // Each characteristic value is built from CreateCharacteristicValueView, defined in
+            // Each characteristic value is built from CreateCharacteristicValueLabel, defined in
             // the other part of this partial class.
-            BindableLayout.SetItemTemplate(characteristics, new DataTemplate(CreateCharacteristicValueView));
+            BindableLayout.SetItemTemplate(characteristics, new DataTemplate(CreateCharacteristicValueLabel));
 
             var quantityValue = new Label
             {

@@ -1,13 +1,11 @@
 using LanlaLor.DAL.DataObjects;
 using LanlaLor.DAL.DataObjects.Store;
-using LanlaLor.DAL.Services;
 using Xamarin.CommunityToolkit.Converters;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace LanlaLor.UI.Pages.Store
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
 
 
     public partial class StoreCartPage : BasePage

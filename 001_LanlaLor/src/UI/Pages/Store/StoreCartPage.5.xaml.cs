@@ -2,7 +2,6 @@ using LanlaLor.DAL.DataObjects.Store;
 using LanlaLor.Helpers;
 using LanlaLor.UI.Controls;
 using LanlaLor.UI.Converters;
-using LanlaLor.UI.Pages.Financial;
 using LanlaLor.UI.Styles;
 using LanlaLor.ViewModels.Store;
 using Syncfusion.Licensing;
@@ -12,7 +11,6 @@ using Xamarin.Forms.Xaml;
 
 namespace LanlaLor.UI.Pages.Store
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class StoreCartPage : BasePage
     {
         /// <summary>
