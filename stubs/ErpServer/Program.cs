@@ -9,6 +9,7 @@
 //   GET  /test/reset-code?phone=      the last SMS code sent for a password reset
 //   POST /test/token-life?hours=N     lifetime of tokens issued from now on (default 14 days)
 //   POST /test/child/{id}?confirmedData=False   set a child's ConfirmedData
+//   POST /test/franchisee/{id}?offlineOnly=True  the shop takes orders without online payment (cart: "Отправить заявку на покупку")
 // Payment pages: GET /pay/{id}?… redirects to /pay/{id}/Fail unless /test/pay marked it paid (then /pay/{id}/Success).
 using System.Globalization;
 using System.Security.Cryptography;
@@ -1080,7 +1081,7 @@ class Api(Store s)
         }
         if (Has("currentId"))
             return Ok(Cart.Any() ? new JsonArray(new JsonObject
-            { ["InventoryId"] = I(f["InventoryId"]), ["TotalOrdersCost"] = Money(Total(Cart)), ["Orders"] = Arr(Cart.Select(OrderJson)), ["CanBeOrderedOnline"] = true, ["DisplayItemsColorWarning"] = false }) : new JsonArray());
+            { ["InventoryId"] = I(f["InventoryId"]), ["TotalOrdersCost"] = Money(Total(Cart)), ["Orders"] = Arr(Cart.Select(OrderJson)), ["CanBeOrderedOnline"] = !B(f["OfflineOnly"]), ["DisplayItemsColorWarning"] = false }) : new JsonArray());
         var item = s.ById("Items", Qi("itemId"));
         if (Has("itemId", "inventoryId"))
         {
@@ -1148,9 +1149,9 @@ class Api(Store s)
         }
         if (Has("paymentId"))
         {
-            var lines = Cart.Where(o => I(o["PaymentId"]) == Qi("paymentId")).ToList();
+            var lines = s.All("Orders").Where(o => I(o["UserId"]) == Uid && I(o["PaymentId"]) == Qi("paymentId")).ToList();
             if (lines.Count == 0) return NotFound;
-            foreach (var o in lines) o["IsBeingProcessedByPaymentSystem"] = true;
+            foreach (var o in lines.Where(o => B(o["InCart"]))) o["IsBeingProcessedByPaymentSystem"] = true;
             return Done;
         }
         var b = Body.AsObject();
@@ -1203,6 +1204,11 @@ class Api(Store s)
             case "GET store": return Ok(C(s.Db));
             case "GET reset-code": return s.ResetCodes.TryGetValue(Digits(Q("phone")), out var code) ? Ok(code) : NotFound;
             case "POST token-life": s.TokenLife = TimeSpan.FromHours(Qd("hours")); return Done;
+            case "POST franchisee":
+                var f = s.ById("Franchisees", parts.Length > 2 && long.TryParse(parts[2], out var fid) ? fid : -1, "FranchiseeId");
+                if (f == null) return NotFound;
+                f["OfflineOnly"] = Qb("offlineOnly");
+                return Ok(C(f));
             case "POST child":
                 var c = s.ById("Children", parts.Length > 2 && long.TryParse(parts[2], out var cid) ? cid : -1);
                 if (c == null) return NotFound;
