@@ -4,6 +4,7 @@ using HeadlessPlatform;
 using LanlaLor.Helpers.DependencyService;
 using LanlaLor.Services;
 using LanlaLor.Services.Localization;
+using LanlaLor.UI.Controls;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 
@@ -25,6 +26,9 @@ namespace LanlaLor.Headless
             {
                 overlays = true;
                 phone.AddOverlay(() => DialogService.Loading == null ? null : "loading: " + DialogService.Loading);
+                // The IXRITORWebView renderer's part: its page is loaded with the auth token.
+                phone.WebRequestHeaders = web => web is IXRITORWebView x && x.CustomHeaderValue != null
+                    ? new[] { new System.Collections.Generic.KeyValuePair<string, string>("Authorization", "Bearer " + x.CustomHeaderValue) } : null;
                 DialogService.Print = line => { Console.WriteLine(line); if (line.StartsWith("toast")) phone.Notice(line, TimeSpan.FromSeconds(5)); };
             }
             phone.Load(() => new App());

@@ -136,6 +136,8 @@ class Api(Store s)
             "GET v1/deposit" => Ok(Arr(s.All("Deposits").Where(x => L(x["ChildId"]) == Ql("childId") && Child(Ql("childId")) != null).Select(x => Pick(x, "SchoolsName", "FranchiseId", "Sum")))),
             "GET ca/subscriptionprice" => SubscriptionPrices(),
             "POST ca/payment" => SubscriptionPayment(),
+            // The web form of a new subscription's payment (IXRITORSubscriptionPay): it sends the web view on to the payment page.
+            "GET v1/payment/opensubmitforminwebview" => SubscriptionForm(SubscriptionPayment()),
             "GET v1/donate" => Donations(),
             "POST v1/payment" => DonatePayment(),
             "GET v1/lessonplan" when Has("lessonId") => s.ById("Lessons", Ql("lessonId")) is { } l && B(l["HasPlan"]) ? Ok(PlanJson(l)) : NotFound,
@@ -549,6 +551,8 @@ class Api(Store s)
         return Ok(PaymentDetails(NewPayment("subscription", Dbl(price["Price"]!["Sum"]), new JsonObject
         { ["ChildId"] = I(c["Id"]), ["GroupId"] = Qi("groupId"), ["PriceId"] = Qi("priceId"), ["StartDate"] = Q("startDate"), ["Month"] = Q("month"), ["Type"] = Qi("type") })));
     }
+
+    R SubscriptionForm(R r) => r.Status == 200 ? new(302, Location: baseUrl + r.Json["ShopUrl"]!.GetValue<string>()[1..]) : r;
 
     R Donations()
     {

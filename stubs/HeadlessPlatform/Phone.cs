@@ -56,6 +56,8 @@ namespace HeadlessPlatform
         public Size ScreenSize { get; } = new Size(360, 640);
         /// <summary>For tests: called for each new dialog; a non-null result answers it at once (as `answer` would).</summary>
         public Func<HeadlessDialog, string> AutoAnswer { get; set; }
+        /// <summary>For the head (a renderer's custom headers): headers a WebView sends with the first request of each load.</summary>
+        public Func<WebView, IEnumerable<KeyValuePair<string, string>>> WebRequestHeaders { get; set; }
         public IReadOnlyList<HeadlessDialog> Dialogs { get { lock (_dialogs) return _dialogs.ToList(); } }
         public IReadOnlyList<string> OpenedUris { get { lock (_opened) return _opened.ToList(); } }
         public IReadOnlyList<Exception> Errors { get { lock (_errors) return _errors.ToList(); } }
@@ -608,7 +610,10 @@ namespace HeadlessPlatform
                     string html;
                     try
                     {
-                        using (var response = await state.Client.GetAsync(url))
+                        var request = new HttpRequestMessage(HttpMethod.Get, url);
+                        if (hop == 0) foreach (var header in WebRequestHeaders?.Invoke(web) ?? Enumerable.Empty<KeyValuePair<string, string>>())
+                            request.Headers.TryAddWithoutValidation(header.Key, header.Value);
+                        using (var response = await state.Client.SendAsync(request))
                         {
                             if (version != state.Version) return;
                             var location = response.Headers.Location;

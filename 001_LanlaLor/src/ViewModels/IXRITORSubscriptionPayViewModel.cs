@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using LanlaLor.Controls.Alerts;
-using LanlaLor.Models;
 using System.Text;
 using System.Threading.Tasks;
 using LanlaLor.DAL.DataObjects;
 using LanlaLor.Helpers;
 using LanlaLor.UI.Controls;
-using LanlaLor.Views;
 using GroupObject = LanlaLor.DAL.DataObjects.GroupObject;
 using System.Windows.Input;
 

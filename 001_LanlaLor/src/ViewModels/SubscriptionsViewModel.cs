@@ -12,7 +12,6 @@ using LanlaLor.Services.Localization;
 using LanlaLor.UI.Converters;
 using LanlaLor.UI.Pages;
 using Rg.Plugins.Popup.Services;
-using Xamarin.CommunityToolkit.Helpers;
 
 namespace LanlaLor.ViewModels
 {

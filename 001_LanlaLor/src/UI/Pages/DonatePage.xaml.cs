@@ -1,10 +1,5 @@
-using LanlaLor.Services.Donate;
-using LanlaLor.State;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using LanlaLor.Models;
-using LanlaLor.UI.ViewModels;
-using LanlaLor.DependencyService;
 
 namespace LanlaLor.UI.Pages
 {

@@ -1,7 +1,6 @@
 using System;
 using LanlaLor.Services.Localization;
 using LanlaLor.UI.Controls;
-using LanlaLor.UI.ViewModels;
 using LanlaLor.UI.Views.DefaultStates;
 using Microsoft.AppCenter.Crashes;
 using Xamarin.Forms;
@@ -9,9 +8,10 @@ using Xamarin.Forms.Xaml;
 
 namespace LanlaLor.UI.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SubscriptionsPage : BasePage
     {
+        private Grid MainGrid;
+
         /// <summary>
         /// Builds the page in code. The state container shows whichever condition matches the bound
         /// "State"; the "Normal" condition holds the list and button, added last after the empty,
@@ -81,7 +81,7 @@ namespace LanlaLor.UI.Pages
 
             var subscriptionsLayout = new StackLayout { VerticalOptions = LayoutOptions.FillAndExpand };
             subscriptionsLayout.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("CurrentChild.AllSubscriotions"));
-            BindableLayout.SetItemTemplate(subscriptionsLayout, new DataTemplate(LoadSubscriptionItemTemplate));
+            BindableLayout.SetItemTemplate(subscriptionsLayout, CreateSubscriptionTemplate());
 
             var scrollView = new ScrollView { Content = subscriptionsLayout };
             MainGrid.Children.Add(scrollView);

@@ -5,10 +5,10 @@ using FFImageLoading.Svg.Forms;
 using FFImageLoading.Transformations;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using Style = Xamarin.Forms.Style;
 
 namespace LanlaLor.UI.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SubscriptionsPage : BasePage
     {
         private DataTemplate CreateSubscriptionTemplate()

@@ -1,12 +1,5 @@
-using LanlaLor.BLL.Helpers;
-using LanlaLor.DAL.Models.Common.Child;
-using LanlaLor.DAL.Models.Subscriptions.StudentDashboard.SubscriptionsPaymentStatus;
-using LanlaLor.DAL.Models.Subscriptions.StudentDashboard.SubscriptionsPaymentStatusHistory;
-using LanlaLor.DAL.Services;
-using LanlaLor.Enums;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using SubscriptionInstallment = LanlaLor.DAL.Models.Subscriptions.ParentDashboard.SubscriptionPaymentStatus.SubscriptionInstallment;
 
 namespace LanlaLor.UI.Pages
 {
