@@ -4,7 +4,6 @@ using System.Linq;
 using LanlaLor.DAL.DataObjects;
 using LanlaLor.DAL.Enums;
 using LanlaLor.Helpers;
-using LanlaLor.Services;
 using LanlaLor.ViewModels;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -15,21 +14,15 @@ namespace LanlaLor.Tests
     // J18–J22, J51: subscriptions, visits, new subscription, payments, donations.
     public class SubscriptionsTests
     {
-        // Signs in and opens the child's subscriptions.
+        // Signs in and opens all the child's subscriptions from the child's card.
         static AppSession OpenSubscriptions()
         {
             var app = new AppSession();
             app.SignIn();
-            Go(app, PageNameEnum.Subscriptions);
+            app.WaitFor("Ближайшее занятие");
+            app.Tap("[ Абонементы ]");
             app.WaitFor("Купить абонемент");
             return app;
-        }
-
-        static void Go(AppSession app, PageNameEnum page, Dictionary<string, object> parameters = null)
-        {
-            app.Phone.WaitIdle();
-            app.Phone.Run(() => { SettingsService.CurrentChildId = 101; _ = BaseViewModel.NavigateToAsync(page, NavigationModeEnum.Normal, parameters); });
-            app.Phone.WaitIdle();
         }
 
         // Every page a web view of the app reaches, with the screen at that moment.
@@ -107,6 +100,25 @@ namespace LanlaLor.Tests
         }
 
         [Fact]
+        public void ThePaymentScreenWithoutAPriceShowsTheError()
+        {
+            using var app = OpenSubscriptions();
+            app.Tap("Купить абонемент");
+            app.WaitFor("Выберите тип абонемента");
+            // What "Buy" passes, less the price: the payment screen has nothing to pay for.
+            app.Phone.Run(() => BaseViewModel.NavigateToAsync(PageNameEnum.SubscriptionPay, NavigationModeEnum.Normal, new Dictionary<string, object>
+            {
+                ["CurrentGroup"] = new GroupObject { Id = 11, Name = "U-10 Север" },
+                ["Months"] = DateTime.Today,
+                ["StartDate"] = DateTime.Today,
+                ["CurrentChild"] = new ChildObject { Id = 101 },
+            }));
+            var screen = app.WaitFor("Не удалось загрузить данные");
+            Assert.Contains("== Покупка абонемента ==", screen);
+            Assert.DoesNotContain("Подтвердить", screen);
+        }
+
+        [Fact]
         public void AGroupWithoutPricesOffersTheSchoolsPhone()
         {
             using var app = OpenSubscriptions();
@@ -129,21 +141,21 @@ namespace LanlaLor.Tests
             app.Tap("Оплатить");
             Assert.Contains("2 400,00".Substring(2), app.WaitFor("Подтвердить"));
             app.Tap("Подтвердить");
-            LeftThePaymentPage(app);
+            // The bank's page answers unpaid; the app leaves the payment for the child's card.
+            app.WaitFor("Ближайшее занятие");
             Assert.Contains(pages, p => p.Url.EndsWith("/Fail") && p.Screen != null && p.Screen.Contains("Оплата не прошла"));
 
-            Go(app, PageNameEnum.Subscriptions);
+            app.Tap("[ Абонементы ]");
+            app.WaitFor("Купить абонемент");
             app.Tap("Оплатить");
             app.WaitFor("Подтвердить");
             app.Post("/test/pay/last");
             app.Tap("Подтвердить");
-            LeftThePaymentPage(app);
+            app.WaitFor("Ближайшее занятие");
             Assert.Contains(pages, p => p.Url.EndsWith("/Success") && p.Screen != null && p.Screen.Contains("Оплата прошла"));
-            Go(app, PageNameEnum.Subscriptions);
+            app.Tap("[ Абонементы ]");
             Assert.DoesNotContain("Абонемент выдан в долг", app.WaitFor("Купить абонемент"));
         }
-
-        static void LeftThePaymentPage(AppSession app) => app.Phone.WaitFor(s => !s.Contains("Подтвердить") && !s.Contains("web:"), TimeSpan.FromSeconds(20));
 
         [Fact]
         public void TheWebFormPaymentOpensItsFormAddressWithTheToken()
@@ -153,14 +165,14 @@ namespace LanlaLor.Tests
             app.WaitFor("Выберите тип абонемента");
             var pages = WatchWebPages(app);
             // Nothing in the app navigates here; the parameters are those its view model reads.
-            Go(app, PageNameEnum.IXRITORSubscriptionPay, new Dictionary<string, object>
+            app.Phone.Run(() => BaseViewModel.NavigateToAsync(PageNameEnum.IXRITORSubscriptionPay, NavigationModeEnum.Normal, new Dictionary<string, object>
             {
                 ["CurrentGroup"] = new GroupObject { Id = 11, Name = "U-10 Север" },
                 ["Months"] = DateTime.Today,
                 ["StartDate"] = DateTime.Today,
                 ["CurrentChild"] = new ChildObject { Id = 101 },
                 ["CurrentPrice"] = new SubscriptionPriceObject { Id = 2, SubscriptionType = SubscriptionType.Month },
-            });
+            }));
             // The form (sent with the sign-in token) started a payment and led to the payment page; the unpaid
             // result page of the school's service ends it and the app returns to the subscriptions.
             app.WaitFor("Купить абонемент");
@@ -175,8 +187,10 @@ namespace LanlaLor.Tests
         {
             using var app = new AppSession();
             app.SignIn();
+            app.WaitFor("Ближайшее занятие");
             var pages = WatchWebPages(app);
-            Go(app, PageNameEnum.Donate);
+            app.Phone.Menu();
+            app.Tap("Пожертвования");
             var screen = app.WaitFor("Пожертвовать");
             Assert.Contains("U-10 Север", screen);
             Assert.Contains("Смирнов Максим", screen);
