@@ -8,7 +8,7 @@
 //   GET  /test/store                  the whole store as JSON
 //   GET  /test/reset-code?phone=      the last SMS code sent for a password reset
 //   POST /test/token-life?hours=N     lifetime of tokens issued from now on (default 14 days)
-//   POST /test/child/{id}?confirmedData=False   set a child's ConfirmedData
+//   POST /test/child/{id}?confirmedData=False&groups=11,13   set a child's ConfirmedData / groups
 //   POST /test/franchisee/{id}?offlineOnly=True  the shop takes orders without online payment (cart: "Отправить заявку на покупку")
 // Payment pages: GET /pay/{id}?… redirects to /pay/{id}/Fail unless /test/pay marked it paid (then /pay/{id}/Success).
 using System.Globalization;
@@ -137,6 +137,8 @@ class Api(Store s)
             "GET v1/deposit" => Ok(Arr(s.All("Deposits").Where(x => L(x["ChildId"]) == Ql("childId") && Child(Ql("childId")) != null).Select(x => Pick(x, "SchoolsName", "FranchiseId", "Sum")))),
             "GET ca/subscriptionprice" => SubscriptionPrices(),
             "POST ca/payment" => SubscriptionPayment(),
+            // The web form of a new subscription's payment (IXRITORSubscriptionPay): it sends the web view on to the payment page.
+            "GET v1/payment/opensubmitforminwebview" => SubscriptionForm(SubscriptionPayment()),
             "GET v1/donate" => Donations(),
             "POST v1/payment" => DonatePayment(),
             "GET v1/lessonplan" when Has("lessonId") => s.ById("Lessons", Ql("lessonId")) is { } l && B(l["HasPlan"]) ? Ok(PlanJson(l)) : NotFound,
@@ -551,6 +553,8 @@ class Api(Store s)
         { ["ChildId"] = I(c["Id"]), ["GroupId"] = Qi("groupId"), ["PriceId"] = Qi("priceId"), ["StartDate"] = Q("startDate"), ["Month"] = Q("month"), ["Type"] = Qi("type") })));
     }
 
+    R SubscriptionForm(R r) => r.Status == 200 ? new(302, Location: baseUrl + r.Json["ShopUrl"]!.GetValue<string>()[1..]) : r;
+
     R Donations()
     {
         var c = Child(Qi("childId"));
@@ -652,7 +656,7 @@ class Api(Store s)
 
     R SetStar()
     {
-        if (s.ById("Coaches", Ql("coachId")) == null || Qi("stars") < 1 || Qi("stars") > 5) return Bad("No such coach or stars not 1..5");
+        if (s.ById("Coaches", Ql("coachId")) == null || Qi("stars") < 1 || Qi("stars") > 10) return Bad("No such coach or stars not 1..10");
         var x = s.All("CoachStars").FirstOrDefault(x => I(x["ClientId"]) == Uid && L(x["CoachId"]) == Ql("coachId"));
         if (x == null)
         {
@@ -1212,7 +1216,8 @@ class Api(Store s)
             case "POST child":
                 var c = s.ById("Children", parts.Length > 2 && long.TryParse(parts[2], out var cid) ? cid : -1);
                 if (c == null) return NotFound;
-                c["ConfirmedData"] = Qb("confirmedData");
+                if (Has("confirmedData")) c["ConfirmedData"] = Qb("confirmedData");
+                if (Has("groups")) c["Groups"] = new JsonArray(Q("groups").Split(',', StringSplitOptions.RemoveEmptyEntries).Select(g => (JsonNode)long.Parse(g)).ToArray());
                 return Ok(C(c));
         }
         return NotFound;
