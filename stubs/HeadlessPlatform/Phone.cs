@@ -646,7 +646,9 @@ namespace HeadlessPlatform
             var title = Regex.Match(html, @"<title[^>]*>(.*?)</title>", RegexOptions.IgnoreCase | RegexOptions.Singleline);
             state.Title = title.Success ? WebUtility.HtmlDecode(title.Groups[1].Value).Trim() : null;
             state.Links = Regex.Matches(html, @"<a\s[^>]*href\s*=\s*[""']([^""']+)[""'][^>]*>(.*?)</a>", RegexOptions.IgnoreCase | RegexOptions.Singleline)
-                .Select(m => (Squash(m.Groups[2].Value), WebUtility.HtmlDecode(m.Groups[1].Value))).ToList();
+                .Select(m => (Squash(m.Groups[2].Value), WebUtility.HtmlDecode(m.Groups[1].Value)))
+                .Concat(Regex.Matches(html, @"<iframe\s[^>]*src\s*=\s*[""']([^""']+)[""']", RegexOptions.IgnoreCase) // embedded frames (a video player) show as links to what they load
+                    .Select(m => ("frame", WebUtility.HtmlDecode(m.Groups[1].Value)))).ToList();
             var body = Regex.Replace(html, @"<(script|style|title|head)[^>]*>.*?</\1>", " ", RegexOptions.IgnoreCase | RegexOptions.Singleline);
             state.Text = Squash(body);
         }

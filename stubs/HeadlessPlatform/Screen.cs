@@ -206,6 +206,9 @@ namespace HeadlessPlatform
                 case Switch sw:
                     Act(d, "switch: " + (sw.IsToggled ? "on" : "off"), () => sw.IsToggled = !sw.IsToggled, on);
                     return;
+                case RadioButton rb:
+                    Act(d, $"radio ({(rb.IsChecked ? "x" : " ")}) {rb.Content}".TrimEnd(), () => rb.IsChecked = true, on);
+                    return;
                 case CheckBox cb:
                     Act(d, $"checkbox [{(cb.IsChecked ? "x" : " ")}]", () => cb.IsChecked = !cb.IsChecked, on);
                     return;
@@ -289,6 +292,11 @@ namespace HeadlessPlatform
                     tap, on, s => value.SetValue(view, double.Parse(s, CultureInfo.InvariantCulture)));
                 return true;
             }
+            if (text == null && type.GetProperty("Source")?.GetValue(view) is object source && (source is string || source is Uri))
+            {
+                Line(d, $"{type.Name}: {source}");
+                return true;
+            }
             if (text == null) return false;
             if (tap != null) Act(d, text, tap, on);
             else Line(d, text);
@@ -349,7 +357,7 @@ namespace HeadlessPlatform
         {
             var items = iv.ItemsSource?.Cast<object>().ToList() ?? new List<object>();
             var views = _itemViews.GetOrCreateValue(iv);
-            foreach (var key in views.Keys.Where(k => !items.Contains(k)).ToList())
+            foreach (var key in views.Keys.Where(k => !items.Contains(k == NullItem ? null : k)).ToList())
             {
                 iv.RemoveLogicalChild(views[key]);
                 views.Remove(key);
@@ -425,11 +433,14 @@ namespace HeadlessPlatform
             return content as View ?? (content as ViewCell)?.View;
         }
 
+        static readonly object NullItem = new object();
+
         View ItemView(ItemsView iv, object item)
         {
-            if (item == null) return null;
+            // A null item (e.g. a carousel's closing card) is drawn by the template with no binding context, as a phone does.
+            if (item == null && iv.ItemTemplate == null) return null;
             var views = _itemViews.GetOrCreateValue(iv);
-            if (!views.TryGetValue(item, out var view))
+            if (!views.TryGetValue(item ?? NullItem, out var view))
             {
                 view = iv.ItemTemplate == null ? new Label { Text = item.ToString() } : Content(iv.ItemTemplate, item, iv);
                 if (view != null)
@@ -437,7 +448,7 @@ namespace HeadlessPlatform
                     view.BindingContext = item;
                     iv.AddLogicalChild(view);
                 }
-                views[item] = view;
+                views[item ?? NullItem] = view;
             }
             return view;
         }

@@ -30,6 +30,7 @@ namespace LanlaLor.ViewModels
         public ICommand ItemAppearingCommand => MakeRelayCommand(ItemAppearingAction);
         public bool IsBusy { get; set; }
         public ObservableCollection<HomeworkObject> Homework { get => Get<ObservableCollection<HomeworkObject>>(); set => Set(value); }
+        public List<HomeworkObject> Homeworks => Homework?.ToList();
         private async Task ItemAppearingAction(object obj)
         {
             if (obj is ItemVisibilityEventArgs event_args)

@@ -57,5 +57,7 @@ namespace LanlaLor.DAL.DataObjects
         public List<UploadedFilesFullInfoObject> VideosFullInfo { get; set; }
         
         public List<string> Comments { get; set; }
+
+        public bool HomeworkListItemVisible { get; set; }
     }
 }

@@ -5,6 +5,14 @@ namespace LanlaLor.UI.Controls
 {
     public class HtmlWebViewer : WebView
     {
+        public HtmlWebViewer()
+        {
+            // Hands the page's view model this view's own back/forward and where it can go after each page.
+            GoBackAction = GoBack;
+            GoForwardAction = GoForward;
+            Navigated += (s, e) => { IsCanGoBack = CanGoBack; IsCanGoForward = CanGoForward; CurrentUrl = e.Url; };
+        }
+
         /// <summary>
         /// Defaults to the empty string rather than null, so bindings read a string before any
         /// value is set.

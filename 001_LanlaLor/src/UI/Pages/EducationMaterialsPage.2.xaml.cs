@@ -3,7 +3,6 @@ using LanlaLor.Services.Localization;
 using LanlaLor.UI.Controls;
 using LanlaLor.UI.DataTemplateSelectors.EducationMaterials;
 using LanlaLor.UI.Styles;
-using LanlaLor.UI.ViewModels.EducationMaterials;
 using LanlaLor.UI.Views.DefaultStates;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -14,6 +13,8 @@ namespace LanlaLor.UI.Pages
 {
 	public partial class EducationMaterialsPage : BasePage
 	{
+		private StackLayout MainGrid;
+
 		/// <summary>
 		/// Builds the page in code: template selector resources first, then a state container whose
 		/// "Normal" condition shows the school picker above the materials list.
@@ -71,6 +72,9 @@ namespace LanlaLor.UI.Pages
 			var normalCondition = new StateCondition { State = "Normal" };
 
 			var mainGrid = new StackLayout { StyleId = "MainGrid" };
+			var nameScope = new NameScope();
+			NameScope.SetNameScope(this, nameScope);
+			((INameScope)nameScope).RegisterName("MainGrid", mainGrid);
 			mainGrid.Resources = styleDictionary;
 			MainGrid = mainGrid;
 

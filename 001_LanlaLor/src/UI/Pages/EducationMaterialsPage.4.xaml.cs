@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace LanlaLor.UI.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class EducationMaterialsPage : BasePage
     {
         /// <summary>
@@ -21,7 +20,7 @@ namespace LanlaLor.UI.Pages
             return Application.Current.Resources[key];
         }
 
-        private object LoadDataTemplate()
+        internal object LoadDataTemplate()
         {
             // The factory runs once for every row the list materialises. Each call builds a fresh
             // visual tree, so no control is shared between rows.

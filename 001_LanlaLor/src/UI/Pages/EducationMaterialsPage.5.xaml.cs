@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace LanlaLor.UI.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     [XamlFilePath("UI\\Pages\\EducationMaterialsPage.xaml")]
     public partial class EducationMaterialsPage : BasePage
     {

@@ -1,13 +1,3 @@
-using LanlaLor.BLL.Models.Responses.Material;
-using LanlaLor.BLL.ViewModels.Deskboard;
-using LanlaLor.BLL.ViewModels.Discussion;
-using LanlaLor.BLL.ViewModels.Homework;
-using LanlaLor.BLL.ViewModels.ModuleMaterial;
-using LanlaLor.UI.Pages.ModuleBaseViews.Deskboard;
-using LanlaLor.UI.Pages.ModuleBaseViews.Discussion;
-using LanlaLor.UI.Pages.ModuleBaseViews.Homework;
-using LanlaLor.UI.Pages.ModuleBaseViews.ModuleMaterialPages;
-using Syncfusion.SfTabView;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

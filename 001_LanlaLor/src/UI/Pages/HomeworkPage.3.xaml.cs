@@ -1,8 +1,6 @@
 using LanlaLor.DAL.DataObjects;
-using LanlaLor.Models.Internal;
 using LanlaLor.Services;
 using LanlaLor.Services.Localization;
-using LanlaLor.Services.Permissions;
 using LanlaLor.UI.Controls;
 using LanlaLor.UI.Converters;
 using LanlaLor.UI.Helpers;
@@ -15,19 +13,13 @@ using Xamarin.Forms.Xaml;
 
 namespace LanlaLor.UI.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomeworkPage : BasePage
     {
-        public HomeworkPage()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Row template for an uploaded homework file: a tappable title and a separator
         /// that is hidden after the last file.
         /// </summary>
-        private DataTemplate CreateUploadedFileTemplate()
+        private DataTemplate CreateUploadedFileTemplate(Frame HomeworkFrame)
         {
             // The factory runs once per row, so each row gets its own converter and tap
             // recognizer.

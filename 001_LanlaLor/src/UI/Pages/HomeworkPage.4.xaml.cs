@@ -1,8 +1,5 @@
 using LanlaLor.DAL.DataObjects;
 using LanlaLor.Services.Localization;
-using LanlaLor.Services.Logic;
-using LanlaLor.Services.LogOut;
-using LanlaLor.Services.Settings;
 using LanlaLor.UI.Converters;
 using LanlaLor.UI.Styles;
 using LanlaLor.ViewModels;
@@ -14,25 +11,14 @@ using Xamarin.Forms.Xaml;
 
 namespace LanlaLor.UI.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomeworkPage : BasePage
     {
-
-        public HomeworkPage()
-        {
-            // The view model is created before InitializeComponent.
-            _viewModel = new HomeworkViewModel();
-            InitializeComponent();
-            // Subscribes for as long as the push plugin's Current instance holds this page;
-            // nothing in this class removes the handler.
-            CrossFirebasePushNotification.Current.OnNotificationReceived += OnNotificationReceived;
-        }
 
         /// <summary>
         /// Builds each attached-file entry in code: a tappable title that selects the file, a cross
         /// that deletes it, and a divider below.
         /// </summary>
-        private DataTemplate CreateUploadedFileTemplate()
+        private DataTemplate CreateClientFileTemplate(Frame HomeworkFrame)
         {
             return new DataTemplate(() =>
             {

@@ -1,23 +1,10 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using LanlaLor.Common;
-using LanlaLor.BL.Utils;
-
 namespace LanlaLor.UI.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomeworkPage : BasePage
     {
-        public HomeworkPage()
-        {
-            // InitializeComponent runs before PageName is set, so the XAML-built controls exist
-            // first.
-            InitializeComponent();
-
-            PageName = PageNames.HomeworkPage;
-        }
-
         private DataTemplate CreateTextItemTemplate()
         {
             return new DataTemplate(() =>

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using LanlaLor.Services.Localization;
 using LanlaLor.UI.Converters.ConverterObject;
 using LanlaLor.UI.Helpers;
-using LanlaLor.UI.Pages.Base;
 using LanlaLor.UI.Styles;
 using LanlaLor.ViewModels;
 using FFImageLoading.Svg.Forms;
@@ -12,10 +11,10 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ValueConverters = LanlaLor.UI.Converters.Converters;
+using Style = Xamarin.Forms.Style;
 
 namespace LanlaLor.UI.Pages
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class HomeworkPage : BasePage
 	{
 		protected override void OnBindingContextChanged()
@@ -185,7 +184,7 @@ namespace LanlaLor.UI.Pages
 			materialsList.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("UploadedFilesFullInfo"));
 			materialsList.SetBinding(VisualElement.IsVisibleProperty, new Binding("UploadedFilesFullInfo", converter: ValueConverters.CheckArrayHasItem));
 			// Each entry in the collection is laid out with the material-file template.
-			BindableLayout.SetItemTemplate(materialsList, new DataTemplate(LoadMaterialFileTemplate));
+			BindableLayout.SetItemTemplate(materialsList, CreateUploadedFileTemplate(frame));
 			details.Children.Add(materialsList);
 
 			var clientFilesLabel = new Label { Text = Translate("Pages_Homework_Client_UploadFiles"), TextColor = Color.Black };
@@ -195,7 +194,7 @@ namespace LanlaLor.UI.Pages
 			var clientFilesList = new StackLayout { BackgroundColor = MainStyle.WhiteColor };
 			clientFilesList.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("UploadedByClientFilesFullInfo"));
 			clientFilesList.SetBinding(VisualElement.IsVisibleProperty, new Binding("UploadedByClientFilesFullInfo", converter: ValueConverters.CheckArrayHasItem));
-			BindableLayout.SetItemTemplate(clientFilesList, new DataTemplate(LoadClientFileTemplate));
+			BindableLayout.SetItemTemplate(clientFilesList, CreateClientFileTemplate(frame));
 			details.Children.Add(clientFilesList);
 
 			var commentsLabel = new Label { Text = Translate("Pages_Homework_TeacherComment"), TextColor = Color.Black };
@@ -205,7 +204,7 @@ namespace LanlaLor.UI.Pages
 			var commentsList = new StackLayout { BackgroundColor = MainStyle.WhiteColor, VerticalOptions = LayoutOptions.StartAndExpand };
 			commentsList.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("Comments"));
 			commentsList.SetBinding(VisualElement.IsVisibleProperty, new Binding("Comments", converter: ValueConverters.CheckArrayHasItem));
-			BindableLayout.SetItemTemplate(commentsList, new DataTemplate(LoadCommentTemplate));
+			BindableLayout.SetItemTemplate(commentsList, CreateTextItemTemplate());
 			details.Children.Add(commentsList);
 
 			content.Children.Add(details);
