@@ -1,13 +1,11 @@
 using LanlaLor.DAL.DataObjects;
-using LanlaLor.DTO;
-using LanlaLor.UI.Pages.Modal;
+using LanlaLor.Services.Localization;
 
 using Xamarin.CommunityToolkit.Converters;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace LanlaLor.UI.Pages {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SchoolInfoPage : BasePage {
 
         private View CreateSchoolInfoView() {
@@ -23,15 +21,18 @@ namespace LanlaLor.UI.Pages {
             // The documents list collapses when Docs is null or has no items, leaving no empty gap
             // in the layout.
             docsList.SetBinding(VisualElement.IsVisibleProperty, nameof(SchoolObject.Docs), converter: notEmpty);
+            docsList.ItemTemplate = CreateDocTemplate();
 
             var addressLabel = new Label();
             addressLabel.SetBinding(Label.TextProperty, nameof(SchoolObject.Address));
+            AddTap(addressLabel, "YandexTaxiCommand", ".");
 
             var contactsSection = new StackLayout {
                 Children = {
-                    CreateField("Phone", nameof(SchoolObject.ContactPhone), notEmpty, true),
-                    CreateField("VK", nameof(SchoolObject.UrlToVk), notEmpty, true),
-                    CreateField("OK", nameof(SchoolObject.UrlToOk), notEmpty, true)
+                    AddTap(CreateField("Phone", nameof(SchoolObject.ContactPhone), notEmpty, true), "CallCommand", nameof(SchoolObject.ContactPhone)),
+                    AddTap(CreateField("VK", nameof(SchoolObject.UrlToVk), notEmpty, true), "OpenUrlCommand", nameof(SchoolObject.UrlToVk)),
+                    AddTap(CreateField("OK", nameof(SchoolObject.UrlToOk), notEmpty, true), "OpenUrlCommand", nameof(SchoolObject.UrlToOk)),
+                    AddTap(CreateField("E-mail", nameof(SchoolObject.ManagerEmail), notEmpty, true), "EmailCommand", nameof(SchoolObject.ManagerEmail))
                 }
             };
             // Binding the context to "." re-binds each section to the page's own context, so the
@@ -62,10 +63,29 @@ namespace LanlaLor.UI.Pages {
                         addressLabel,
                         contactsSection,
                         legalSection,
-                        idLabel
+                        idLabel,
+                        AddTap(new Button { Text = Tx.T("Pages_School_Partners_Title") }, "OpenSchoolPartnersCommand", nameof(SchoolObject.Id)),
+                        AddTap(new Button { Text = Tx.T("Pages_SchoolInfo_WebSite") }, "OpenSchoolWebSiteCommand", ".")
                     }
                 }
             };
+        }
+
+        /// <summary>
+        /// Binds a tap (a button's click) on view to the page view model's command, with parameter bound on the row's school.
+        /// </summary>
+        private View AddTap(View view, string command, string parameter) {
+            var source = new Binding("BindingContext." + command, source: MainGrid);
+            if (view is Button button) {
+                button.SetBinding(Button.CommandProperty, source);
+                button.SetBinding(Button.CommandParameterProperty, parameter);
+                return view;
+            }
+            var tap = new TapGestureRecognizer();
+            tap.SetBinding(TapGestureRecognizer.CommandProperty, source);
+            tap.SetBinding(TapGestureRecognizer.CommandParameterProperty, parameter);
+            view.GestureRecognizers.Add(tap);
+            return view;
         }
 
         /// <summary>

@@ -1,11 +1,9 @@
 using Xamarin.Essentials;
-using Xamarin.CommunityToolkit.Extensions;
 using LanlaLor.UI.Styles;
 using LanlaLor.UI.Views.DefaultStates;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using LanlaLor.DAL.DataObjects;
-using LanlaLor.UI.Pages.StudentProfiles;
 
 namespace LanlaLor.UI.Pages
 {
@@ -47,7 +45,7 @@ namespace LanlaLor.UI.Pages
                     {
                         var icDoc = new FFImageLoading.Svg.Forms.SvgCachedImage()
                         {
-                            Source = new FFImageLoading.Forms.ImageSourceConverter().ConvertFromInvariantString("resource://LanlaLor.Resources.file-contract-solid.svg"),
+                            Source = (ImageSource)new FFImageLoading.Forms.ImageSourceConverter().ConvertFromInvariantString("resource://LanlaLor.Resources.file-contract-solid.svg"),
                             HeightRequest = 20,
                             HorizontalOptions = LayoutOptions.Center,
                             VerticalOptions = LayoutOptions.Center,

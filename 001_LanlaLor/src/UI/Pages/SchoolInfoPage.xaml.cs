@@ -15,6 +15,7 @@ namespace LanlaLor.UI.Pages
             // Builds the compiled XAML tree; MainGrid and the state views exist only after this
             // call.
             InitializeComponent();
+            SchoolsList.ItemTemplate = new DataTemplate(() => new ViewCell { View = CreateSchoolInfoView() });
         }
     }
 }

@@ -1,10 +1,6 @@
 using System;
-using LanlaLor.DAL.Client;
-using LanlaLor.Infrastructure;
 using LanlaLor.Services;
-using LanlaLor.Services.Key_Storage;
 using LanlaLor.Services.Localization;
-using LanlaLor.Services.UserDialogs;
 using LanlaLor.UI.Styles;
 using LanlaLor.ViewModels;
 using FFImageLoading.Svg.Forms;
@@ -15,9 +11,9 @@ using Plugin.Connectivity;
 using Plugin.Settings;
 using Rg.Plugins.Popup.Extensions;
 using Syncfusion.Licensing;
-using Syncfusion.SfTabView.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using Style = Xamarin.Forms.Style;
 
 namespace LanlaLor.UI.Pages
 {
