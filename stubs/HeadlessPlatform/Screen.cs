@@ -260,6 +260,14 @@ namespace HeadlessPlatform
         {
             var type = view.GetType();
             var text = type.GetProperty("Text")?.PropertyType == typeof(string) ? (string)type.GetProperty("Text").GetValue(view) : null;
+            if (type.GetProperty("Pins")?.GetValue(view) is System.Collections.IEnumerable pins) // a map: its pins, the selected one marked
+            {
+                var selected = type.GetProperty("SelectedPin")?.GetValue(view);
+                Line(d, "map");
+                foreach (var pin in pins)
+                    Line(d + 1, $"pin {pin.GetType().GetProperty("Label")?.GetValue(pin)} | {pin.GetType().GetProperty("Address")?.GetValue(pin)}{(Equals(pin, selected) ? " (selected)" : "")}");
+                return true;
+            }
             var command = type.GetProperty("Command")?.GetValue(view) as ICommand;
             var check = type.GetProperty("IsChecked");
             var value = type.GetProperty("Value");

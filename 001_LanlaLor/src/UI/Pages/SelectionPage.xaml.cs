@@ -90,6 +90,7 @@ namespace LanlaLor.UI.Pages {
 			tests.Children.Add (form);
 			form = tests;
 
+			form.Children.Add (new Label { Text = Translate ("Pages_Selection_Delegates") });
 			form.Children.Add (ListView);
 			Command (Translate ("Pages_Selection_AddDelegate"), nameof (SelectionViewModel.AddDelegateCommand));
 
