@@ -25,6 +25,14 @@ namespace LanlaLor.Tests
             else
                 Http.PostAsync(server.Url + "/test/reset", null).Result.EnsureSuccessStatusCode();
             DeviceStandIn.Folder = Directory.CreateTempSubdirectory("lanlalor-device-").FullName;
+            DeviceStandIn.PickedFiles.Clear();
+            var phone = HeadlessPhone.Current;
+            if (phone != null)
+            {
+                // What an earlier test left open on the shared phone is dismissed.
+                phone.AutoAnswer = null;
+                while (phone.Dialogs.Count > 0) phone.Back();
+            }
             beforeStart?.Invoke();
             Phone = Headless.Program.Start();
         }
