@@ -93,6 +93,13 @@ namespace LanlaLor.Tests
             app.WaitFor("Подробности на сайте.");
             app.Tap("Подробнее");
             Until(() => DeviceStandIn.Opened.Contains("browser: https://school.example/tournament"));
+            app.Phone.Back();
+
+            // A homework link opens the child's homework in place of the list.
+            app.Tap("Новое домашнее задание");
+            app.WaitFor("Максиму задано");
+            app.Tap("Подробнее");
+            Assert.Contains("Жонглирование", app.WaitFor("== Домашние задания =="));
         }
 
         [Fact]
