@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
 
 namespace LanlaLor.Helpers
 {
@@ -23,6 +25,24 @@ namespace LanlaLor.Helpers
             }
 
             return ReturnDefault(out value);
+        }
+
+        /// <summary>
+        /// The attribute of type T on an enum member, or null.
+        /// </summary>
+        public static T GetAttributeOfType<T>(this Enum value) where T : Attribute
+        {
+            var member = value.GetType().GetField(value.ToString());
+            return member == null ? null : (T)Attribute.GetCustomAttribute(member, typeof(T));
+        }
+
+        /// <summary>
+        /// The enum member whose [Description] or name is the given text; default when none is.
+        /// </summary>
+        public static T GetValueFromDescription<T>(this string description) where T : Enum
+        {
+            return Enum.GetValues(typeof(T)).Cast<T>().FirstOrDefault(x =>
+                x.GetAttributeOfType<DescriptionAttribute>()?.Description == description || x.ToString() == description);
         }
 
         /// <summary>

@@ -15,7 +15,6 @@ using System.ComponentModel;
 using LanlaLor.UI.Helpers;
 using Color = Xamarin.Forms.Color;
 using LanlaLor.DAL.DataServices.Remote.RequestDto.Insurance;
-using LanlaLor.Messages;
 using LanlaLor.UI;
 using LanlaLor.UI.Styles;
 using LanlaLor.Services;
@@ -95,7 +94,7 @@ namespace LanlaLor.ViewModels.Insurance
 
                 // The yearly policy has a fixed end, so moving the start also moves the end to
                 // start plus 363 days.
-                if (_selectedInsurancePeriod == InsurancePeriodEnum.OnceOver2Years)
+                if (_selectedInsurancePeriod == InsurancePeriodEnum.Year)
                 {
                     ChangePolicyType();
                 }
@@ -137,7 +136,7 @@ namespace LanlaLor.ViewModels.Insurance
             }
         }
 
-        private InsurancePeriodEnum _selectedInsurancePeriod = InsurancePeriodEnum.Once30Days;
+        private InsurancePeriodEnum _selectedInsurancePeriod = InsurancePeriodEnum.Once;
 
         public BuyInsuranceViewModel()
         {
@@ -194,13 +193,13 @@ namespace LanlaLor.ViewModels.Insurance
 
             switch (_selectedInsurancePeriod)
             {
-                case InsurancePeriodEnum.Once30Days:
+                case InsurancePeriodEnum.Once:
                     canRequest = DateCheck(29);
                     break;
-                case InsurancePeriodEnum.OnceOver2Years:
+                case InsurancePeriodEnum.Year:
                     canRequest = DateCheck(363);
                     break;
-                case InsurancePeriodEnum.Camp90Days:
+                case InsurancePeriodEnum.Camp:
                     canRequest = DateCheck(89);
                     break;
             }
@@ -296,7 +295,7 @@ namespace LanlaLor.ViewModels.Insurance
         {
             PolicyEndDateIsEnable = true;
 
-            if (_selectedInsurancePeriod == InsurancePeriodEnum.OnceOver2Years)
+            if (_selectedInsurancePeriod == InsurancePeriodEnum.Year)
             {
                 DatePickerMaxDaysStr = "Страховой полис действителен в течении одного года вне зависимости от того, занимается ли ребёнок в нашей школе или нет.";
 
@@ -306,13 +305,13 @@ namespace LanlaLor.ViewModels.Insurance
                 // cost before the UpdateCost below, though the debounce drops the earlier one.
                 PolicyEndDate = PolicyStartDate.AddDays(363);
             }
-            else if (_selectedInsurancePeriod == InsurancePeriodEnum.Once30Days)
+            else if (_selectedInsurancePeriod == InsurancePeriodEnum.Once)
             {
                 DatePickerMaxDaysStr = "Максимальная продолжительность данного страхового полиса - 30 дней.";
 
                 PolicyEndDate = PolicyStartDate.AddDays(29);
             }
-            else if (_selectedInsurancePeriod == InsurancePeriodEnum.Camp90Days)
+            else if (_selectedInsurancePeriod == InsurancePeriodEnum.Camp)
             {
                 DatePickerMaxDaysStr = "Максимальная продолжительность данного страхового полиса - 90 дней.";
 

@@ -1,5 +1,3 @@
-using LanlaLor.UI.ViewModels.Insurance;
-using Xamarin.CommunityToolkit.UI.Views.Options;
 using Xamarin.Forms.Xaml;
 
 namespace LanlaLor.UI.Pages.Insurance

@@ -1,5 +1,4 @@
 using LanlaLor.UI.Views.DefaultStates;
-using LanlaLor.UI.ViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,7 +1,5 @@
-using Acr.UserDialogs;
 using LanlaLor.UI.Converters;
 using LanlaLor.UI.Helpers;
-using Plugin.Messaging;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -2,26 +2,18 @@ using System;
 using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using LanlaLor.Services.DeviceInfo.Interface;
 using LanlaLor.Services.Localization;
-using LanlaLor.Services.Settings.Interface;
 using LanlaLor.UI.Helpers;
 using LanlaLor.UI.Styles;
 using LanlaLor.UI.Triggers;
 using LanlaLor.ViewModels;
 using LanlaLor.ViewModels.Meeting;
+using Style = Xamarin.Forms.Style;
 
 namespace LanlaLor.UI.Pages.Meeting
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MeetingsPage : BasePage
     {
-        public MeetingsPage()
-        {
-            InitializeComponent();
-            NavigationHelper.SetTitle(this, "Pages_Meetings_Title");
-        }
-
         private DataTemplate CreateMeetingItemTemplate()
         {
             return new DataTemplate(CreateMeetingItemView);

@@ -10,6 +10,8 @@ namespace LanlaLor.UI.Pages.Meeting
         {
             // Builds the layout from the markup; named elements stay null until then.
             InitializeComponent();
+            ListView.ItemTemplate = CreateMeetingItemTemplate();
+            PastListView.ItemTemplate = CreateMeetingItemTemplate();
         }
     }
 }
