@@ -121,6 +121,7 @@ namespace HeadlessPlatform
             }
             var bar = !(page.Parent is NavigationPage) || NavigationPage.GetHasNavigationBar(page);
             if (bar && !string.IsNullOrEmpty(page.Title)) _sb.AppendLine($"== {page.Title} ==");
+            if (bar && NavigationPage.GetTitleView(page) is View titleView) Render(titleView, 0);
             foreach (var item in chain.SelectMany(p => p.ToolbarItems))
             {
                 var ti = item;

@@ -82,7 +82,7 @@ namespace Xamarin.CommunityToolkit.UI.Views
         }
     }
 
-    /// <summary>Shows <see cref="Header"/>, and below it <see cref="Content"/> while <see cref="IsExpanded"/>; a tap on the header toggles.</summary>
+    /// <summary>Shows <see cref="Header"/>, and below it <see cref="Content"/> (always its child) while <see cref="IsExpanded"/>; a tap on the header toggles.</summary>
     [ContentProperty(nameof(Content))]
     public class Expander : StackLayout
     {
@@ -125,8 +125,10 @@ namespace Xamarin.CommunityToolkit.UI.Views
             Children.Clear();
             if (Header != null)
                 Children.Add(Header);
-            if (IsExpanded && Content != null)
-                Children.Add(Content);
+            if (Content == null)
+                return;
+            Content.IsVisible = IsExpanded; // kept as a child (it takes the binding context), shown only while expanded
+            Children.Add(Content);
         }
     }
 }
