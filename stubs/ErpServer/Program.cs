@@ -9,7 +9,7 @@
 //   GET  /test/reset-code?phone=      the last SMS code sent for a password reset
 //   POST /test/token-life?hours=N     lifetime of tokens issued from now on (default 14 days)
 //   POST /test/child/{id}?confirmedData=False   set a child's ConfirmedData
-// Payment pages: GET /pay/{id}?… redirects to /pay/{id}/Fail unless /test/pay marked it paid (then /pay/{id}/Success).
+// Payment pages: GET /pay/{id}?… redirects to /pay/{id}/Fail unless /test/pay marked it paid (then /pay/{id}/Success). The Fail page links back to /pay/{id} ("Повторить оплату").
 using System.Globalization;
 using System.Security.Cryptography;
 using System.Text;
@@ -576,7 +576,7 @@ class Api(Store s)
         if (p == null) return NotFound;
         if (!m.Groups[2].Success) return new(302, Location: $"{baseUrl}/pay/{I(p["Id"])}/{(B(p["Paid"]) ? "Success" : "Fail")}");
         var ok = m.Groups[2].Value == "Success";
-        var html = $"<html><body><h1>{(ok ? "Оплата прошла" : "Оплата не прошла")}</h1><p>Платёж {I(p["Id"])}: {Dbl(p["Sum"]).ToString(CultureInfo.InvariantCulture)} ₽</p></body></html>";
+        var html = $"<html><body><h1>{(ok ? "Оплата прошла" : "Оплата не прошла")}</h1><p>Платёж {I(p["Id"])}: {Dbl(p["Sum"]).ToString(CultureInfo.InvariantCulture)} ₽</p>{(ok ? "" : $"<a href=\"/pay/{I(p["Id"])}\">Повторить оплату</a>")}</body></html>";
         return new(200, null, Encoding.UTF8.GetBytes(html), "text/html; charset=utf-8");
     }
 
@@ -999,7 +999,7 @@ class Api(Store s)
     JsonObject InsuranceJson(JsonObject x)
     {
         var o = Pick(x, "Id", "StartDate", "EndDate", "ChildId", "OrderId", "InsuranceLink");
-        o["IsActive"] = D(x["StartDate"]) <= DateTime.Now && DateTime.Today <= D(x["EndDate"]);
+        o["IsActive"] = DateTime.Today <= D(x["EndDate"]); // the app knows two states: active or expired
         o["ChildName"] = Fio(s.ById("Children", L(x["ChildId"])));
         return o;
     }
