@@ -64,7 +64,7 @@ namespace LanlaLor.Tests
             Assert.Contains("Футбольная школа «Юниор» Север", form);
             Assert.Null(Signup(app, 601));
             app.Tap("Подтвердить");
-            app.Phone.WaitIdle();
+            app.WaitFor("== Расписание ==");
             Assert.True((bool)Signup(app, 601)["SignedUp"]);
 
             app.Phone.Menu();
