@@ -207,6 +207,9 @@ namespace HeadlessPlatform
                 case Switch sw:
                     Act(d, "switch: " + (sw.IsToggled ? "on" : "off"), () => sw.IsToggled = !sw.IsToggled, on);
                     return;
+                case RadioButton rb:
+                    Act(d, $"radio ({(rb.IsChecked ? "x" : " ")}) {rb.Content}".TrimEnd(), () => rb.IsChecked = true, on);
+                    return;
                 case CheckBox cb:
                     Act(d, $"checkbox [{(cb.IsChecked ? "x" : " ")}]", () => cb.IsChecked = !cb.IsChecked, on);
                     return;
@@ -261,6 +264,14 @@ namespace HeadlessPlatform
         {
             var type = view.GetType();
             var text = type.GetProperty("Text")?.PropertyType == typeof(string) ? (string)type.GetProperty("Text").GetValue(view) : null;
+            if (type.GetProperty("Pins")?.GetValue(view) is System.Collections.IEnumerable pins) // a map: its pins, the selected one marked
+            {
+                var selected = type.GetProperty("SelectedPin")?.GetValue(view);
+                Line(d, "map");
+                foreach (var pin in pins)
+                    Line(d + 1, $"pin {pin.GetType().GetProperty("Label")?.GetValue(pin)} | {pin.GetType().GetProperty("Address")?.GetValue(pin)}{(Equals(pin, selected) ? " (selected)" : "")}");
+                return true;
+            }
             var command = type.GetProperty("Command")?.GetValue(view) as ICommand;
             var check = type.GetProperty("IsChecked");
             var value = type.GetProperty("Value");
@@ -288,6 +299,11 @@ namespace HeadlessPlatform
             {
                 Act(d, $"{type.Name}: {value.GetValue(view)} ({type.GetProperty("Minimum").GetValue(view)}..{type.GetProperty("Maximum")?.GetValue(view)})",
                     tap, on, s => value.SetValue(view, double.Parse(s, CultureInfo.InvariantCulture)));
+                return true;
+            }
+            if (text == null && type.GetProperty("Source")?.GetValue(view) is object source && (source is string || source is Uri))
+            {
+                Line(d, $"{type.Name}: {source}");
                 return true;
             }
             if (text == null) return false;
@@ -350,7 +366,7 @@ namespace HeadlessPlatform
         {
             var items = iv.ItemsSource?.Cast<object>().ToList() ?? new List<object>();
             var views = _itemViews.GetOrCreateValue(iv);
-            foreach (var key in views.Keys.Where(k => !items.Contains(k)).ToList())
+            foreach (var key in views.Keys.Where(k => !items.Contains(k == NullItem ? null : k)).ToList())
             {
                 iv.RemoveLogicalChild(views[key]);
                 views.Remove(key);
@@ -426,11 +442,14 @@ namespace HeadlessPlatform
             return content as View ?? (content as ViewCell)?.View;
         }
 
+        static readonly object NullItem = new object();
+
         View ItemView(ItemsView iv, object item)
         {
-            if (item == null) return null;
+            // A null item (e.g. a carousel's closing card) is drawn by the template with no binding context, as a phone does.
+            if (item == null && iv.ItemTemplate == null) return null;
             var views = _itemViews.GetOrCreateValue(iv);
-            if (!views.TryGetValue(item, out var view))
+            if (!views.TryGetValue(item ?? NullItem, out var view))
             {
                 view = iv.ItemTemplate == null ? new Label { Text = item.ToString() } : Content(iv.ItemTemplate, item, iv);
                 if (view != null)
@@ -438,7 +457,7 @@ namespace HeadlessPlatform
                     view.BindingContext = item;
                     iv.AddLogicalChild(view);
                 }
-                views[item] = view;
+                views[item ?? NullItem] = view;
             }
             return view;
         }
