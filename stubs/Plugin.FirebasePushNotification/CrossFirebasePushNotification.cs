@@ -9,7 +9,6 @@ namespace Plugin.FirebasePushNotification
 {
     public delegate void FirebasePushNotificationTokenEventHandler(object source, FirebasePushNotificationTokenEventArgs e);
     public delegate void FirebasePushNotificationResponseEventHandler(object source, FirebasePushNotificationResponseEventArgs e);
-    public delegate void FirebasePushNotificationDataEventHandler(object source, FirebasePushNotificationDataEventArgs e);
 
     public class FirebasePushNotificationTokenEventArgs : EventArgs
     {
@@ -23,18 +22,12 @@ namespace Plugin.FirebasePushNotification
         public IDictionary<string, object> Data { get; }
     }
 
-    public class FirebasePushNotificationDataEventArgs : EventArgs
-    {
-        public FirebasePushNotificationDataEventArgs(IDictionary<string, object> data) => Data = data;
-        public IDictionary<string, object> Data { get; }
-    }
 
     public interface IFirebasePushNotification
     {
         string Token { get; }
         event FirebasePushNotificationTokenEventHandler OnTokenRefresh;
         event FirebasePushNotificationResponseEventHandler OnNotificationOpened;
-        event FirebasePushNotificationDataEventHandler OnNotificationReceived;
         void RegisterForPushNotifications();
         Task<string> GetTokenAsync();
     }
@@ -48,12 +41,6 @@ namespace Plugin.FirebasePushNotification
         /// <summary>The person tapped a notification with this payload (e.g. {"_id": 5}); kept until a handler subscribes if none has yet.</summary>
         public static void RaiseNotificationOpened(IDictionary<string, object> data) => current.Opened(data);
 
-        /// <summary>A notification with this payload arrived while the app runs.</summary>
-        public static void RaiseNotificationReceived(IDictionary<string, object> data) => current.Received(data);
-
-        /// <summary>Firebase issued a new token: stored, then OnTokenRefresh is raised.</summary>
-        public static string RefreshToken() => current.NewToken();
-
         class PushImplementation : IFirebasePushNotification
         {
             const string SharedName = "firebase";
@@ -63,7 +50,6 @@ namespace Plugin.FirebasePushNotification
             public string Token => Preferences.Get("Token", null, SharedName);
 
             public event FirebasePushNotificationTokenEventHandler OnTokenRefresh;
-            public event FirebasePushNotificationDataEventHandler OnNotificationReceived;
 
             public event FirebasePushNotificationResponseEventHandler OnNotificationOpened
             {
@@ -102,12 +88,6 @@ namespace Plugin.FirebasePushNotification
                     pendingOpened = data;
                 else
                     opened(this, new FirebasePushNotificationResponseEventArgs(data));
-            }
-
-            public void Received(IDictionary<string, object> data)
-            {
-                Console.WriteLine($"[push] notification received: {string.Join(", ", data.Select(p => p.Key + "=" + p.Value))}");
-                OnNotificationReceived?.Invoke(this, new FirebasePushNotificationDataEventArgs(data));
             }
         }
     }

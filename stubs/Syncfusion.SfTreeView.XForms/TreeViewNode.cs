@@ -27,8 +27,6 @@ namespace Syncfusion.TreeView.Engine
 
         public ObservableCollection<TreeViewNode> ChildNodes { get; } = new ObservableCollection<TreeViewNode>();
 
-        public bool HasChildNodes => ChildNodes.Count > 0;
-
         public bool? IsChecked
         {
             get => isChecked;

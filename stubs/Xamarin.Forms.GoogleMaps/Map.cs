@@ -88,8 +88,6 @@ namespace Xamarin.Forms.GoogleMaps
 
         public double LongitudeDegrees { get; }
 
-        public Distance Radius => new Distance(LatitudeDegrees / 2 * KilometersPerLatitudeDegree * 1000);
-
         /// <summary>A span of two radii each way around <paramref name="center"/>.</summary>
         public static MapSpan FromCenterAndRadius(Position center, Distance radius)
         {

@@ -57,6 +57,16 @@ namespace LanlaLor.Tests
             return Tap("Войти");
         }
 
+        /// <summary>Signs in, waits for the child's card and taps the menu's item.</summary>
+        public void OpenFromMenu(string item)
+        {
+            SignIn();
+            WaitFor("Ближайшее занятие");
+            Phone.Menu();
+            WaitFor(item);
+            Tap(item);
+        }
+
         public string Get(string path) => Http.GetStringAsync(server.Url + path).Result;
 
         public void Post(string path) => Http.PostAsync(server.Url + path, null).Result.EnsureSuccessStatusCode();

@@ -12,11 +12,7 @@ namespace LanlaLor.Tests
         static AppSession Open(string menuRow, string waitFor)
         {
             var app = new AppSession();
-            app.SignIn();
-            app.WaitFor("Ближайшее занятие");
-            app.Phone.Menu();
-            app.WaitFor(menuRow);
-            app.Tap(menuRow);
+            app.OpenFromMenu(menuRow);
             app.WaitFor(waitFor);
             return app;
         }

@@ -17,11 +17,7 @@ namespace LanlaLor.Tests
         static AppSession Open(string menuItem, string shows)
         {
             var app = new AppSession();
-            app.SignIn();
-            app.WaitFor("Ближайшее занятие");
-            app.Phone.Menu();
-            app.WaitFor(menuItem);
-            app.Tap(menuItem);
+            app.OpenFromMenu(menuItem);
             app.WaitFor(shows);
             return app;
         }

@@ -16,11 +16,7 @@ namespace LanlaLor.Tests
         static AppSession Open(string menuItem, string title)
         {
             var app = new AppSession();
-            app.SignIn();
-            app.WaitFor("Ближайшее занятие");
-            app.Phone.Menu();
-            app.WaitFor(menuItem);
-            app.Tap(menuItem);
+            app.OpenFromMenu(menuItem);
             app.Phone.WaitFor(s => s.Contains($"== {title} ==") && !s.Contains("-- menu --") && !s.Contains("loading: З"), TimeSpan.FromSeconds(20));
             return app;
         }

@@ -25,10 +25,7 @@ namespace LanlaLor.Tests
         static AppSession Open(string menuItem, string waitFor)
         {
             var app = new AppSession();
-            app.SignIn();
-            app.WaitFor("Ближайшее занятие");
-            app.Phone.Menu();
-            app.Tap(menuItem);
+            app.OpenFromMenu(menuItem);
             app.WaitFor(waitFor);
             return app;
         }

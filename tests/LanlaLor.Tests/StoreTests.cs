@@ -11,11 +11,7 @@ namespace LanlaLor.Tests
     {
         static string OpenStore(AppSession app)
         {
-            app.SignIn();
-            app.WaitFor("Личная карточка");
-            app.Phone.Menu();
-            app.WaitFor("Интернет-магазин");
-            app.Tap("Интернет-магазин");
+            app.OpenFromMenu("Интернет-магазин");
             return app.Phone.WaitFor(s => s.Contains("Футболка вратарская | " + Rub("1 700,00")) && !s.Contains("-- menu --") && !s.Contains("loading:"), TimeSpan.FromSeconds(20));
         }
 

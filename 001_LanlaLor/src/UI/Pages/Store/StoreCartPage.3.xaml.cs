@@ -28,7 +28,15 @@ namespace LanlaLor.UI.Pages.Store
         protected override void OnAppearing()
         {
             base.OnAppearing();
+
+            // Refreshes the cart every time the page comes back, so changes made elsewhere, such
+            // as on item details, show up on return.
+            if (!_firstAppearing && BindingContext is StoreCartViewModel viewModel)
+                viewModel.LoadDataAsync();
+            _firstAppearing = false;
         }
+
+        private bool _firstAppearing = true;
 
         private ViewCell CreateCartItemCell()
         {
