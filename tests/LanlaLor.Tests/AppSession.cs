@@ -1,7 +1,10 @@
 using System;
 using System.IO;
 using System.Net.Http;
+using System.Linq;
 using HeadlessPlatform;
+using LanlaLor.Helpers;
+using LanlaLor.ViewModels;
 using Xamarin.Essentials;
 
 namespace LanlaLor.Tests
@@ -32,6 +35,7 @@ namespace LanlaLor.Tests
                 // What an earlier test left open on the shared phone is dismissed.
                 phone.AutoAnswer = null;
                 while (phone.Dialogs.Count > 0) phone.Back();
+                phone.Run(DisposeOldViewModels);
             }
             beforeStart?.Invoke();
             Phone = Headless.Program.Start();
@@ -39,8 +43,20 @@ namespace LanlaLor.Tests
 
         public string Screen => Phone.Screen();
 
+        // The earlier App's pages are never taken off a screen here, so BasePage never disposes
+        // their view models: they are unsubscribed as their Dispose would.
+        static void DisposeOldViewModels()
+        {
+            foreach (var type in typeof(BaseViewModel).Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(BaseViewModel))))
+                EventBus.Unsubscribe(type);
+        }
+
         /// <summary>Starts the app again on the same device (its stored settings kept), as after closing it.</summary>
-        public void Restart() => Headless.Program.Start();
+        public void Restart()
+        {
+            Phone.Run(DisposeOldViewModels);
+            Headless.Program.Start();
+        }
 
         public string WaitFor(string text, int seconds = 20) => Phone.WaitFor(s => s.Contains(text), TimeSpan.FromSeconds(seconds));
 

@@ -189,6 +189,8 @@ namespace LanlaLor.Tests
             Assert.Contains("== Добавление страхового полиса ==", app.Screen); // ErpServer refused it: the page stays
             Assert.Equal(2, Table(app, "Insurances").Count);
 
+            app.Phone.WaitFor(s => s.Contains("date:") && !s.Contains("loading:"), TimeSpan.FromSeconds(20)); // the refused post is tried 3 times
+            end = app.Phone.Find("date:") + 1;
             app.Phone.Type(end, DateTime.Today.AddDays(60).ToString("yyyy-MM-dd"));
             app.Tap("Добавить");
             var list = app.WaitFor("Истекший");
