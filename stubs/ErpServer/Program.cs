@@ -600,6 +600,9 @@ class Api(Store s)
                 var price = s.ById("Prices", L(d["PriceId"]));
                 var start = ParseDate(S(d["StartDate"])) ?? DateTime.Today;
                 int days = I(price["Days"]) > 0 ? I(price["Days"]) : 30;
+                // A month's subscription covers the whole month chosen.
+                var month = I(price["SubscriptionType"]) == 2 ? ParseDate(S(d["Month"])) : null;
+                if (month != null) { start = new DateTime(month.Value.Year, month.Value.Month, 1); days = DateTime.DaysInMonth(start.Year, start.Month) - 1; }
                 s.A("Subscriptions").Add(new JsonObject
                 {
                     ["Id"] = s.NewId(), ["ChildId"] = I(d["ChildId"]), ["GroupId"] = I(d["GroupId"]), ["Type"] = I(price["SubscriptionType"]), ["StartDateTime"] = Iso(start),

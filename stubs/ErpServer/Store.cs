@@ -56,16 +56,22 @@ public class Store
             });
             if (i % 2 == 1) A("Signups").Add(new JsonObject { ["Id"] = NewId(), ["MeetingDateId"] = id, ["ChildId"] = 101, ["SignedUp"] = true, ["Visited"] = i % 4 == 1 });
         }
-        // Visits of each subscription, every other day back from its end or today.
+        // Visits of each subscription, on its group's lesson days back from its end or today, within its period.
         foreach (var s in A("Subscriptions").Cast<JsonObject>())
         {
             var g = ById("Groups", I(s["GroupId"]))!;
+            var days = g["Days"]!.AsArray().Select(I).ToHashSet();
             var last = Min(D(s["EndDateTime"]) ?? Today, Today.AddDays(-1));
-            for (int i = 0; i < (I(s["VisitCount"])); i++)
-                A("Visits").Add(new JsonObject { ["SubscriptionId"] = I(s["Id"]), ["DateTime"] = Iso(last.AddDays(-2 * i).AddHours(18)), ["GroupId"] = I(g["Id"]), ["GroupName"] = S(g["Name"]), ["SchoolId"] = I(g["SchoolId"]) });
+            int count = I(s["VisitCount"]);
+            for (var day = last; count > 0 && day >= D(s["StartDateTime"]); day = day.AddDays(-1))
+            {
+                if (!days.Contains((int)day.DayOfWeek)) continue;
+                A("Visits").Add(new JsonObject { ["SubscriptionId"] = I(s["Id"]), ["DateTime"] = Iso(day + TimeSpan.Parse(S(g["Time"]))), ["GroupId"] = I(g["Id"]), ["GroupName"] = S(g["Name"]), ["SchoolId"] = I(g["SchoolId"]) });
+                count--;
+            }
         }
         // A notification marked "LessonPlan:<group>" links to the latest past lesson of that group that has a plan.
-        foreach (var n in A("Notifications").Cast<JsonObject>().Where(n => S(n["MainLink"]).StartsWith("LessonPlan:")))
+        foreach (var n in A("Notifications").Cast<JsonObject>().Where(n => S(n["MainLink"])?.StartsWith("LessonPlan:") == true))
         {
             int gid = int.Parse(S(n["MainLink"])[11..]);
             var l = lessons.Cast<JsonObject>().Where(l => I(l["GroupId"]) == gid && B(l["HasPlan"]) && D(l["DateTime"]) < DateTime.Now).OrderByDescending(l => D(l["DateTime"])).First();

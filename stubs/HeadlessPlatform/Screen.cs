@@ -245,6 +245,7 @@ namespace HeadlessPlatform
                     return;
                 case Image img:
                     if (tap != null) Act(d, $"(image {ImageName(img.Source)})", tap, on);
+                    else if (Picture(img.Source) is string picture) Line(d, "picture: " + picture);
                     return;
             }
             if (e.GetType().Assembly != typeof(View).Assembly && RenderOther(view, d, tap, on)) return;
@@ -524,6 +525,15 @@ namespace HeadlessPlatform
             FontImageSource _ => "icon",
             null => "image",
             _ => source.GetType().Name
+        };
+
+        // A content picture: an address, a file on the device, or SVG the app drew; null for the app's own resource icons.
+        static string Picture(ImageSource source) => source switch
+        {
+            UriImageSource u when u.Uri?.Scheme != "resource" => u.Uri?.ToString(),
+            FileImageSource f when f.File?.TrimStart().StartsWith("<") == true => "SVG drawn by the app, " + System.Text.RegularExpressions.Regex.Match(f.File, "viewBox=\"([^\"]*)\"").Value,
+            FileImageSource f when System.IO.Path.IsPathRooted(f.File) => f.File,
+            _ => null
         };
 
         static int Check(int index, int count) =>

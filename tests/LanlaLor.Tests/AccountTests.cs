@@ -266,6 +266,7 @@ namespace LanlaLor.Tests
             app.WaitFor("Покажите QR-код ученика на входе в школу");
             var svg = new ZXing.BarcodeWriterSvg { Format = BarcodeFormat.QR_CODE, Options = new EncodingOptions { Width = 600, Height = 600 } }.Write("cardGuid=" + CardGuid).Content;
             Until(() => (Shown<SvgCachedImage>(app)?.Source as FileImageSource)?.File == svg);
+            Assert.Contains("picture: SVG drawn by the app, viewBox=\"0 0 600 600\"", app.Screen);
         }
 
         [Fact]

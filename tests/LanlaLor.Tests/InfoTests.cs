@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -26,6 +27,11 @@ namespace LanlaLor.Tests
         static void TapRow(AppSession app, string text) { app.Phone.Tap(app.Phone.Find(text) + 1); app.Phone.WaitIdle(); }
 
         static JsonArray Store(AppSession app, string list) => (JsonNode.Parse(app.Get("/test/store"))[list] ?? new JsonArray()).AsArray();
+
+        static IEnumerable<string> ShownTexts(Xamarin.Forms.Element e) =>
+            e is Xamarin.Forms.VisualElement { IsVisible: false } ? Enumerable.Empty<string>()
+            : new[] { (e as Xamarin.Forms.Label)?.Text }.Concat(((Xamarin.Forms.IElementController)e).LogicalChildren
+                .Concat(e is Xamarin.Forms.ListView lv ? lv.TemplatedItems : Enumerable.Empty<Xamarin.Forms.Element>()).SelectMany(ShownTexts));
 
         static void Until(Func<bool> condition)
         {
@@ -91,6 +97,11 @@ namespace LanlaLor.Tests
             Until(() => DeviceStandIn.Opened.Contains("browser: https://school.example/tournament"));
             app.Phone.Back();
 
+            // A notification without a link offers none.
+            app.Tap("Расписание");
+            Assert.DoesNotContain("Подробнее", app.WaitFor("Изменилось расписание группы."));
+            app.Phone.Back();
+
             // A homework link opens the child's homework in place of the list.
             app.Tap("Новое домашнее задание");
             app.WaitFor("Максиму задано");
@@ -117,6 +128,12 @@ namespace LanlaLor.Tests
             using var app = Open("О школе", "Футбольная школа «Юниор» Север");
             var card = app.WaitFor("[ Партнёры школы ]");
             Assert.Contains("Москва, ул. Спортивная, 1", card);
+            // The legal block is past the 120 characters the screen prints of the school's row: its shown labels.
+            var shown = app.Phone.Run(() => ShownTexts(Xamarin.Forms.Application.Current.MainPage).ToList());
+            Assert.Contains("ООО «Юниор Север»", shown);
+            Assert.Contains("7701000001", shown);
+            Assert.Contains("1027700000001", shown);
+            Assert.Contains("127000, Москва, а/я 1", shown);
             app.Tap("Phone | +74950000010");
             app.Phone.Tap(app.Phone.Find("Phone | ") - 1); // the address: the route to the school
             app.Tap("E-mail | north@school.example");

@@ -166,7 +166,7 @@ namespace LanlaLor.Tests
             Assert.Contains("== Жонглирование ==", app.Screen);
             app.Phone.Back();
 
-            Assert.Contains("== Техника ==", app.Tap("Техника"));
+            Assert.Contains("== Техника ==\npicture: " + app.ServerUrl + "/files/technique.jpg", app.Tap("Техника"));
             app.Phone.Back();
 
             app.WaitFor("Правила");

@@ -96,6 +96,7 @@ namespace LanlaLor.Tests
             Assert.Contains("== План занятия ==", plan);
             Assert.Contains("Группа: U-10 Север", plan);
             Assert.Contains("Квадрат 4x1", plan);
+            Assert.Contains("Игра в отрыв", plan);
 
             app.Phone.Menu();
             app.Tap("Планы занятий");

@@ -30,8 +30,8 @@ namespace LanlaLor.Tests
 
         static bool InCart(JsonObject o) => o["InCart"]?.GetValue<bool>() == true;
 
-        // Amounts as the ru culture writes them: no-break space between thousands.
-        static string Rub(string sum) => sum.Replace(' ', '\u00a0') + " ¤";
+        // Amounts as the ru culture writes them: no-break space between thousands, the rouble sign.
+        static string Rub(string sum) => sum.Replace(' ', '\u00a0') + " ₽";
 
         static void Tap(AppSession app, int n) { app.Phone.Tap(n); app.Phone.WaitIdle(); }
 
@@ -82,7 +82,7 @@ namespace LanlaLor.Tests
 
             Tap(app, app.Phone.Find("carousel") + 1);
             screen = WaitWithout(app, "В корзину", "== Мяч матчевый ==");
-            Assert.Contains("== Мяч матчевый ==", screen);
+            Assert.Contains("== Мяч матчевый ==\npicture: " + app.ServerUrl + "/files/item-6-1-full.png", screen);
             app.Phone.Back();
             app.WaitFor("В корзину");
 
@@ -98,6 +98,26 @@ namespace LanlaLor.Tests
             var added = Orders(app).Single(o => InCart(o) && (int)o["ItemId"]! == 6);
             Assert.Equal(2, (int)added["Quantity"]!);
             Assert.Equal(3700, (double)added["UnitPrice"]!);
+        }
+
+        [Fact]
+        public void ADependentOptionShowsForItsParentsValueAndStaysInThePriceAndTheCart()
+        {
+            using var app = new AppSession();
+            OpenStore(app);
+            app.Tap("(tap) Футболка игровая");
+            Assert.DoesNotContain("picker Цвет", app.WaitFor("В корзину"));
+            app.Phone.Pick(app.Phone.Find("picker Размер"), 2); // L
+            Assert.Contains("picker Цвет", app.WaitFor(Rub("1 900,00")));
+            app.Phone.Pick(app.Phone.Find("picker Цвет"), 1);
+            var screen = app.WaitFor(Rub("1 650,00"));
+            Assert.Contains("picker Цвет: Синий", screen);
+
+            app.Tap("В корзину");
+            app.WaitFor("toast: Товар добавлен в корзину");
+            var added = Orders(app).Single(o => InCart(o) && (int)o["ItemId"]! == 1);
+            Assert.Equal(1650, (double)added["UnitPrice"]!);
+            Assert.Contains(added["ItemCharacteristicValues"]!.AsArray(), v => (string)v!["Name"]! == "Цвет" && (string)v["Value"]! == "Синий");
         }
 
         [Fact]

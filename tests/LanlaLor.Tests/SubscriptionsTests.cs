@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
 using LanlaLor.DAL.DataObjects;
 using LanlaLor.DAL.Enums;
 using LanlaLor.Helpers;
@@ -74,6 +76,11 @@ namespace LanlaLor.Tests
             screen = app.WaitFor("Дата");
             Assert.Equal(3, screen.Split("Группа").Length - 1);
             Assert.Contains("U-10 Север", screen);
+            // On the group's lesson days (Mon, Wed, Fri at 18:00), within the subscription's period (from 20 days ago).
+            var visits = Regex.Matches(screen, @"(\d\d\.\d\d\.\d{4}) 18:00").Select(m => DateTime.ParseExact(m.Groups[1].Value, "dd.MM.yyyy", null)).ToList();
+            Assert.Equal(3, visits.Count);
+            Assert.All(visits, v => Assert.Contains(v.DayOfWeek, new[] { DayOfWeek.Monday, DayOfWeek.Wednesday, DayOfWeek.Friday }));
+            Assert.All(visits, v => Assert.InRange(v, DateTime.Today.AddDays(-20), DateTime.Today.AddDays(-1)));
             app.Phone.Back();
             app.WaitFor("Купить абонемент");
             // The first is the future one: no visits yet.
@@ -91,12 +98,19 @@ namespace LanlaLor.Tests
             screen = app.Screen;
             Assert.Contains("Безлимит на месяц", screen);
             Assert.Contains("6 000,00".Substring(2), screen);
+            app.Phone.Pick(app.Phone.Find("picker : Безлимит на месяц") + 1, 2); // the month after next
             screen = app.Tap("Купить");
             screen = app.WaitFor("Подтвердить");
             Assert.Contains("Ученик: Максим Смирнов", screen);
             Assert.Contains("Группа: U-10 Север", screen);
             Assert.Contains("Абонемент: Безлимит на месяц", screen);
             Assert.Contains("\"Kind\":\"subscription\",\"Sum\":6000,\"Paid\":false", app.Get("/test/payments"));
+            // Paid, it covers the whole month chosen.
+            app.Post("/test/pay/last");
+            var month = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(2);
+            var created = JsonNode.Parse(app.Get("/test/store"))!["Subscriptions"]!.AsArray().Last()!;
+            Assert.Equal(month, (DateTime)created["StartDateTime"]!);
+            Assert.Equal(month.AddMonths(1).AddDays(-1), (DateTime)created["EndDateTime"]!);
         }
 
         [Fact]
@@ -139,7 +153,9 @@ namespace LanlaLor.Tests
             using var app = OpenSubscriptions();
             var pages = WatchWebPages(app);
             app.Tap("Оплатить");
-            Assert.Contains("2 400,00".Substring(2), app.WaitFor("Подтвердить"));
+            var pay = app.WaitFor("Подтвердить");
+            Assert.Contains("2 400,00".Substring(2), pay);
+            Assert.Contains("Абонемент: Абонемент на занятия", pay);
             app.Tap("Подтвердить");
             // The bank's page answers unpaid; the app leaves the payment for the child's card.
             app.WaitFor("Ближайшее занятие");

@@ -1264,7 +1264,12 @@ namespace LanlaLor.DAL.DataServices
                 UrlToOk = dto.UrlToOk,
                 UrlToFb = dto.UrlToFb,
                 Docs = DocDtoToObject(dto.Docs).ToList(),
-                UrlToInstagram = dto.UrlToInstagram
+                UrlToInstagram = dto.UrlToInstagram,
+                Inn = dto.Inn,
+                Ogrn = dto.Ogrn,
+                LegalEntity = dto.LegalEntity,
+                FactAddress = dto.FactAddress,
+                PostAddress = dto.PostAddress
             };
             return obj;
         }

@@ -116,21 +116,21 @@ namespace LanlaLor.UI.Converters
             switch (currency)
             {
                 case Currency.UZS:
-                    return new CultureInfo("uz");
+                    return CultureInfo.CreateSpecificCulture("uz");
                 case Currency.USD:
-                    return new CultureInfo("en");
+                    return CultureInfo.CreateSpecificCulture("en");
                 case Currency.KZT:
-                    return new CultureInfo("kk");
+                    return CultureInfo.CreateSpecificCulture("kk");
                 case Currency.BYN:
-                    return new CultureInfo("be");
+                    return CultureInfo.CreateSpecificCulture("be");
                 case Currency.IDR:
-                    return new CultureInfo("id");
+                    return CultureInfo.CreateSpecificCulture("id");
                 case Currency.KGS:
-                    return new CultureInfo("ky");
+                    return CultureInfo.CreateSpecificCulture("ky");
                 case Currency.SGD:
                     return new CultureInfo("en-sg");
                 case Currency.UAH:
-                    return new CultureInfo("uk");
+                    return CultureInfo.CreateSpecificCulture("uk");
                 case Currency.MDL:
                     return new CultureInfo("ro-MD");
                 case Currency.AMD:
@@ -140,13 +140,13 @@ namespace LanlaLor.UI.Converters
                 case Currency.EGP:
                     return new CultureInfo("ar-EG");
                 case Currency.AZN:
-                    return new CultureInfo("az");
+                    return CultureInfo.CreateSpecificCulture("az");
                 case Currency.MYR:
                     return new CultureInfo("ms-MY");
                 case Currency.BND:
                     return new CultureInfo("ms-BN");
                 default:
-                    return new CultureInfo("ru");
+                    return CultureInfo.CreateSpecificCulture("ru");
             }
         }
 

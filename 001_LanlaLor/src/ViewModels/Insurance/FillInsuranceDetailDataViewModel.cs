@@ -105,7 +105,7 @@ namespace LanlaLor.ViewModels.Insurance
 
                         insurance.ChildFirstname = child?.FirstName;
                         insurance.ChildLastname = child?.LastName;
-                        insurance.ChildSecondname = child?.ParentName;
+                        insurance.ChildSecondname = child?.Patronymic;
                         insurance.ClientFirstName = userDataResult.Data.FirstName;
                         insurance.ClientLastName = userDataResult.Data.LastName;
                         insurance.ClientSecondName = userDataResult.Data.MiddleName;

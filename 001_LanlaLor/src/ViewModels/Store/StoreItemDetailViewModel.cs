@@ -166,9 +166,9 @@ class StoreItemDetailViewModel : BaseViewModel
     {
         if (obj is CharacteristicObject picker)
         {
-            // Re-evaluates every dependent characteristic against the picker that just changed. A
+            // Re-evaluates the characteristics that depend on the picker that just changed. A
             // match shows it as a picker or an entry, and anything else hides it.
-            foreach (var item in StoreItem.Characteristics.Where(x => x.ParentCharacteristicValues.Any()))
+            foreach (var item in StoreItem.Characteristics.Where(x => x.ParentCharacteristicValues.Any(p => p.CharacteristicId == picker.Id)))
             {
                 if (item.ParentCharacteristicValues.FirstOrDefault(x =>
                     x.CharacteristicId == picker.Id &&
