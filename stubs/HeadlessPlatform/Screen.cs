@@ -531,7 +531,7 @@ namespace HeadlessPlatform
         static string Picture(ImageSource source) => source switch
         {
             UriImageSource u when u.Uri?.Scheme != "resource" => u.Uri?.ToString(),
-            FileImageSource f when f.File?.TrimStart().StartsWith("<") == true => "SVG drawn by the app, " + System.Text.RegularExpressions.Regex.Match(f.File, "viewBox=\"([^\"]*)\"").Value,
+            FileImageSource f when f.File?.TrimStart().StartsWith("<") == true => "SVG drawn by the app, " + System.Text.RegularExpressions.Regex.Match(f.File, "viewBox=\"[^\"]*\"").Value,
             FileImageSource f when System.IO.Path.IsPathRooted(f.File) => f.File,
             _ => null
         };
