@@ -499,8 +499,8 @@ namespace HeadlessPlatform
                 foreach (var c in Children(x)) Walk(c);
             }
             Walk(e);
-            var s = string.Join(" | ", texts.Distinct());
-            return s.Length == 0 ? null : s.Length > 120 ? s.Substring(0, 120) + "..." : s;
+            var s = string.Join(" | ", texts);
+            return s.Length == 0 ? null : s;
         }
 
         // An entry without a placeholder is named by the text shown just above it, as a person reads it.

@@ -28,11 +28,6 @@ namespace LanlaLor.Tests
 
         static JsonArray Store(AppSession app, string list) => (JsonNode.Parse(app.Get("/test/store"))[list] ?? new JsonArray()).AsArray();
 
-        static IEnumerable<string> ShownTexts(Xamarin.Forms.Element e) =>
-            e is Xamarin.Forms.VisualElement { IsVisible: false } ? Enumerable.Empty<string>()
-            : new[] { (e as Xamarin.Forms.Label)?.Text }.Concat(((Xamarin.Forms.IElementController)e).LogicalChildren
-                .Concat(e is Xamarin.Forms.ListView lv ? lv.TemplatedItems : Enumerable.Empty<Xamarin.Forms.Element>()).SelectMany(ShownTexts));
-
         static void Until(Func<bool> condition)
         {
             for (var i = 0; i < 200 && !condition(); i++) Thread.Sleep(100);
@@ -128,15 +123,13 @@ namespace LanlaLor.Tests
             using var app = Open("О школе", "Футбольная школа «Юниор» Север");
             var card = app.WaitFor("[ Партнёры школы ]");
             Assert.Contains("Москва, ул. Спортивная, 1", card);
-            // The legal block is past the 120 characters the screen prints of the school's row: its shown labels.
-            var shown = app.Phone.Run(() => ShownTexts(Xamarin.Forms.Application.Current.MainPage).ToList());
-            Assert.Contains("ООО «Юниор Север»", shown);
-            Assert.Contains("7701000001", shown);
-            Assert.Contains("1027700000001", shown);
-            Assert.Contains("127000, Москва, а/я 1", shown);
-            app.Tap("Phone | +74950000010");
-            app.Phone.Tap(app.Phone.Find("Phone | ") - 1); // the address: the route to the school
-            app.Tap("E-mail | north@school.example");
+            Assert.Contains("ООО «Юниор Север»", card);
+            Assert.Contains("7701000001", card);
+            Assert.Contains("1027700000001", card);
+            Assert.Contains("Actual address | Москва, ул. Спортивная, 1 | Postal address | 127000, Москва, а/я 1", card);
+            app.Tap("(tap) Phone | +74950000010");
+            app.Phone.Tap(app.Phone.Find("(tap) Phone | ") - 1); // the address: the route to the school
+            app.Tap("(tap) E-mail | north@school.example");
             Until(() => DeviceStandIn.Opened.Contains("dial: tel:+74950000010"));
             Assert.Contains(DeviceStandIn.Opened, o => o.StartsWith("browser: https://3.redirect.appmetrica.yandex.com/route?end-lat=55.8304&end-lon=37.6287"));
             Assert.Contains(DeviceStandIn.Opened, o => o.StartsWith("email: mailto:north@school.example"));
@@ -145,7 +138,7 @@ namespace LanlaLor.Tests
             Assert.Contains("== Договор оферты от 01.09 ==", app.WaitFor("PDF document, "));
             app.Phone.Back();
 
-            app.Tap("Партнёры школы");
+            app.Tap("[ Партнёры школы ]");
             var partners = app.WaitFor("https://water.example");
             Assert.Contains("== Партнёры школы ==", partners);
             app.Tap("https://sportmag.example");

@@ -25,12 +25,15 @@ namespace LanlaLor.Tests
         static string TapBelow(AppSession app, string below, string text, int skip = 0)
         {
             var lines = app.Phone.Screen().Split('\n');
-            var from = Array.FindIndex(lines, l => l.Contains(below));
-            var line = lines.Skip(from).Where(l => l.Contains(text) && Regex.IsMatch(l, @"^\s*•?\s*\[\d+\]")).Skip(skip).First();
+            var from = Array.FindIndex(lines, l => Shows(l, below));
+            var line = lines.Skip(from).Where(l => Shows(l, text) && Regex.IsMatch(l, @"^\s*\[\d+\]")).Skip(skip).First();
             app.Phone.Tap(int.Parse(Regex.Match(line, @"\[(\d+)\]").Groups[1].Value));
             app.Phone.WaitIdle();
             return app.Phone.Screen();
         }
+
+        // The element on this line shows `text` first, not within a row's texts.
+        static bool Shows(string line, string text) => Regex.IsMatch(line, @"^\s*(\[\d+\] )?(• |\[ )?" + Regex.Escape(text));
 
         // The homework row titled `title` as the screen shows it.
         static string Row(string screen, string title) => Regex.Match(screen, "^\\[\\d+\\] • " + title + ".*?(?=^\\[\\d+\\] • |\\z)", RegexOptions.Multiline | RegexOptions.Singleline).Value;
@@ -166,17 +169,17 @@ namespace LanlaLor.Tests
             Assert.Contains("== Жонглирование ==", app.Screen);
             app.Phone.Back();
 
-            Assert.Contains("== Техника ==\npicture: " + app.ServerUrl + "/files/technique.jpg", app.Tap("Техника"));
+            Assert.Contains("== Техника ==\npicture: " + app.ServerUrl + "/files/technique.jpg", TapBelow(app, "• Жонглирование", "Техника"));
             app.Phone.Back();
 
             app.WaitFor("Правила");
-            app.Tap("Правила");
+            TapBelow(app, "• Жонглирование", "Правила");
             Until(() => DeviceStandIn.Opened.Any(o => o.EndsWith("rules.pdf")));
             var saved = DeviceStandIn.Opened.First(o => o.EndsWith("rules.pdf")).Substring("file: ".Length);
             Assert.StartsWith("%PDF", File.ReadAllText(saved));
 
             app.WaitFor("Пример");
-            app.Tap("Пример");
+            TapBelow(app, "• Жонглирование", "Пример");
             Assert.Contains("/files/video/demo.m3u8", app.WaitFor("VideoView: "));
         }
 

@@ -33,6 +33,7 @@ namespace LanlaLor.Tests
             Assert.Contains("U-10 Север", card);
             Assert.Contains("Действующие абонементы", card);
             Assert.Contains("Месячный абонемент", card);
+            Assert.Matches(@"Использовано занятий: 3 из 8\n Действует: [\d.]{10} - [\d.]{10} \| U-10 Север \| Футбольная школа «Юниор» Север", card);
             Assert.Contains("(menu: 'menu' opens it)", card);
 
             app.Phone.Menu();
