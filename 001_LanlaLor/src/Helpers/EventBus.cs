@@ -167,10 +167,10 @@ namespace LanlaLor.Helpers
         {
             Subscribers.TryGetValue(message, out var subscribers);
             if (subscribers == null) return;
-            // A collected target makes SubscriberObject null, so GetType would throw here.
-            if (!sendAll) subscribers = subscribers.Where(x => x.SubscriberObject.GetType() == targetType).ToList();
+            // A collected target makes SubscriberObject null, so it never matches here.
+            if (!sendAll) subscribers = subscribers.Where(x => x.SubscriberObject?.GetType() == targetType).ToList();
 
-            foreach (var subscriber in subscribers)
+            foreach (var subscriber in subscribers.ToList())
                 subscriber.Invoke();
         }
 
@@ -199,13 +199,13 @@ namespace LanlaLor.Helpers
             // Starts every handler before awaiting, so handlers run concurrently and the first
             // failure surfaces through WhenAll.
             if (Subscribers.TryGetValue(message, out var subscribers) && subscribers != null)
-                await Task.WhenAll(subscribers.Select(s => s.Invoke()));
+                await Task.WhenAll(subscribers.ToList().Select(s => s.Invoke()));
         }
 
         public static async Task SendAsync<T>(string message, T data)
         {
             if (Subscribers.TryGetValue(message, out var subscribers) && subscribers != null)
-                await Task.WhenAll(subscribers.Select(s => s.Invoke(data)));
+                await Task.WhenAll(subscribers.ToList().Select(s => s.Invoke(data)));
         }
 
         #endregion
@@ -306,13 +306,13 @@ namespace LanlaLor.Helpers
             }
 
             /// <summary>
-            /// After Dispose the weak reference is null, so Invoke or SubscriberObject on a
-            /// disposed subscriber throws NullReferenceException.
+            /// After Dispose the weak reference has no target, so Invoke on a disposed subscriber
+            /// does nothing and SubscriberObject is null.
             /// </summary>
             public void Dispose()
             {
                 EventType = EventType.Default;
-                SubscriberObjectReference = null;
+                SubscriberObjectReference = new WeakReference<object>(null);
                 Dispose(true);
                 GC.SuppressFinalize(this);
             }
@@ -346,15 +346,22 @@ namespace LanlaLor.Helpers
                 if (Func == null) throw new ArgumentNullException(nameof(Func));
 
                 // The returned task completes only after the handler finishes on the main thread;
-                // if the handler throws, it never completes.
+                // if the handler throws, it completes with that exception.
                 if (EventType.HasFlag(EventType.OnMainThread))
                 {
                     var tcs = new TaskCompletionSource<bool>();
 
                     Device.BeginInvokeOnMainThread(async () =>
                     {
-                        await Func();
-                        tcs.TrySetResult(true);
+                        try
+                        {
+                            await Func();
+                            tcs.TrySetResult(true);
+                        }
+                        catch (Exception e)
+                        {
+                            tcs.TrySetException(e);
+                        }
                     });
 
                     return tcs.Task;
@@ -395,8 +402,15 @@ namespace LanlaLor.Helpers
 
                     Device.BeginInvokeOnMainThread(async () =>
                     {
-                        await Func(param);
-                        tcs.TrySetResult(true);
+                        try
+                        {
+                            await Func(param);
+                            tcs.TrySetResult(true);
+                        }
+                        catch (Exception e)
+                        {
+                            tcs.TrySetException(e);
+                        }
                     });
 
                     return tcs.Task;
