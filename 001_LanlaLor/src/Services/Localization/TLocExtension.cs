@@ -17,9 +17,11 @@ namespace LanlaLor.Services.Localization
         {
             foreach (LocItem locItem in _local)
             {
-                PropertyInfo pr = locItem.VisualElement.GetType().GetRuntimeProperty(locItem.PropertyName);
+                if (!locItem.VisualElement.TryGetTarget(out object target))
+                    continue;
+                PropertyInfo pr = target.GetType().GetRuntimeProperty(locItem.PropertyName);
                 var text = Translator.Translate(locItem.Key);
-                pr.SetValue(locItem.VisualElement, text);
+                pr.SetValue(target, text);
             }
         }
 
@@ -38,9 +40,10 @@ namespace LanlaLor.Services.Localization
             {
                 PropertyName = attr?.PropertyName ?? fiel?.Name,
                 Key = Key,
-                VisualElement = resAttr
+                VisualElement = resAttr == null ? null : new System.WeakReference<object>(resAttr)
             };
 
+            _local.RemoveAll(l => !l.VisualElement.TryGetTarget(out _));
             if (!string.IsNullOrEmpty(loc.PropertyName) && !string.IsNullOrEmpty(loc.Key) && loc.VisualElement != null)
                 _local.Add(loc);
 
@@ -49,7 +52,7 @@ namespace LanlaLor.Services.Localization
 
         private class LocItem
         {
-            public object VisualElement;
+            public System.WeakReference<object> VisualElement;
             public string PropertyName;
             public string Key;
         }
