@@ -113,13 +113,15 @@ namespace LanlaLor.Services
             {
 
                 // Any exception is swallowed. Callers learn the outcome only through their
-                // completion source, which is never set if the failure happens before work is
+                // completion source, which reports false if the failure happens before work is
                 // queued.
                 await Push(pushInfo);
 
             }
             catch (Exception)
             {
+                pushInfo.TryGetValue("completedTask", out TaskCompletionSource<bool> onCompletedTask);
+                onCompletedTask?.TrySetResult(false);
             }
         }
 
@@ -181,7 +183,7 @@ namespace LanlaLor.Services
                     // removed, and the new page lands at index 3. A count larger than the stack
                     // throws, and the request reports false.
                     for (var i = 1; i <= removePageCount; i++)
-                        topNavigation.RemovePage(topNavigation.NavigationStack[topNavigation.NavigationStack.Count - i]);
+                        topNavigation.RemovePage(topNavigation.NavigationStack[topNavigation.NavigationStack.Count - 1]);
 
                     await topNavigation.PushAsync(newPage);
                     // Each outcome waits 250 ms before completing. A caller awaiting the task
@@ -443,8 +445,8 @@ namespace LanlaLor.Services
                 try
                 {
                     var topNavigation = GetTopNavigation();
-                    // The loop removes pages from the stack while it enumerates that same stack.
-                    foreach (var page in topNavigation.NavigationStack)
+                    // The loop removes every page below the top one, which cannot be removed.
+                    foreach (var page in topNavigation.NavigationStack.Take(topNavigation.NavigationStack.Count - 1))
                         topNavigation.RemovePage(page);
 
                     await Task.Delay(250);
