@@ -8,7 +8,7 @@
 //   GET  /test/store                  the whole store as JSON
 //   GET  /test/reset-code?phone=      the last SMS code sent for a password reset
 //   POST /test/token-life?hours=N     lifetime of tokens issued from now on (default 14 days)
-//   POST /test/child/{id}?confirmedData=False&groups=11,13   set a child's ConfirmedData / groups
+//   POST /test/child/{id}?confirmedData=False&groups=11,13&birthday=   set a child's ConfirmedData / groups / birthday (empty: none)
 //   POST /test/franchisee/{id}?offlineOnly=True  the shop takes orders without online payment (cart: "Отправить заявку на покупку")
 // Payment pages: GET /pay/{id}?… redirects to /pay/{id}/Fail unless /test/pay marked it paid (then /pay/{id}/Success). The Fail page links back to /pay/{id} ("Повторить оплату").
 using System.Globalization;
@@ -1220,6 +1220,7 @@ class Api(Store s)
                 var c = s.ById("Children", parts.Length > 2 && long.TryParse(parts[2], out var cid) ? cid : -1);
                 if (c == null) return NotFound;
                 if (Has("confirmedData")) c["ConfirmedData"] = Qb("confirmedData");
+                if (Has("birthday")) c["Birthday"] = ParseDate(Q("birthday")) is { } b ? Iso(b) : null;
                 if (Has("groups")) c["Groups"] = new JsonArray(Q("groups").Split(',', StringSplitOptions.RemoveEmptyEntries).Select(g => (JsonNode)long.Parse(g)).ToArray());
                 return Ok(C(c));
         }

@@ -190,6 +190,22 @@ namespace LanlaLor.Tests
         }
 
         [Fact]
+        public void TheNextUnconfirmedChildWithoutABirthdayGetsTheDefaultDate()
+        {
+            using var app = new AppSession();
+            app.Post("/test/child/101?confirmedData=False");
+            app.Post("/test/child/102?confirmedData=False&birthday=");
+            app.SignIn();
+            app.WaitFor("== Подтверждение данных ребёнка ==");
+            app.Tap("Подтвердить");
+            Until(() => (bool)Stored(app, "Children", 101)["ConfirmedData"]);
+            app.WaitFor("Анна");
+            app.Tap("Подтвердить");
+            app.WaitFor("Ближайшее занятие");
+            Assert.StartsWith("2015-01-01", (string)Stored(app, "Children", 102)["Birthday"]);
+        }
+
+        [Fact]
         public void ProfileChangesReachTheServerAndANewPasswordSignsOut()
         {
             using var app = SignedIn();

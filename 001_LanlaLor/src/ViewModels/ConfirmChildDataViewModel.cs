@@ -56,7 +56,7 @@ namespace LanlaLor.ViewModels
                         await NavigateToAsync(PageNameEnum.PersonalCard, NavigationModeEnum.Master);
                         return;
                     }
-                    Birthday = CurrentChild.Birthday;
+                    Birthday = CurrentChild.Birthday ?? new DateTime(2015, 1, 1);
                 }
                 else
                 {
