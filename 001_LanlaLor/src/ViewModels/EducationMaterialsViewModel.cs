@@ -129,9 +129,8 @@ namespace LanlaLor.ViewModels
             // Downloads the same 50-item list again and filters it on the device, rather than
             // requesting only one school's materials.
             var educationMaterialsResult = await AccountDataService.GetEducationMaterials(50, CancellationToken);
-            // Called before the status check, so a failed response with null Data reaches the
-            // foreach.
-            MaterialsTypeInit(educationMaterialsResult.Data);
+            // Called before the status check, and only when the response carries Data.
+            if (educationMaterialsResult.Data != null) MaterialsTypeInit(educationMaterialsResult.Data);
             HideLoading();
             if (educationMaterialsResult.Status == RequestStatus.Ok && educationMaterialsResult.Data != null)
             {
