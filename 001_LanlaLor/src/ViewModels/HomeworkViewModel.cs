@@ -129,15 +129,15 @@ namespace LanlaLor.ViewModels
                     tasks.Add(task2);
                     tasks.Add(task3);
                     tasks.Add(task4);
-                    // Blocks the calling thread until all four requests finish, so the next batch
-                    // never overlaps this one.
-                    Task.WaitAll(tasks.ToArray());
+                    // Waits until all four requests finish, so the next batch never overlaps this
+                    // one.
+                    await Task.WhenAll(tasks);
                     j += 4;
                     requestCount--;
                 }
                 // Once the parallel batches are used up, each remaining block is sent on its own,
                 // one per loop turn.
-                if (requestCount == 0)
+                if (requestCount == 0 && j < blockCount)
                 {
                     await DataService.AccountDataService.ChunkUploadAddFileBlock(uuid: uuid, blockId: blockCount, blockOffset: j, blockSize: requestChunkSize, true, fileBytes.Skip(requestChunkSize * j).Take(requestChunkSize).ToArray(), CancellationToken);
                 }
@@ -208,6 +208,7 @@ namespace LanlaLor.ViewModels
                 catch (Exception e)
                 {
                     HideLoading();
+                    await ShowAlert(body: e.Message, okTxt: Tx.T("Dialogs_Ok"));
                 }
             }
         }
