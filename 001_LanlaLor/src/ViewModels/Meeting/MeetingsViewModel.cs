@@ -95,9 +95,12 @@ namespace LanlaLor.ViewModels.Meeting
                 {
                     EventMeetings = futureMeetings.Data;
                     FutureMeetings = new ObservableCollection<EventObject>(futureMeetings.Data.Meetings);
-                    // The past-meetings result is used only after the upcoming-meetings check, and
-                    // its status and Data are not checked.
-                    PastMeetings = new ObservableCollection<EventObject>(pastMeeting.Data.Meetings);
+                    // The past-meetings result is used only after the upcoming-meetings check; if
+                    // it failed or has no Data, the past list starts empty.
+                    PastMeetings = new ObservableCollection<EventObject>(
+                        pastMeeting.Status == RequestStatus.Ok && pastMeeting.Data != null
+                            ? pastMeeting.Data.Meetings
+                            : Enumerable.Empty<EventObject>());
                     // Stores the total count of upcoming meetings from the pagination data, not
                     // the 30 loaded here.
                     SettingsService.LastMeetingCount = futureMeetings.Data.Pagination.TotalItemCount;
