@@ -42,7 +42,8 @@ namespace LanlaLor.ViewModels
 
                     // Groups with no prices are dropped, so only groups that can be bought are
                     // listed.
-                    SubscriptionInfoGroups = lol?.Groups.Where(x => x.SubscriptionPrices.Any()).ToList();
+                    SubscriptionInfoGroups = lol?.Groups.Where(x => x.SubscriptionPrices.Any()).ToList()
+                                             ?? new List<SubscriptionInfoGroupObject>();
 
                     // The first group is taken from the child's own groups, not from the filtered
                     // list, and setting it refreshes the prices and the phone number.
