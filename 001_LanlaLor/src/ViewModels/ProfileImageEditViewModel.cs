@@ -216,9 +216,10 @@ namespace LanlaLor.ViewModels
 
             if (currentUserRequest.Status != RequestStatus.Ok)
             {
-                // Navigation back is started, but execution continues, so Data is still read below
-                // even when the request failed.
+                // Navigation back is started and loading stops here, so Data is not read when the
+                // request failed.
                 await NavigateBackAsync(nameof(NavigationModeEnum.Normal));
+                return;
             }
             
             if (NavigationParams.TryGetValue("Child", out _))
