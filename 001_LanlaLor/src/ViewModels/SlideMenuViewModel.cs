@@ -254,12 +254,15 @@ namespace LanlaLor.ViewModels
                 {
                     // A stored id missing from the list (for example a child no longer returned)
                     // falls back to the first child. With an empty list, user.CurrentChild is null
-                    // and the next line throws.
+                    // and the stored id is left as it is.
                     CurrentChild = user.Children.FirstOrDefault(x => x.Id == SettingsService.CurrentChildId);
                     if (CurrentChild == null)
                     {
                         CurrentChild = user.CurrentChild = user.Children.FirstOrDefault();
-                        SettingsService.CurrentChildId = user.CurrentChild.Id;
+                        if (user.CurrentChild != null)
+                        {
+                            SettingsService.CurrentChildId = user.CurrentChild.Id;
+                        }
                     }
                 }
                 CurrentUser = user;
