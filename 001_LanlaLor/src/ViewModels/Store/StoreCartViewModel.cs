@@ -76,6 +76,11 @@ namespace LanlaLor.ViewModels.Store
                     // The colour warning shows only while at least one order remains.
                     DisplayItemsColorWarning = StoreCart.DisplayItemsColorWarning && Orders.Any();
                 }
+                else
+                {
+                    Orders = new ObservableCollection<StoreOrderObject>();
+                    DisplayItemsColorWarning = false;
+                }
             }
 
             HideLoading();
@@ -130,7 +135,7 @@ namespace LanlaLor.ViewModels.Store
         async Task CreateOrderAction(object obj)
         {
             // An empty cart does nothing.
-            if (Orders.Any())
+            if (Orders?.Any() == true)
             {
                 // A cart that can be paid online goes to payment with its InventoryId. Otherwise
                 // the order is created directly, and the page closes on success.
@@ -202,10 +207,10 @@ namespace LanlaLor.ViewModels.Store
 
                         // Assigning SelectedSchool also starts Update for that school, alongside
                         // the lookup below.
-                        SelectedSchool = getSchools.Data.FirstOrDefault();
+                        SelectedSchool = getSchools.Data?.FirstOrDefault();
                         SchoolPickerVisible = true;
 
-                        StoreCart = getCart.Data.FirstOrDefault(x => x.Orders.Any(y => y.FranchiseeId == SelectedSchool.FranchiseeId));
+                        StoreCart = getCart.Data.FirstOrDefault(x => x.Orders.Any(y => y.FranchiseeId == SelectedSchool?.FranchiseeId));
                     }
                     else
                     {
