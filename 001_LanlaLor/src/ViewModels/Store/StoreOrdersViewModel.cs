@@ -49,9 +49,10 @@ class StoreOrdersViewModel : BaseViewModel
                 default:
                     break;
             }
-            // Uses the result without checking its status, and an unmatched title leaves
+            // Only a successful result replaces the orders; an unmatched title leaves
             // requestResult at its default.
-            Orders = new(requestResult.Data.Orders);
+            if (requestResult?.Status == RequestStatus.Ok)
+                Orders = new(requestResult.Data.Orders);
             HideLoading();
         }
     }
