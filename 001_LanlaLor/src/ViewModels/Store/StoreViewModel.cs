@@ -28,6 +28,8 @@ namespace LanlaLor.ViewModels.Store
             EventBus.Subscribe<List<StoreCategoryObject>>(this, Consts.StoreCategories,
                 x => {
                     _selectedCategories = x;
+                    LastSelectedCategoriesIds = x?.Select(c => c.Id).ToArray();
+                    Page = 1;
                     UpdateStore();
                 }, EventBus.EventType.Default);
         }
