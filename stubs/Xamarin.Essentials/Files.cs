@@ -29,6 +29,11 @@ namespace Xamarin.Essentials
         public ShareFile(string fullPath) : base(fullPath) { }
     }
 
+    public class ReadOnlyFile : FileBase
+    {
+        public ReadOnlyFile(string fullPath, string contentType) : base(fullPath) { }
+    }
+
     public static class FilePicker
     {
         public static Task<FileResult> PickAsync() => Pick("file picker");

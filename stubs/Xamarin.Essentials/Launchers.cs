@@ -23,6 +23,17 @@ namespace Xamarin.Essentials
             DeviceStandIn.Open("launcher", uri);
             return Task.CompletedTask;
         }
+
+        public static Task OpenAsync(OpenFileRequest request)
+        {
+            DeviceStandIn.Open("launcher", request.File.FullPath);
+            return Task.CompletedTask;
+        }
+    }
+
+    public class OpenFileRequest
+    {
+        public ReadOnlyFile File { get; set; }
     }
 
     public static class Email

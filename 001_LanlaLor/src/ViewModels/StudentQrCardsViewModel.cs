@@ -1,6 +1,7 @@
 using LanlaLor.DAL;
 using static LanlaLor.DAL.DataService;
 using LanlaLor.Services;
+using System.IO;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Essentials;
@@ -31,8 +32,10 @@ namespace LanlaLor.ViewModels
 
         private async Task OpenInBrowserAction(object obj)
         {
-            // QrCardsStr holds SVG markup at this point, so it is passed to the launcher as-is.
-            await Launcher.OpenAsync(QrCardsStr);
+            // QrCardsStr holds SVG markup at this point, so it is saved to a file that the launcher opens.
+            var path = Path.Combine(FileSystem.CacheDirectory, "qrcard.svg");
+            File.WriteAllText(path, QrCardsStr);
+            await Launcher.OpenAsync(new OpenFileRequest { File = new ReadOnlyFile(path, "image/svg+xml") });
         }
 
         public override async Task LoadDataAsync()
