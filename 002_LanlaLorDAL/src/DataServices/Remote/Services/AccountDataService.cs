@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
@@ -77,7 +78,7 @@ namespace LanlaLor.DAL.DataServices.Remote.Services
             CancellationToken cancellationToken)
         {
             return MakeRequest<IEnumerable<LessonDto>, IEnumerable<LessonObject>>(() =>  
-                    ApiService.Lessons(studentId, fromDate.ToString("MM/dd/yyyy"), toDate.ToString("MM/dd/yyyy"), language, cancellationToken),
+                    ApiService.Lessons(studentId, fromDate.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture), toDate.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture), language, cancellationToken),
                 DtoObjectMappingService.MapList<LessonObject>, cancellationToken);
         }
 
