@@ -102,7 +102,7 @@ class Api(Store s)
         if (key.StartsWith("/test/")) return Test(m);
         if (key.StartsWith("/pay/")) return PayPage();
         if (key.StartsWith("/files/")) return FileGet(key);
-        // The skills-card image of the school portal (J17, J65), for any known child.
+        // The skills-card image of the school portal, for any known child.
         if (Regex.Match(key, @"^/ru/student/getimageskill/(\d+)$", RegexOptions.IgnoreCase) is { Success: true } sk)
             return s.ById("Children", long.Parse(sk.Groups[1].Value)) != null ? new(200, null, Png, "image/png") : NotFound;
         switch (m + " " + key)

@@ -18,7 +18,7 @@ using ZXing.Common;
 
 namespace LanlaLor.Tests
 {
-    // Issue 5: registration, password reset, card sign-in, child data, profile, photo, thumbnail, skills and QR cards, push open, update prompt.
+    // Registration, password reset, card sign-in, child data, profile, photo, thumbnail, skills and QR cards, push open, update prompt.
     public class AccountTests
     {
         const string CardGuid = "6f1c2b9e-4a7d-4c1e-9b2f-0a1b2c3d4e5f", CardPassword = "4321";

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace LanlaLor.Tests
 {
-    // Issue 11: meetings (list, sign-up, tickets) and insurance (list, detail, buying, outside policies), reached through the menu.
+    // Meetings (list, sign-up, tickets) and insurance (list, detail, buying, outside policies), reached through the menu.
     public class EventsInsuranceTests
     {
         static AppSession Open(string menuRow, string waitFor)

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace LanlaLor.Tests
 {
-    // Issue 9: notifications, news, school info and partners, partner schools on the map, the selection application.
+    // Notifications, news, school info and partners, partner schools on the map, the selection application.
     public class InfoTests
     {
         /// <summary>Signs in and opens a menu item as a person would; returns its screen.</summary>

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace LanlaLor.Tests
 {
-    // Homework, education materials, sliders and tests (J26–J36), reached through sign-in and the menu.
+    // Homework, education materials, sliders and tests, reached through sign-in and the menu.
     public class LearningTests
     {
         static AppSession Open(string menuItem, string title)

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace LanlaLor.Tests
 {
-    // Issue 7: schedule (and the offline start), lesson plans, coaches, normatives, video lessons.
+    // Schedule (and the offline start), lesson plans, coaches, normatives, video lessons.
     public class ScheduleTests
     {
         static readonly CultureInfo Ru = new CultureInfo("ru-RU");

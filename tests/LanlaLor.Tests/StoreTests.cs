@@ -5,7 +5,7 @@ using Xunit;
 
 namespace LanlaLor.Tests
 {
-    // The store (issue 10): catalogue, item detail, cart, online payment, orders; reached by the menu after sign-in.
+    // The store: catalogue, item detail, cart, online payment, orders; reached by the menu after sign-in.
     // Seed: shop "Магазин «Юниор»", cart = Мяч тренировочный ×1 (1 300) + Футболка тренировочная ×2 (900), one order in each state.
     public class StoreTests
     {

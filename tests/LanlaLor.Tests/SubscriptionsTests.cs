@@ -13,7 +13,7 @@ using Xunit;
 
 namespace LanlaLor.Tests
 {
-    // J18–J22, J51: subscriptions, visits, new subscription, payments, donations.
+    // Subscriptions, visits, new subscription, payments, donations.
     public class SubscriptionsTests
     {
         // Signs in and opens all the child's subscriptions from the child's card.
