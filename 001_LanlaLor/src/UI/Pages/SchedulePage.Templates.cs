@@ -6,7 +6,7 @@ namespace LanlaLor.UI.Pages
 {
     public partial class SchedulePage
     {
-        // The named elements of SchedulePage.xaml, which InitializeComponent in SchedulePage.2 fills.
+        // The named elements of SchedulePage.xaml, which InitializeComponent in SchedulePage.Layout.cs fills.
         private SchedulePage ThisPage;
         private Grid MainGrid;
 
