@@ -118,13 +118,13 @@ namespace LanlaLor.ViewModels
                 {
                     List<Task> tasks = new List<Task>();
                     var task1 = Task.Run(async () =>
-                    { await DataService.AccountDataService.ChunkUploadAddFileBlock(uuid: uuid, blockId: blockCount, blockOffset: j, blockSize: requestChunkSize, true, fileBytes.Skip(requestChunkSize * j).Take(requestChunkSize).ToArray(), CancellationToken); });
+                    { await DataService.AccountDataService.ChunkUploadAddFileBlock(uuid: uuid, blockCount: blockCount, blockOffset: j, blockSize: requestChunkSize, true, fileBytes.Skip(requestChunkSize * j).Take(requestChunkSize).ToArray(), CancellationToken); });
                     var task2 = Task.Run(async () =>
-                    { await DataService.AccountDataService.ChunkUploadAddFileBlock(uuid: uuid, blockId: blockCount, blockOffset: j + 1, blockSize: requestChunkSize, true, fileBytes.Skip(requestChunkSize * (j + 1)).Take(requestChunkSize).ToArray(), CancellationToken); });
+                    { await DataService.AccountDataService.ChunkUploadAddFileBlock(uuid: uuid, blockCount: blockCount, blockOffset: j + 1, blockSize: requestChunkSize, true, fileBytes.Skip(requestChunkSize * (j + 1)).Take(requestChunkSize).ToArray(), CancellationToken); });
                     var task3 = Task.Run(async () =>
-                    { await DataService.AccountDataService.ChunkUploadAddFileBlock(uuid: uuid, blockId: blockCount, blockOffset: j + 2, blockSize: requestChunkSize, true, fileBytes.Skip(requestChunkSize * (j + 2)).Take(requestChunkSize).ToArray(), CancellationToken); });
+                    { await DataService.AccountDataService.ChunkUploadAddFileBlock(uuid: uuid, blockCount: blockCount, blockOffset: j + 2, blockSize: requestChunkSize, true, fileBytes.Skip(requestChunkSize * (j + 2)).Take(requestChunkSize).ToArray(), CancellationToken); });
                     var task4 = Task.Run(async () =>
-                    { await DataService.AccountDataService.ChunkUploadAddFileBlock(uuid: uuid, blockId: blockCount, blockOffset: j + 3, blockSize: requestChunkSize, true, fileBytes.Skip(requestChunkSize * (j + 3)).Take(requestChunkSize).ToArray(), CancellationToken); });
+                    { await DataService.AccountDataService.ChunkUploadAddFileBlock(uuid: uuid, blockCount: blockCount, blockOffset: j + 3, blockSize: requestChunkSize, true, fileBytes.Skip(requestChunkSize * (j + 3)).Take(requestChunkSize).ToArray(), CancellationToken); });
                     tasks.Add(task1);
                     tasks.Add(task2);
                     tasks.Add(task3);
@@ -139,12 +139,12 @@ namespace LanlaLor.ViewModels
                 // one per loop turn.
                 if (requestCount == 0 && j < blockCount)
                 {
-                    await DataService.AccountDataService.ChunkUploadAddFileBlock(uuid: uuid, blockId: blockCount, blockOffset: j, blockSize: requestChunkSize, true, fileBytes.Skip(requestChunkSize * j).Take(requestChunkSize).ToArray(), CancellationToken);
+                    await DataService.AccountDataService.ChunkUploadAddFileBlock(uuid: uuid, blockCount: blockCount, blockOffset: j, blockSize: requestChunkSize, true, fileBytes.Skip(requestChunkSize * j).Take(requestChunkSize).ToArray(), CancellationToken);
                 }
             }
             // The tail block is always sent, even when restOfBlockCount is zero, in which case it
             // carries an empty array.
-            await DataService.AccountDataService.ChunkUploadAddFileBlock(uuid: uuid, blockId: blockCount, blockOffset: blockCount, blockSize: restOfBlockCount, true, fileBytes.Skip(requestChunkSize * blockCount).ToArray(), CancellationToken);
+            await DataService.AccountDataService.ChunkUploadAddFileBlock(uuid: uuid, blockCount: blockCount, blockOffset: blockCount, blockSize: restOfBlockCount, true, fileBytes.Skip(requestChunkSize * blockCount).ToArray(), CancellationToken);
             return;
         }
 
@@ -176,7 +176,7 @@ namespace LanlaLor.ViewModels
                         ShowLoading();
                     }
                     var fileBytes = (await file.OpenReadAsync()).ToByteArray();
-                    var startFileUploadRequest = await DataService.AccountDataService.ChunkUploadNewFile(fileName: file.NameWithoutExtension + "." + file.Extension, mimetype: mimeType, filesize: fileBytes.Length, GenerateName: false, true, CancellationToken);
+                    var startFileUploadRequest = await DataService.AccountDataService.ChunkUploadNewFile(fileName: file.NameWithoutExtension + "." + file.Extension, mimetype: mimeType, filesize: fileBytes.Length, toCompress: false, true, CancellationToken);
                     if (startFileUploadRequest.Status == RequestStatus.Ok)
                     {
                         var uuid = startFileUploadRequest.Data.Uuid;
@@ -196,7 +196,7 @@ namespace LanlaLor.ViewModels
                         // Resetting this time to its default value makes the homework count be
                         // treated as stale.
                         SettingsService.LastHomeworkCountUpdateTime = default(DateTime);
-                        var commit = await DataService.AccountDataService.ChunkUploadCommit(uuid, file: mimeType, data.Id, SettingsService.CurrentChildId, CancellationToken);
+                        var commit = await DataService.AccountDataService.ChunkUploadCommit(uuid, contentType: mimeType, data.Id, SettingsService.CurrentChildId, CancellationToken);
                         if (commit.Status != RequestStatus.Ok)
                         {
                             await DataService.AccountDataService.ChangeHomeworkStatus(data.Id, SettingsService.CurrentChildId, false, false, "", new byte[0], CancellationToken);

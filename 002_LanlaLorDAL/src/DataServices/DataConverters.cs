@@ -187,7 +187,7 @@ namespace LanlaLor.DAL.DataServices
         /// Items are mapped through ChildDtoToObject, which does not check for null, so a null
         /// entry in the list reaches it as is.
         /// </summary>
-        public static IEnumerable<ChildObject> ChildDtoSToObjects(IEnumerable<ChildDto> list)
+        public static IEnumerable<ChildObject> ChildDtoToObjects(IEnumerable<ChildDto> list)
         {
             if (list == null) yield break;
             foreach (var dto in list)
@@ -621,12 +621,11 @@ namespace LanlaLor.DAL.DataServices
         {
             if (dto == null) return null;
 
-            var obj = new ClientIntensivesObject
+            return new ClientIntensivesObject
             {
                 IntensiveId = dto.IntensiveId,
                 ActiveSubscriptions = ActiveSubscriptionsDtoToObjects(dto.ActiveSubscriptions).ToList()
             };
-            return obj;
         }
         #endregion
 
@@ -980,7 +979,7 @@ namespace LanlaLor.DAL.DataServices
                 ShowMedicalCert = dto.ShowMedicalCert
             };
 
-            obj.Children = ChildDtoSToObjects(dto.Children);
+            obj.Children = ChildDtoToObjects(dto.Children);
             obj.ManagerPhones = ManagerPhonesDtoToObject(dto.ManagerPhones);
             return obj;
         }
@@ -1249,7 +1248,7 @@ namespace LanlaLor.DAL.DataServices
         {
             if (dto == null) return null;
 
-            var obj = new SchoolObject()
+            return new SchoolObject()
             {
                 Id = dto.Id,
                 Name = dto.Name,
@@ -1271,7 +1270,6 @@ namespace LanlaLor.DAL.DataServices
                 FactAddress = dto.FactAddress,
                 PostAddress = dto.PostAddress
             };
-            return obj;
         }
 
         /// <summary>

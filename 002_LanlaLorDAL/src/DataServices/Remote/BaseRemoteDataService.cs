@@ -55,11 +55,11 @@ namespace LanlaLor.DAL.DataServices.Remote
             RequestResult<TData> requestResult;
             try
             {
-                var agregator = await InvokeWithRetry(loadingTask, cancellationToken).ConfigureAwait(false);
+                var response = await InvokeWithRetry(loadingTask, cancellationToken).ConfigureAwait(false);
                 TData data = default(TData);
                 // A null reply skips the converter and yields default data with an Ok status.
-                if (agregator != null)
-                    data = converter(agregator);
+                if (response != null)
+                    data = converter(response);
                 requestResult = new RequestResult<TData>(data, RequestStatus.Ok, null);
             }
             catch (ApiException ae)

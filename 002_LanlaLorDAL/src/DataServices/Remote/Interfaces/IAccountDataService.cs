@@ -52,7 +52,7 @@ namespace LanlaLor.DAL.DataServices.Remote.Interfaces
         /// Starts a chunked upload. The object it returns is expected to carry the file uuid that
         /// ChunkUploadAddFileBlock and ChunkUploadCommit take.
         /// </summary>
-        Task<RequestResult<ChunkUploadNewFileObject>> ChunkUploadNewFile(string fileName, string mimetype, long filesize, bool GenerateName,
+        Task<RequestResult<ChunkUploadNewFileObject>> ChunkUploadNewFile(string fileName, string mimetype, long filesize, bool toCompress,
             bool needVideoEncoding, CancellationToken token);
 
         Task<RequestResult<EducationMaterialSlideObject>> EducationMaterialGetSlider(int id, CancellationToken token);
@@ -154,7 +154,7 @@ namespace LanlaLor.DAL.DataServices.Remote.Interfaces
 
         Task<RequestResult<IEnumerable<InsuranceObject>>> GetInsurances(long childId, CancellationToken token);
 
-        Task<RequestResult<ClientIndicatorsObject>> GetClientIndicators(long chilId, string language, CancellationToken token);
+        Task<RequestResult<ClientIndicatorsObject>> GetClientIndicators(long childId, string language, CancellationToken token);
 
         Task<RequestResult<IEnumerable<OfferAgreementObject>>> GetOfferAgreements(CancellationToken token = default);
 
@@ -205,15 +205,15 @@ namespace LanlaLor.DAL.DataServices.Remote.Interfaces
 
         /// <summary>
         /// Sends one block of an upload started by ChunkUploadNewFile. blockOffset places the block
-        /// within blockId blocks under the same uuid.
+        /// within blockCount blocks under the same uuid.
         /// </summary>
-        Task<RequestResult<object>> ChunkUploadAddFileBlock(string uuid, int blockId, int blockOffset, int blockSize, bool fromStream, byte[] fileBytes, CancellationToken token);
+        Task<RequestResult<object>> ChunkUploadAddFileBlock(string uuid, int blockCount, int blockOffset, int blockSize, bool fromStream, byte[] fileBytes, CancellationToken token);
 
         /// <summary>
         /// Finishes a chunked upload by tying the file uuid to a homework and a child. Call it only
         /// after all the blocks have been sent.
         /// </summary>
-        Task<RequestResult<object>> ChunkUploadCommit(string fileUuid, string file, long homeWorkId, long childId, CancellationToken token);
+        Task<RequestResult<object>> ChunkUploadCommit(string fileUuid, string contentType, long homeWorkId, long childId, CancellationToken token);
 
         Task<RequestResult<object>> ResetPasswordGenerateCode(string phoneNumber, CancellationToken token);
 

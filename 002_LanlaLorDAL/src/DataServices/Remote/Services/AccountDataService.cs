@@ -353,24 +353,24 @@ namespace LanlaLor.DAL.DataServices.Remote.Services
         /// Starts a chunked upload. The result carries what the later block and commit calls need,
         /// and the returned file identifier is the fileUuid they take.
         /// </summary>
-        public Task<RequestResult<ChunkUploadNewFileObject>> ChunkUploadNewFile(string fileName, string mimetype, long filesize, bool GenerateName,
+        public Task<RequestResult<ChunkUploadNewFileObject>> ChunkUploadNewFile(string fileName, string mimetype, long filesize, bool toCompress,
             bool needVideoEncoding, CancellationToken token)
         {
             return MakeRequest<ChunkUploadNewFileDto, ChunkUploadNewFileObject>(() =>
-                ApiService.ChunkUploadNewFile(fileName, mimetype, filesize, GenerateName, needVideoEncoding, token),
+                ApiService.ChunkUploadNewFile(fileName, mimetype, filesize, toCompress, needVideoEncoding, token),
             DataConverters.ChunkUploadNewFileDtoToObject,
             token);
         }
 
         /// <summary>
-        /// Sends one block of a chunked upload. blockOffset and blockId are passed through
+        /// Sends one block of a chunked upload. blockOffset and blockCount are passed through
         /// without checks, so the caller keeps them consistent across blocks.
         /// </summary>
-        public Task<RequestResult<object>> ChunkUploadAddFileBlock(string uuid, int blockId, int blockOffset, int blockSize, bool fromStream,
+        public Task<RequestResult<object>> ChunkUploadAddFileBlock(string uuid, int blockCount, int blockOffset, int blockSize, bool fromStream,
             byte[] fileBytes, CancellationToken token)
         {
             return MakeRequest<object, object>(() =>
-                    ApiService.ChunkUploadAddFileBlock(uuid, blockId, blockOffset, blockSize, fromStream, new MemoryStream(fileBytes),
+                    ApiService.ChunkUploadAddFileBlock(uuid, blockCount, blockOffset, blockSize, fromStream, new MemoryStream(fileBytes),
                         token),
                 a => a,
                 token);
@@ -380,10 +380,10 @@ namespace LanlaLor.DAL.DataServices.Remote.Services
         /// Finishes a chunked upload and ties the file to a homework and a child. Call it only
         /// after all blocks have been sent.
         /// </summary>
-        public Task<RequestResult<object>> ChunkUploadCommit(string fileUuid, string file, long homeWorkId, long childId, CancellationToken token)
+        public Task<RequestResult<object>> ChunkUploadCommit(string fileUuid, string contentType, long homeWorkId, long childId, CancellationToken token)
         {
             return MakeRequest<object, object>(() => 
-                    ApiService.ChunkUploadCommit(fileUuid, file, homeWorkId, childId, token),
+                    ApiService.ChunkUploadCommit(fileUuid, contentType, homeWorkId, childId, token),
                 a => a,
                 token);
         }
@@ -641,10 +641,10 @@ namespace LanlaLor.DAL.DataServices.Remote.Services
                 token);
         }
 
-        public Task<RequestResult<ClientIndicatorsObject>> GetClientIndicators(long chilId, string language, CancellationToken token)
+        public Task<RequestResult<ClientIndicatorsObject>> GetClientIndicators(long childId, string language, CancellationToken token)
         {
             return MakeRequest<ClientIndicatorsDto, ClientIndicatorsObject>(() => 
-                    ApiService.GetClientIndicators(chilId, language, token),
+                    ApiService.GetClientIndicators(childId, language, token),
                 DtoObjectMappingService.Map<ClientIndicatorsObject>,
                 token);
         }
