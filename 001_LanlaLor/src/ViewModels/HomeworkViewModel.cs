@@ -61,11 +61,11 @@ namespace LanlaLor.ViewModels
         /// </summary>
         private async Task<IMediaFile> GetFile()
         {
-            var mediaSatus = await Permissions.RequestAsync<SaveMediaPermission>();
+            var mediaStatus = await Permissions.RequestAsync<SaveMediaPermission>();
             // Camera permission is asked up front, before the user picks a source, and only
             // checked if Camera is chosen.
             var cameraStatus = await Permissions.RequestAsync<Permissions.Camera>();
-            if(mediaSatus == PermissionStatus.Granted)
+            if(mediaStatus == PermissionStatus.Granted)
             {
                 var answer = await ShowSheet(null, Tx.T("Dialogs_Cancel"), null, Tx.T("Video"), Tx.T("Photo"), Tx.T("Camera"));
                 MediaPickResult result;

@@ -38,11 +38,11 @@ namespace LanlaLor.ViewModels
                 // LoadDataAsync fills SubscriptionInfo before it sets CurrentChild.
                 if (SubscriptionInfo != null && value != null)
                 {
-                    var lol = SubscriptionInfo.FirstOrDefault(x => x.Id == value.Id);
+                    var childSubscriptionInfo = SubscriptionInfo.FirstOrDefault(x => x.Id == value.Id);
 
                     // Groups with no prices are dropped, so only groups that can be bought are
                     // listed.
-                    SubscriptionInfoGroups = lol?.Groups.Where(x => x.SubscriptionPrices.Any()).ToList()
+                    SubscriptionInfoGroups = childSubscriptionInfo?.Groups.Where(x => x.SubscriptionPrices.Any()).ToList()
                                              ?? new List<SubscriptionInfoGroupObject>();
 
                     // The first group is taken from the child's own groups, not from the filtered

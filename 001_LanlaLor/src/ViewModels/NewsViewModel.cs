@@ -39,16 +39,16 @@ namespace LanlaLor.ViewModels
             }
 
             // The current user is fetched only to obtain the city for the news request.
-            var cityRequest = await DataService.AccountDataService.CurrentUser(CancellationToken);
+            var userRequest = await DataService.AccountDataService.CurrentUser(CancellationToken);
 
-            if (cityRequest.Status == RequestStatus.Ok && cityRequest.Data != null)
+            if (userRequest.Status == RequestStatus.Ok && userRequest.Data != null)
             {
-                var city = cityRequest.Data;
+                var user = userRequest.Data;
 
                 // Uses "Football" and falls back to city 1 when the user has no CityId, with at
                 // most 100 items.
                 var request = await DataService.AccountDataService.GetNews("Football",
-                                                                            city.CityId ?? 1,
+                                                                            user.CityId ?? 1,
                                                                             100,
                                                                             Language,
                                                                             null,

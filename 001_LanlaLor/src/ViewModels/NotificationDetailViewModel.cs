@@ -97,8 +97,8 @@ namespace LanlaLor.ViewModels
         private async Task ReadNotificationAction(object obj)
         {
             ShowLoading();
-            var card = await AccountDataService.ReadNotification(Notification.Id, CancellationToken);
-            if (card.Status == RequestStatus.Ok)
+            var readResult = await AccountDataService.ReadNotification(Notification.Id, CancellationToken);
+            if (readResult.Status == RequestStatus.Ok)
             {
                 await NavigateToAsync(PageNameEnum.Notifications, NavigationModeEnum.Detail);
             }

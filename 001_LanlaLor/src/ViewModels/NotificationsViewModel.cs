@@ -34,7 +34,7 @@ namespace LanlaLor.ViewModels
 
         #region Fields
 
-        private int pastMeetingsPage = 1;
+        private int notificationsPage = 1;
         private int count = 10;
         /// <summary>
         /// Guards LoadMoreAction against overlapping loads while a page or a filter reload is in
@@ -97,8 +97,8 @@ namespace LanlaLor.ViewModels
             ShowLoading();
             // A new filter restarts paging from the first page and replaces the list rather than
             // appending.
-            pastMeetingsPage = 1;
-            var notifications = await AccountDataService.GetNotifications(null, count, pastMeetingsPage, SelectedNotificationStatus.Status, CancellationToken.None);
+            notificationsPage = 1;
+            var notifications = await AccountDataService.GetNotifications(null, count, notificationsPage, SelectedNotificationStatus.Status, CancellationToken.None);
             if (notifications.Status == RequestStatus.Ok && notifications.Data != null)
             {
                 Notifications = new ObservableCollection<NotificationObject>(notifications.Data.ToList());
@@ -117,8 +117,8 @@ namespace LanlaLor.ViewModels
             ShowLoading();
             // The page is advanced before the request and not rolled back on failure, so a failed
             // page is skipped.
-            pastMeetingsPage++;
-            var notifications = await AccountDataService.GetNotifications(null, count, pastMeetingsPage, SelectedNotificationStatus.Status, CancellationToken.None);
+            notificationsPage++;
+            var notifications = await AccountDataService.GetNotifications(null, count, notificationsPage, SelectedNotificationStatus.Status, CancellationToken.None);
             if (notifications.Status == RequestStatus.Ok && notifications.Data != null && notifications.Data.Any())
             {
                 Notifications.AddRange(notifications.Data.ToList());
@@ -145,7 +145,7 @@ namespace LanlaLor.ViewModels
             }
 
             // Uses the current page number, which is 1 on first load.
-            var notifications = await AccountDataService.GetNotifications(null, count, pastMeetingsPage, SelectedNotificationStatus.Status, CancellationToken.None);
+            var notifications = await AccountDataService.GetNotifications(null, count, notificationsPage, SelectedNotificationStatus.Status, CancellationToken.None);
             if(notifications.Status == RequestStatus.Ok && notifications.Data != null)
             {
                 Notifications = new ObservableCollection<NotificationObject>(notifications.Data.ToList());

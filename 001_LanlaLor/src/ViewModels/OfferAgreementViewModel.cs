@@ -67,8 +67,8 @@ namespace LanlaLor.ViewModels
         {
             ButtonState = LayoutState.Loading;
             // Accepting sends one call for all agreements rather than per document.
-            var contracts = await AccountDataService.AcceptOfferAgreements(true, CancellationToken);
-            if (contracts.Status == RequestStatus.Ok)
+            var acceptResult = await AccountDataService.AcceptOfferAgreements(true, CancellationToken);
+            if (acceptResult.Status == RequestStatus.Ok)
             {
                 ButtonState = LayoutState.Success;
                 await NavigateToAsync(PageNameEnum.PersonalCard, NavigationModeEnum.Master);

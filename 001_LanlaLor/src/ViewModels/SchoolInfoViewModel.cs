@@ -72,13 +72,13 @@ namespace LanlaLor.ViewModels
         
         private async Task OpenSchoolOfertContractAction(object obj)
         {
-            var url = obj as DocObject;
-            if (url != null)
+            var doc = obj as DocObject;
+            if (doc != null)
             {
                 await NavigateToAsync(PageNameEnum.PdfViewer, NavigationModeEnum.Normal, new Dictionary<string, object>
                 {
-                    { "PdfLink", url.Url},
-                    { "Name", url.DisplayNameWithDate}
+                    { "PdfLink", doc.Url},
+                    { "Name", doc.DisplayNameWithDate}
                 });
             }
         }

@@ -28,7 +28,7 @@ namespace LanlaLor.ViewModels
 
         #endregion
 
-        #region Constrauctors
+        #region Constructors
 
         public SlideMenuViewModel()
         {
@@ -41,7 +41,7 @@ namespace LanlaLor.ViewModels
 
         #endregion
 
-        #region Privies Methods
+        #region Private Methods
 
 
         private void AppSpecifications()

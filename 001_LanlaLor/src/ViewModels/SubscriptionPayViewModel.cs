@@ -130,11 +130,11 @@ namespace LanlaLor.ViewModels
 
             //Если формирует новую подписку
             else if (NavigationParams.TryGetValue("CurrentGroup", out GroupObject groupObject) &&
-            NavigationParams.TryGetValue("Months", out DateTime monthsList) && NavigationParams.TryGetValue("StartDate", out DateTime startDate) &&
-            NavigationParams.TryGetValue("CurrentChild", out ChildObject curreChildObject) &&
+            NavigationParams.TryGetValue("Months", out DateTime month) && NavigationParams.TryGetValue("StartDate", out DateTime startDate) &&
+            NavigationParams.TryGetValue("CurrentChild", out ChildObject currentChildObject) &&
             NavigationParams.TryGetValue("CurrentPrice", out SubscriptionPriceObject priceObject))
             {
-                CurrentChild = curreChildObject;
+                CurrentChild = currentChildObject;
                 CurrentSubscriptionInfoGroup = groupObject;
                 CurrentSubscriptionPrice = priceObject;
                 // A local subscription is built from the price and group so the page can display
@@ -149,7 +149,7 @@ namespace LanlaLor.ViewModels
                 DateTime datetime;
                 // A missing (default) date falls back to now; both dates are sent to the service
                 // as yyyy-MM-dd, for example 2024-03-01.
-                if (monthsList == default) datetime = DateTime.Now; else datetime = monthsList;
+                if (month == default) datetime = DateTime.Now; else datetime = month;
 
                 DateTime starttime;
                 if (startDate == default) starttime = DateTime.Now; else starttime = startDate;

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using LanlaLor.DAL;
 using LanlaLor.DAL.DataObjects;
 using static LanlaLor.DAL.DataService;
-using LanlaLor.DAL.DataServices.Remote.Interfaces;
 using LanlaLor.Helpers;
 
 namespace LanlaLor.ViewModels
@@ -105,7 +104,7 @@ namespace LanlaLor.ViewModels
                 // The child parameter is checked first, so if both are present the child wins.
                 if (NavigationParams.TryGetValue("CurrentChild", out ChildObject child))
                 {
-                    CurrentUrl = ((ImageAbstract)child).PhotoPath;
+                    CurrentUrl = child.PhotoPath;
                     ThumbnailUrl = string.Format(Consts.ChildThumbnail, child.Id);
 
                     CurrentChild = child;
@@ -116,7 +115,7 @@ namespace LanlaLor.ViewModels
 
                 if (NavigationParams.TryGetValue("CurrentUser", out UserObject user))
                 {
-                    CurrentUrl = ((ImageAbstract)user).PhotoPath;
+                    CurrentUrl = user.PhotoPath;
                     ThumbnailUrl = string.Format(Consts.UserThumbnail, user.Id);
 
                     CurrentUser = user;

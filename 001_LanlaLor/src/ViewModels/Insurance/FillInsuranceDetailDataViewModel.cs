@@ -1,4 +1,5 @@
 using LanlaLor.DAL;
+using LanlaLor.DAL.Enums;
 using static LanlaLor.DAL.DataService;
 using LanlaLor.Helpers;
 using LanlaLor.Services;
@@ -118,13 +119,13 @@ namespace LanlaLor.ViewModels.Insurance
                     // child fields as they came.
                     Insurance = insurance;
 
-                    // Period codes 10 and 30 match the comments beside them; any other value shows
-                    // neither extra field.
-                    if (Insurance.InsurancePeriod == 10) //1 день 30 дней
+                    // The once and camp periods each show their extra field; any other value shows
+                    // neither.
+                    if (Insurance.InsurancePeriod == (int)InsurancePeriodEnum.Once) //1 день 30 дней
                     {
                         OncePolicyFieldVisible = true;
                     }
-                    else if (Insurance.InsurancePeriod == 30) //Лагери 90 днів
+                    else if (Insurance.InsurancePeriod == (int)InsurancePeriodEnum.Camp) //Лагери 90 днів
                     {
                         CampPolicyFieldVisible = true;
                     }

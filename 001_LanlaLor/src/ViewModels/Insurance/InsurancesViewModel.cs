@@ -1,3 +1,4 @@
+using LanlaLor.DAL;
 using LanlaLor.DAL.DataObjects.Insurance;
 using static LanlaLor.DAL.DataService;
 using LanlaLor.Helpers;
@@ -73,7 +74,7 @@ namespace LanlaLor.ViewModels.Insurance
                // token.
                var requestResult = await AccountDataService.GetInsurances(SettingsService.CurrentChildId,CancellationToken);
                // A non-200 status or null data returns false and leaves Insurances unchanged.
-               if ((int)requestResult.Status == 200 && requestResult.Data != null)
+               if (requestResult.Status == RequestStatus.Ok && requestResult.Data != null)
                {
                    // Active policies sort first, and OrderByDescending keeps the order among equal
                    // ones; only four are kept, so from six items with two active the result is

@@ -63,14 +63,14 @@ namespace LanlaLor.ViewModels.Meeting
             ShowLoading();
 
 
-            var futureMeetings =
+            var pastMeetingsResult =
                 await AccountDataService.GetMeetings((int)SettingsService.CurrentChildId, CancellationToken, ++PastMeetingsPage, 10, true);
 
-            if (futureMeetings.Status == RequestStatus.Ok && futureMeetings.Data != null &&
-                    futureMeetings.Data.Meetings.Any())
+            if (pastMeetingsResult.Status == RequestStatus.Ok && pastMeetingsResult.Data != null &&
+                    pastMeetingsResult.Data.Meetings.Any())
             {
 
-                PastMeetings.AddRange(futureMeetings.Data.Meetings);
+                PastMeetings.AddRange(pastMeetingsResult.Data.Meetings);
             }
             else
                 ItemsThreshold = -1;

@@ -72,7 +72,7 @@ class StoreItemDetailViewModel : BaseViewModel
         OnPropertiesChanged(new[] { nameof(CalculatedStoreItemPrice), nameof(CalculatedStoreItemPriceWithoutDiscount) });
         return Task.CompletedTask;
     });
-    public ICommand GoToZoomPageCommand => MakeRelayCommand(GoToZoomPagelAction);
+    public ICommand GoToZoomPageCommand => MakeRelayCommand(GoToZoomPageAction);
     public override async Task LoadDataAsync()
     {
         await LoadDataLayer(async () =>
@@ -81,10 +81,10 @@ class StoreItemDetailViewModel : BaseViewModel
             && NavigationParams.TryGetValue(nameof(FranchiseeId), out int franchiseeId))
             {
                 FranchiseeId = franchiseeId;
-                var requestResut = await StoreDataService.GetStoreItem(franchiseeId, storeItem.Id, CancellationToken);
-                if (requestResut.Status == RequestStatus.Ok)
+                var requestResult = await StoreDataService.GetStoreItem(franchiseeId, storeItem.Id, CancellationToken);
+                if (requestResult.Status == RequestStatus.Ok)
                 {
-                    StoreItem = requestResut.Data;
+                    StoreItem = requestResult.Data;
                     foreach (var item in StoreItem.Characteristics)
                     {
                         // A characteristic that depends on a parent value stays hidden until a
@@ -228,7 +228,7 @@ class StoreItemDetailViewModel : BaseViewModel
             }
         }
     }
-    async Task GoToZoomPagelAction(object obj)
+    async Task GoToZoomPageAction(object obj)
     {
         if (obj is string url)
         {
@@ -241,9 +241,9 @@ class StoreItemDetailViewModel : BaseViewModel
     /// Raises a change notification for each name, because the totals are changed in place and
     /// their references stay the same.
     /// </summary>
-    void OnPropertiesChanged(params string[] prices)
+    void OnPropertiesChanged(params string[] propertyNames)
     {
-        foreach (var item in prices)
+        foreach (var item in propertyNames)
         {
             OnPropertyChanged(item);
         }

@@ -23,12 +23,12 @@ class StoreItemZoomPhotoViewModel : BaseViewModel
         // Both the photo URL and the name must be non-blank strings. Otherwise State is left
         // unchanged.
         if (NavigationParams.TryGetValue(nameof(PhotoUrl), out var url) 
-            && url is string name && !string.IsNullOrWhiteSpace(name)
-            && NavigationParams.TryGetValue(nameof(Name), out var name2)
-            && name2 is string fullName && !string.IsNullOrWhiteSpace(fullName))
+            && url is string photoUrl && !string.IsNullOrWhiteSpace(photoUrl)
+            && NavigationParams.TryGetValue(nameof(Name), out var nameValue)
+            && nameValue is string fullName && !string.IsNullOrWhiteSpace(fullName))
         {
             Name = fullName;
-            PhotoUrl = name;
+            PhotoUrl = photoUrl;
             State = "Normal";
         }
         return Task.CompletedTask;
