@@ -164,7 +164,7 @@ namespace LanlaLor
             // The token is passed as a delegate so the client reads the value stored later,
             // including one from a re-login.
             DataService.Init(false, Consts.ApiUrl, AppHeader(), null,
-                (HttpMessageHandler) handler,
+                handler,
                 () => SettingsService.AuthorizeToken,
                 DeviceInfo.Platform == DevicePlatform.Android);
 
@@ -240,11 +240,11 @@ namespace LanlaLor
 
             // Runs before every switch to the login page. The server registration is removed only
             // while both tokens are present, and the local token is cleared whatever the response.
-            void verifyFcmToken()
+            void removeFcmToken()
             {
                 if (SettingsService.FirebaseToken != null && SettingsService.AuthorizeToken != null)
                 {
-                    var deleteRest = DataService.AccountDataService.DeleteFirebaseToken(SettingsService.FirebaseToken).Result;
+                    _ = DataService.AccountDataService.DeleteFirebaseToken(SettingsService.FirebaseToken).Result;
                     SettingsService.FirebaseToken = null;
                 }
             }
@@ -269,7 +269,7 @@ namespace LanlaLor
                     }
                     catch
                     {
-                        verifyFcmToken();
+                        removeFcmToken();
 
                         NavigationService.Init(PageNameEnum.Authorization,
                             PageNameEnum.SlideMenu,
@@ -311,7 +311,7 @@ namespace LanlaLor
                     }
                     else
                     {
-                        verifyFcmToken();
+                        removeFcmToken();
 
                         NavigationService.Init(
                             PageNameEnum.Authorization,
@@ -323,7 +323,7 @@ namespace LanlaLor
                 }
                 else
                 {
-                    verifyFcmToken();
+                    removeFcmToken();
 
                     NavigationService.Init(
                         PageNameEnum.Authorization,
@@ -354,7 +354,7 @@ namespace LanlaLor
             }
             else
             {
-                verifyFcmToken();
+                removeFcmToken();
 
                 NavigationService.Init(PageNameEnum.Authorization,
                     PageNameEnum.SlideMenu,
@@ -431,7 +431,7 @@ namespace LanlaLor
 
         private async void OnTokenRefresh(object s, FirebasePushNotificationTokenEventArgs p)
         {
-            // Stored before sending, so verifyFcmToken can remove it from the server later.
+            // Stored before sending, so removeFcmToken can remove it from the server later.
             SettingsService.FirebaseToken = p.Token;
             await DataService.AccountDataService.SendFirebaseToken(p.Token);
         }

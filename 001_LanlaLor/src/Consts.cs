@@ -90,7 +90,7 @@ public class Consts
     /// </summary>
     public static readonly string MasterPageTitle = " ";
     public static readonly string MasterPageIconImageSource = "hamburgermenu.png";
-    public static readonly string FixEncryptForIos = "<meta charset='UTF-8'>";
+    public static readonly string FixEncodingForIos = "<meta charset='UTF-8'>";
 
     /// <summary>
     /// Format template: {0} is the body max width in pixels and {1} the HTML content. The viewport
@@ -118,7 +118,7 @@ public class Consts
     /// <summary>
     /// The data to encode is appended straight after data=, so it has to be URL-escaped first.
     /// </summary>
-    public static readonly string QrCodeEncryptApi = "https://api.qrserver.com/v1/create-qr-code/?size=500x500&data=";
+    public static readonly string QrCodeGeneratorApi = "https://api.qrserver.com/v1/create-qr-code/?size=500x500&data=";
 
     public static readonly string EncryptPassKey = "YOUR_ENCRYPT_PASS_KEY";
 
@@ -178,5 +178,5 @@ public class Consts
 
 
 
-    public static SchoolTypeEnum SchoolTypeEnumerable = SchoolTypeEnum.Junior;
+    public static SchoolTypeEnum SchoolTypeValue = SchoolTypeEnum.Junior;
 }

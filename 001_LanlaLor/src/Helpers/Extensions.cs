@@ -48,9 +48,9 @@ namespace LanlaLor.Helpers
         /// <summary>
         /// Sets the out value to default and returns false so callers can fail in one statement.
         /// </summary>
-        internal static bool ReturnDefault<TtV>(out TtV outValue)
+        internal static bool ReturnDefault<TValue>(out TValue outValue)
         {
-            outValue = default(TtV);
+            outValue = default(TValue);
             return false;
         }
     }

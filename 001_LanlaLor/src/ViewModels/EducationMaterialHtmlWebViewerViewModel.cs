@@ -77,7 +77,7 @@ namespace LanlaLor.ViewModels
         /// </summary>
         void FixHtmlForIos(ref string htmlContent)
         {
-            htmlContent = Consts.FixEncryptForIos + htmlContent;
+            htmlContent = Consts.FixEncodingForIos + htmlContent;
             htmlContent = String.Format(Consts.FixHtmlFontSizeForIos, null, htmlContent);
         }
 

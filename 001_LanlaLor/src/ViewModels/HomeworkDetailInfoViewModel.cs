@@ -34,12 +34,12 @@ namespace LanlaLor.ViewModels
         }
 
         /// <summary>
-        /// Prepends Consts.FixEncryptForIos, then wraps everything in a viewport meta tag and
+        /// Prepends Consts.FixEncodingForIos, then wraps everything in a viewport meta tag and
         /// styles that fit images and iframes to the screen width.
         /// </summary>
         private void FixHtmlForIos(HomeworkObject obj)
         {
-            obj.HtmlContent = Consts.FixEncryptForIos + obj.HtmlContent;
+            obj.HtmlContent = Consts.FixEncodingForIos + obj.HtmlContent;
             obj.HtmlContent = "<header><meta name=\"viewport\" content=\"width=device-width\">\r\n" +
                                     "                                    <style>body{\r\n" +
                                         "                                        iframe { border - radius: 8px; max-width: 100%; max-height: 220px; display: block; margin-left: auto; margin-right: auto;}\r\n" +

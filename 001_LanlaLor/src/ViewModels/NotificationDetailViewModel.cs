@@ -142,7 +142,7 @@ namespace LanlaLor.ViewModels
 
         private void FixHtmlForIos(NotificationObject obj)
         {
-            obj.Html = Consts.FixEncryptForIos + obj.Html;
+            obj.Html = Consts.FixEncodingForIos + obj.Html;
             // The HTML is wrapped in a template sized to the page width minus 70, e.g. 390 becomes
             // 320.
             obj.Html = string.Format(Consts.FixHtmlFontSizeForIos, Application.Current.MainPage.Width - 70, obj.Html);

@@ -266,7 +266,7 @@ namespace LanlaLor.ViewModels
                     
                     // Built from the stored child id, not CurrentChild, so it is 0 when there are
                     // no children.
-                    SkillsCardUrl = $"{Consts.PortalUrl}/ru/Student/GetImageSkill/{SettingsService.CurrentChildId}?schoolTypeId={(int)Consts.SchoolTypeEnumerable}";
+                    SkillsCardUrl = $"{Consts.PortalUrl}/ru/Student/GetImageSkill/{SettingsService.CurrentChildId}?schoolTypeId={(int)Consts.SchoolTypeValue}";
                     // The image is downloaded before the visibility flag is set, so the card shows
                     // only when both a child photo path and image bytes exist; a failed or non-200
                     // download yields null and hides it.

@@ -66,7 +66,7 @@ namespace LanlaLor.ViewModels
             try
             {
                 // The Guid prefix keeps repeated shares from overwriting each other's cache files.
-                string fileName = Path.Combine(FileSystem.CacheDirectory, $"{Guid.NewGuid()}_{Consts.SchoolTypeEnumerable.ToString().ToLower()}_skills_card.png");
+                string fileName = Path.Combine(FileSystem.CacheDirectory, $"{Guid.NewGuid()}_{Consts.SchoolTypeValue.ToString().ToLower()}_skills_card.png");
                 await File.WriteAllBytesAsync(fileName, SillsCardImg);
 
                 var share = new ShareFileRequest()
@@ -88,7 +88,7 @@ namespace LanlaLor.ViewModels
                 return;
 
             // Сохраняем файл
-            await MediaGallery.SaveAsync(MediaFileType.Image, SillsCardImg, $"{Guid.NewGuid()}_{Consts.SchoolTypeEnumerable.ToString().ToLower()}_skills_card.png");
+            await MediaGallery.SaveAsync(MediaFileType.Image, SillsCardImg, $"{Guid.NewGuid()}_{Consts.SchoolTypeValue.ToString().ToLower()}_skills_card.png");
 
             // Сообщение "Сохранено"
             ShowToast(Tx.T("Pages_Saved"));

@@ -32,15 +32,15 @@ namespace LanlaLor.Services.Localization
 
             var targetProvider = (serviceProvider as XamlServiceProvider)?.GetService(typeof(IProvideValueTarget)) as IProvideValueTarget;
 
-            var resAttr = targetProvider?.TargetObject;
+            var targetObject = targetProvider?.TargetObject;
 
-            var attr = targetProvider?.TargetProperty as BindableProperty;
-            var fiel = targetProvider?.TargetProperty as PropertyInfo;
+            var bindableProperty = targetProvider?.TargetProperty as BindableProperty;
+            var propertyInfo = targetProvider?.TargetProperty as PropertyInfo;
             LocItem loc = new LocItem
             {
-                PropertyName = attr?.PropertyName ?? fiel?.Name,
+                PropertyName = bindableProperty?.PropertyName ?? propertyInfo?.Name,
                 Key = Key,
-                VisualElement = resAttr == null ? null : new System.WeakReference<object>(resAttr)
+                VisualElement = targetObject == null ? null : new System.WeakReference<object>(targetObject)
             };
 
             _local.RemoveAll(l => !l.VisualElement.TryGetTarget(out _));

@@ -38,9 +38,9 @@ namespace LanlaLor.Services.Localization
                     return result;
             }
 
-            string s0 = GetStringByKey(key, culture);
-            if (!string.IsNullOrEmpty(s0))
-                return s0;
+            string text = GetStringByKey(key, culture);
+            if (!string.IsNullOrEmpty(text))
+                return text;
 
             return key;
         }
@@ -52,13 +52,13 @@ namespace LanlaLor.Services.Localization
                 if (culture != null)
                     return App.StringResourceManagers[i].GetString(key, culture);
 
-                var s0 = App.StringResourceManagers[i].GetString(key, App.CurrentApp.CurrentCulture);
-                if (!string.IsNullOrEmpty(s0))
-                    return s0;
+                var currentCultureText = App.StringResourceManagers[i].GetString(key, App.CurrentApp.CurrentCulture);
+                if (!string.IsNullOrEmpty(currentCultureText))
+                    return currentCultureText;
 
-                var s1 = App.StringResourceManagers[i].GetString(key, App.CurrentApp.NeutralCulture);
-                if (!string.IsNullOrEmpty(s1))
-                    return s1;
+                var neutralCultureText = App.StringResourceManagers[i].GetString(key, App.CurrentApp.NeutralCulture);
+                if (!string.IsNullOrEmpty(neutralCultureText))
+                    return neutralCultureText;
             }
 
             return null;

@@ -224,8 +224,7 @@ namespace LanlaLor.UI.Converters
                 var attr = param as string;
                 if (attr != null)
                 {
-                    var res = string.Format(App.CurrentApp.CurrentCulture, attr, value);
-                    return res;
+                    return string.Format(App.CurrentApp.CurrentCulture, attr, value);
                 }
                 return value;
             });
@@ -333,7 +332,7 @@ namespace LanlaLor.UI.Converters
             (value) => (!value.IsRequiredAnswerFile || value.UploadedByClientFilesFullInfo.Any() ? (true) : (false)));
 
         public static readonly IValueConverter ListToStringConverter =
-            ConverterFactory.Make<ICollection<String>>(value => (String.Join(", ", value)).ToString());
+            ConverterFactory.Make<ICollection<String>>(value => String.Join(", ", value));
 
         public static readonly IValueConverter StorePriceDiscountVisible =
             ConverterFactory.Make<object>(value =>
@@ -362,7 +361,7 @@ namespace LanlaLor.UI.Converters
 
         public static readonly IValueConverter StorePriceColor = ConverterFactory.Make<StoreItemDetailObject>(value => 
             value.Price.Sum == value.PriceWithoutDiscount.Sum ? 
-                (object)MainStyle.BlackColor : (object)Color.Red);
+                MainStyle.BlackColor : Color.Red);
 
         public static readonly IValueConverter StorePriceTextFormatted = ConverterFactory.Make<object>(value =>
         {
@@ -486,41 +485,41 @@ namespace LanlaLor.UI.Converters
                 // Russian needs three noun forms chosen by the number. The form list is passed in
                 // the order "one, few, many".
                 var converter = new DeclensionConverter();
-                var lesson = (SubscriptionObject) value;
-                if (lesson.Type == SubscriptionType.Attendance)
+                var subscription = (SubscriptionObject) value;
+                if (subscription.Type == SubscriptionType.Attendance)
                 {
                     // A subscription with no lessons left reports ended before expiry is checked,
                     // so it reads as exhausted even when its date is still valid.
-                    if (lesson.LeftLessons == 0)
+                    if (subscription.LeftLessons == 0)
                     {
                         return Tx.T("Pages_Subscription_EndLessons");
                     }
-                    if (lesson.IsExpired)
+                    if (subscription.IsExpired)
                     {
                         return Tx.T("Pages_Subscription_EndTime");
                     }
                     // English skips the declension and uses a fixed plural word.
                     if (SettingsService.CurrentLanguage.ToLower() == "en")
                         return
-                            $"{Tx.T("Pages_Subscription_Left")} {lesson.LeftLessons} {"lessons"} {Tx.T("Pages_Subscription_Until")} {lesson.EndDateTime?.ToShortDateString()}";
+                            $"{Tx.T("Pages_Subscription_Left")} {subscription.LeftLessons} {"lessons"} {Tx.T("Pages_Subscription_Until")} {subscription.EndDateTime?.ToShortDateString()}";
                     // LeftLessons is nullable, so null is declined as 0. The number itself prints
                     // as empty.
                     return
-                        $"{Tx.T("Pages_Subscription_Left")} {lesson.LeftLessons} {converter.ConvertToString(lesson.LeftLessons ?? 0, "занятие,занятия,занятий")}" +
-                        $" {Tx.T("Pages_Subscription_Until")} {lesson.EndDateTime?.ToShortDateString()}";
+                        $"{Tx.T("Pages_Subscription_Left")} {subscription.LeftLessons} {converter.ConvertToString(subscription.LeftLessons ?? 0, "занятие,занятия,занятий")}" +
+                        $" {Tx.T("Pages_Subscription_Until")} {subscription.EndDateTime?.ToShortDateString()}";
                 }
                 else
                 {
                     // Every non-Attendance type counts down in days instead of lessons.
-                    if (lesson.LeftDays == 0)
+                    if (subscription.LeftDays == 0)
                     {
                         return Tx.T("Pages_Subscription_EndTime");
                     }
                     if (SettingsService.CurrentLanguage == "en")
-                        return $"{Tx.T("Pages_Subscription_Left")} {lesson.LeftDays} {"Days"} {Tx.T("Pages_Subscription_Until")} {lesson.EndDateTime?.ToShortDateString()}";
+                        return $"{Tx.T("Pages_Subscription_Left")} {subscription.LeftDays} {"Days"} {Tx.T("Pages_Subscription_Until")} {subscription.EndDateTime?.ToShortDateString()}";
                     return
-                        $"{Tx.T("Pages_Subscription_Left")} {lesson.LeftDays} {converter.ConvertToString(lesson.LeftDays, "день,дня,дней")}" +
-                        $" {Tx.T("Pages_Subscription_Until")} {lesson.EndDateTime?.ToShortDateString()}";
+                        $"{Tx.T("Pages_Subscription_Left")} {subscription.LeftDays} {converter.ConvertToString(subscription.LeftDays, "день,дня,дней")}" +
+                        $" {Tx.T("Pages_Subscription_Until")} {subscription.EndDateTime?.ToShortDateString()}";
                 }
             });
 
@@ -586,7 +585,7 @@ namespace LanlaLor.UI.Converters
                 value.IsFrozen ? Tx.T("Pages_Subscription_Frozen") : (value.IsActive ? Tx.T("Pages_Subscription_ActiveToday") : Tx.T("Pages_Subscription_InactiveToday")));
 
         public static readonly IValueConverter LessonSchemeHtmlFixForIos = ConverterFactory.Make<string>(
-            (value) => (Consts.FixEncryptForIos + value));
+            (value) => (Consts.FixEncodingForIos + value));
 
         public static readonly IValueConverter StringListToStringConverter = ConverterFactory.Make<ICollection>(
             (value) =>

@@ -16,7 +16,7 @@ namespace LanlaLor.UI.Pages
             return new DataTemplate(() =>
             {
 
-                var mainGrid = new Frame
+                var docCard = new Frame
                 {
                     Margin = new Thickness(5, 5, 10, 0),
                     Padding = new Thickness(10),
@@ -36,7 +36,7 @@ namespace LanlaLor.UI.Pages
                     // "." passes the whole bound document to the command, so the handler gets the
                     // document rather than just its name.
                     tapDoc.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
-                    mainGrid.GestureRecognizers.Add(tapDoc);
+                    docCard.GestureRecognizers.Add(tapDoc);
                     var stackDoc = new StackLayout()
                     {
                         Orientation = StackOrientation.Horizontal,
@@ -67,9 +67,9 @@ namespace LanlaLor.UI.Pages
                         };
                         stackDoc.Children.Add(lbDoc);
                     };
-                    mainGrid.Content = stackDoc;
+                    docCard.Content = stackDoc;
                 };
-                return mainGrid;
+                return docCard;
             });
         }
 

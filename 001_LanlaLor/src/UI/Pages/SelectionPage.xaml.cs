@@ -30,11 +30,11 @@ namespace LanlaLor.UI.Pages {
 			stateLabel.SetBinding (Label.TextProperty, nameof (SelectionViewModel.State));
 			StackLayout.Children.Add (stateLabel);
 
-			// Despite its name, this is a StackLayout, not a ListView; options added here stack
-			// vertically without scrolling or item templates.
-			ListView = new StackLayout ();
-			BindableLayout.SetItemTemplate (ListView, CreateDelegateItemTemplate ());
-			ListView.SetBinding (BindableLayout.ItemsSourceProperty, nameof (SelectionViewModel.SelectedDelegates));
+			// A StackLayout, not a ListView: options added here stack vertically without
+			// scrolling or item templates.
+			DelegatesLayout = new StackLayout ();
+			BindableLayout.SetItemTemplate (DelegatesLayout, CreateDelegateItemTemplate ());
+			DelegatesLayout.SetBinding (BindableLayout.ItemsSourceProperty, nameof (SelectionViewModel.SelectedDelegates));
 
 			var states = new StateContainer { Conditions = { new LoadingState (), new InternetConnectionErrorState (),
 				new StateCondition { State = "Normal", ContentFunc = CreateForm } } };
@@ -79,7 +79,7 @@ namespace LanlaLor.UI.Pages {
 			form.Children.Add (PositionsLabel);
 
 			Command (Translate ("Pages_Selection_Testing"), nameof (SelectionViewModel.SwitchTestsVisibleCommand));
-			var tests = form;
+			var outerForm = form;
 			form = new StackLayout ();
 			Field (Translate ("Pages_Selection_Testing1"), nameof (SelectionViewModel.TenMetresFromPlace), Keyboard.Numeric);
 			Field (Translate ("Pages_Selection_Testing2"), nameof (SelectionViewModel.ThirteenMetres), Keyboard.Numeric);
@@ -87,11 +87,11 @@ namespace LanlaLor.UI.Pages {
 			Field (Translate ("Pages_Selection_Testing4"), nameof (SelectionViewModel.LongJump), Keyboard.Numeric);
 			Field (Translate ("Pages_Selection_Testing5"), nameof (SelectionViewModel.HighJump), Keyboard.Numeric);
 			form.SetBinding (IsVisibleProperty, nameof (SelectionViewModel.TestsVisible));
-			tests.Children.Add (form);
-			form = tests;
+			outerForm.Children.Add (form);
+			form = outerForm;
 
 			form.Children.Add (new Label { Text = Translate ("Pages_Selection_Delegates") });
-			form.Children.Add (ListView);
+			form.Children.Add (DelegatesLayout);
 			Command (Translate ("Pages_Selection_AddDelegate"), nameof (SelectionViewModel.AddDelegateCommand));
 
 			Command (Translate ("Pages_Selection_File"), nameof (SelectionViewModel.PickFileCommand));
@@ -117,7 +117,7 @@ namespace LanlaLor.UI.Pages {
 		}
 		
 		private StackLayout StackLayout;
-		private StackLayout ListView;
+		private StackLayout DelegatesLayout;
 		private Label PositionsLabel;
 	}
 }
