@@ -2,7 +2,6 @@ using LanlaLor.DAL.DataObjects;
 using LanlaLor.Services.Localization;
 using System;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace LanlaLor.UI.Pages
 {
@@ -98,7 +97,7 @@ namespace LanlaLor.UI.Pages
                                 // The localized text is resolved once, when the template builds
                                 // each row. A language change afterwards does not update rows that
                                 // already exist.
-                                button.Text = (string)((IMarkupExtension)new TExtension { Key = "Pages_WebViewerPage_Read" }).ProvideValue(null);
+                                button.Text = (string)new TExtension { Key = "Pages_WebViewerPage_Read" }.ProvideValue(null);
                                 readStackLayout.Children.Add(button);
                             }
                             contentStackLayout.Children.Add(readStackLayout);
@@ -152,7 +151,7 @@ namespace LanlaLor.UI.Pages
                                 var label = new Label
                                 {
                                     FontSize = (double)new FontSizeConverter().ConvertFromInvariantString("12"),
-                                    Text = (string)((IMarkupExtension)new TExtension { Key = "Pages_Education_Materials_MarkAsRead" }).ProvideValue(null),
+                                    Text = (string)new TExtension { Key = "Pages_Education_Materials_MarkAsRead" }.ProvideValue(null),
                                     TextColor = Xamarin.Forms.Color.White
                                 };
                                 markAsReadStackLayout.Children.Add(label);

@@ -9,7 +9,6 @@ using FFImageLoading.Svg.Forms;
 using FFImageLoading.Transformations;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 using ValueConverters = LanlaLor.UI.Converters.Converters;
 using Style = Xamarin.Forms.Style;
 
@@ -119,7 +118,7 @@ namespace LanlaLor.UI.Pages
 			var endDateVisibility = new NullConverter { IsNullValue = "False", IsNotNullValue = "True" };
 			// The NullConverter is a markup extension, so ProvideValue yields the actual
 			// converter; the label shows only when EndDate is not null.
-			endDateLabel.SetBinding(VisualElement.IsVisibleProperty, new Binding("EndDate", converter: (IValueConverter)((IMarkupExtension)endDateVisibility).ProvideValue(null)));
+			endDateLabel.SetBinding(VisualElement.IsVisibleProperty, new Binding("EndDate", converter: (IValueConverter)endDateVisibility.ProvideValue(null)));
 			// The translated resource string is used as the format string, so it must contain a
 			// placeholder for EndDate.
 			endDateLabel.SetBinding(Label.TextProperty, new Binding("EndDate", stringFormat: Translate("Pages_Homework_EndDate")));
@@ -231,7 +230,7 @@ namespace LanlaLor.UI.Pages
 		{
 			// This resolves a localized string through the same extension XAML uses. There is no
 			// service provider, so the extension must not depend on one.
-			return (string)((IMarkupExtension)new TExtension { Key = key }).ProvideValue(null);
+			return (string)new TExtension { Key = key }.ProvideValue(null);
 		}
 
 		private Style FindStyle(string key)

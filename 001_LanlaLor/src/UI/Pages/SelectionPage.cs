@@ -12,7 +12,6 @@ using Plugin.Settings;
 using Rg.Plugins.Popup.Extensions;
 using Syncfusion.Licensing;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 using Style = Xamarin.Forms.Style;
 
 namespace LanlaLor.UI.Pages
@@ -222,7 +221,7 @@ namespace LanlaLor.UI.Pages
         /// </summary>
         private static string Translate(string key)
         {
-            return (string)((IMarkupExtension)new TExtension { Key = key }).ProvideValue(null);
+            return (string)new TExtension { Key = key }.ProvideValue(null);
         }
     }
 }

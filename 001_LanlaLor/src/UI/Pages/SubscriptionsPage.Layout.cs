@@ -4,7 +4,6 @@ using LanlaLor.UI.Controls;
 using LanlaLor.UI.Views.DefaultStates;
 using Microsoft.AppCenter.Crashes;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace LanlaLor.UI.Pages
 {
@@ -91,7 +90,7 @@ namespace LanlaLor.UI.Pages
                 Margin = new Thickness(20, 10),
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 Style = (Style)GetStaticResource("BigButton", MainGrid.Resources),
-                Text = (string)((IMarkupExtension)new TExtension { Key = "Pages_Subsription_NewSubscription_button" }).ProvideValue(null)
+                Text = (string)new TExtension { Key = "Pages_Subsription_NewSubscription_button" }.ProvideValue(null)
             };
             Grid.SetRow(newSubscriptionButton, 1);
             newSubscriptionButton.SetBinding(Button.CommandProperty, new Binding("NewSubscriptionCommand"));

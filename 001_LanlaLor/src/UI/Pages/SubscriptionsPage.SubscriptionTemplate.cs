@@ -4,7 +4,6 @@ using FFImageLoading.Forms;
 using FFImageLoading.Svg.Forms;
 using FFImageLoading.Transformations;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 using Style = Xamarin.Forms.Style;
 
 namespace LanlaLor.UI.Pages
@@ -331,7 +330,7 @@ namespace LanlaLor.UI.Pages
         /// </summary>
         private static string Translate(string key)
         {
-            return (string)((IMarkupExtension)new TExtension { Key = key }).ProvideValue(null);
+            return (string)new TExtension { Key = key }.ProvideValue(null);
         }
 
         private static ImageSource SvgResource(string fileName)

@@ -1,7 +1,6 @@
 using System;
 using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 using LanlaLor.Services.Localization;
 using LanlaLor.UI.Helpers;
 using LanlaLor.UI.Styles;
@@ -268,12 +267,12 @@ namespace LanlaLor.UI.Pages.Meeting
         {
             // The T markup extension is called directly, with no service provider, to get the
             // translated string in code. This relies on ProvideValue not using the provider.
-            return (string)((IMarkupExtension)new TExtension { Key = key }).ProvideValue(null);
+            return (string)new TExtension { Key = key }.ProvideValue(null);
         }
 
         private static string TranslateLoc(string key)
         {
-            return (string)((IMarkupExtension)new TLocExtension { Key = key }).ProvideValue(null);
+            return (string)new TLocExtension { Key = key }.ProvideValue(null);
         }
     }
 }
