@@ -379,9 +379,9 @@ class Api(Store s)
 
     R SaveThumb()
     {
-        var child = Qb("isForChild");
-        if ((child ? Child(Ql("personId")) : Ql("personId") == Uid ? user : null) == null || body.Length == 0) return Bad("No person or no image");
-        s.Files[$"/thumb/{(child ? "c" : "u")}{Ql("personId")}"] = body;
+        var forChild = Qb("isForChild");
+        if ((forChild ? Child(Ql("personId")) : Ql("personId") == Uid ? user : null) == null || body.Length == 0) return Bad("No person or no image");
+        s.Files[$"/thumb/{(forChild ? "c" : "u")}{Ql("personId")}"] = body;
         return Done;
     }
 

@@ -45,8 +45,6 @@ namespace HeadlessPlatform
         readonly List<NoticeLine> _notices = new List<NoticeLine>();
         int _actions;
         readonly List<Func<string>> _overlays = new List<Func<string>>();
-        readonly List<string> _opened = new List<string>();
-        readonly List<Exception> _errors = new List<Exception>();
         readonly ConditionalWeakTable<object, object> _hooked = new ConditionalWeakTable<object, object>();
         List<Page> _shown = new List<Page>();
         bool _refreshQueued;
@@ -59,8 +57,6 @@ namespace HeadlessPlatform
         /// <summary>For the head (a renderer's custom headers): headers a WebView sends with the first request of each load.</summary>
         public Func<WebView, IEnumerable<KeyValuePair<string, string>>> WebRequestHeaders { get; set; }
         public IReadOnlyList<HeadlessDialog> Dialogs { get { lock (_dialogs) return _dialogs.ToList(); } }
-        public IReadOnlyList<string> OpenedUris { get { lock (_opened) return _opened.ToList(); } }
-        public IReadOnlyList<Exception> Errors { get { lock (_errors) return _errors.ToList(); } }
         public event EventHandler QuitRequested;
 
         HeadlessPhone(string dataDirectory)
@@ -214,7 +210,6 @@ namespace HeadlessPlatform
 
         void Error(Exception e)
         {
-            lock (_errors) _errors.Add(e);
             Notice("error: " + e.GetType().Name + ": " + e.Message);
             Console.Error.WriteLine("UI thread error: " + e);
         }
@@ -313,7 +308,6 @@ namespace HeadlessPlatform
 
         public void OpenUriAction(Uri uri)
         {
-            lock (_opened) _opened.Add(uri.ToString());
             Notice("opened " + uri);
         }
 
@@ -374,7 +368,7 @@ namespace HeadlessPlatform
         {
             readonly Size _size;
             public PhoneInfo(Size size) => _size = size;
-            public override Size PixelScreenSize => new Size(_size.Width * 3, _size.Height * 3);
+            public override Size PixelScreenSize => new Size(_size.Width * ScalingFactor, _size.Height * ScalingFactor);
             public override Size ScaledScreenSize => _size;
             public override double ScalingFactor => 3;
         }

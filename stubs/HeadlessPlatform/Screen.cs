@@ -84,10 +84,7 @@ namespace HeadlessPlatform
             if (d.Kind == DialogKind.Prompt)
                 _sb.AppendLine($"| input ({d.Placeholder}): \"{d.InitialValue}\"  -- 'answer <text>' to enter it, 'back' to cancel");
             foreach (var b in d.Buttons)
-            {
-                var text = b;
-                Act(0, "| " + b, () => Complete(d, d.Kind == DialogKind.Prompt ? (text == d.Buttons[0] ? d.InitialValue ?? "" : null) : text));
-            }
+                Act(0, "| " + b, () => Complete(d, d.Kind == DialogKind.Prompt ? (b == d.Buttons[0] ? d.InitialValue ?? "" : null) : b));
             _sb.AppendLine("+--");
         }
 
@@ -112,10 +109,7 @@ namespace HeadlessPlatform
                     return;
                 case MultiPage<Page> tabs:
                     foreach (var child in tabs.Children)
-                    {
-                        var c = child;
-                        Act(0, "tab: " + c.Title + (c == tabs.CurrentPage ? " (selected)" : ""), () => tabs.CurrentPage = c);
-                    }
+                        Act(0, "tab: " + child.Title + (child == tabs.CurrentPage ? " (selected)" : ""), () => tabs.CurrentPage = child);
                     RenderPage(tabs.CurrentPage, chain);
                     return;
             }
@@ -123,10 +117,7 @@ namespace HeadlessPlatform
             if (bar && !string.IsNullOrEmpty(page.Title)) _sb.AppendLine($"== {page.Title} ==");
             if (bar && NavigationPage.GetTitleView(page) is View titleView) Render(titleView, 0);
             foreach (var item in chain.SelectMany(p => p.ToolbarItems))
-            {
-                var ti = item;
-                Act(0, "toolbar: " + (ti.Text ?? ImageName(ti.IconImageSource)), () => ((IMenuItemController)ti).Activate(), ti.IsEnabled);
-            }
+                Act(0, "toolbar: " + (item.Text ?? ImageName(item.IconImageSource)), () => ((IMenuItemController)item).Activate(), item.IsEnabled);
             if (page.IsBusy) _sb.AppendLine("(busy)");
             foreach (var child in Children(page)) Render(child, 0);
         }
@@ -185,8 +176,7 @@ namespace HeadlessPlatform
                     foreach (var span in l.FormattedText?.Spans ?? Enumerable.Empty<Span>())
                     {
                         var spanTaps = span.GestureRecognizers.OfType<TapGestureRecognizer>().ToList();
-                        var s = span;
-                        if (spanTaps.Count > 0) Act(d + 1, "link: " + s.Text, () => spanTaps.ForEach(t => t.SendTapped(l)), on);
+                        if (spanTaps.Count > 0) Act(d + 1, "link: " + span.Text, () => spanTaps.ForEach(t => t.SendTapped(l)), on);
                     }
                     return;
                 case Button b:
@@ -265,7 +255,7 @@ namespace HeadlessPlatform
         {
             var type = view.GetType();
             var text = type.GetProperty("Text")?.PropertyType == typeof(string) ? (string)type.GetProperty("Text").GetValue(view) : null;
-            if (type.GetProperty("Pins")?.GetValue(view) is System.Collections.IEnumerable pins) // a map: its pins, the selected one marked
+            if (type.GetProperty("Pins")?.GetValue(view) is IEnumerable pins) // a map: its pins, the selected one marked
             {
                 var selected = type.GetProperty("SelectedPin")?.GetValue(view);
                 Line(d, "map");
@@ -333,7 +323,7 @@ namespace HeadlessPlatform
 
         void RenderListView(ListView lv, int d)
         {
-            RenderHeader(lv.HeaderElement, lv.Header, d);
+            RenderPart(lv.HeaderElement, lv.Header, d);
             var items = lv.TemplatedItems;
             for (var i = 0; i < items.Count; i++)
             {
@@ -354,10 +344,10 @@ namespace HeadlessPlatform
                     default: Act(d, "• " + cell.BindingContext, tap); break;
                 }
             }
-            RenderHeader(lv.FooterElement, lv.Footer, d);
+            RenderPart(lv.FooterElement, lv.Footer, d);
         }
 
-        void RenderHeader(Element element, object value, int d)
+        void RenderPart(Element element, object value, int d)
         {
             if (element is View v) Render(v, d);
             else if (value is string s) Line(d, s);
@@ -373,9 +363,9 @@ namespace HeadlessPlatform
                 views.Remove(key);
             }
             var structured = iv as StructuredItemsView;
-            if (structured != null) RenderHeader(ItemsViewPart(iv, structured.Header, structured.HeaderTemplate), structured.Header, d);
+            if (structured != null) RenderPart(ItemsViewPart(iv, structured.Header, structured.HeaderTemplate), structured.Header, d);
             if (items.Count == 0)
-                RenderHeader(ItemsViewPart(iv, iv.EmptyView, iv.EmptyViewTemplate), iv.EmptyView, d);
+                RenderPart(ItemsViewPart(iv, iv.EmptyView, iv.EmptyViewTemplate), iv.EmptyView, d);
             if (iv is CarouselView carousel)
             {
                 if (items.Count > 0)
@@ -388,9 +378,8 @@ namespace HeadlessPlatform
             else
             {
                 var selectable = iv as SelectableItemsView;
-                foreach (var item in items)
+                foreach (var it in items)
                 {
-                    var it = item;
                     Action tap = null;
                     if (selectable?.SelectionMode == SelectionMode.Single) tap = () => selectable.SelectedItem = it;
                     else if (selectable?.SelectionMode == SelectionMode.Multiple)
@@ -404,7 +393,7 @@ namespace HeadlessPlatform
                     Row(ItemView(iv, it), d, tap, (marked ? "(selected) " : "") + it);
                 }
             }
-            if (structured != null) RenderHeader(ItemsViewPart(iv, structured.Footer, structured.FooterTemplate), structured.Footer, d);
+            if (structured != null) RenderPart(ItemsViewPart(iv, structured.Footer, structured.FooterTemplate), structured.Footer, d);
             var seen = _thresholdCount.GetOrCreateValue(iv);
             if (iv.RemainingItemsThreshold >= 0 && items.Count > 0 && seen.Value != items.Count)
             {
@@ -471,10 +460,9 @@ namespace HeadlessPlatform
             if (!string.IsNullOrEmpty(st.Text)) Line(d + 1, st.Text.Length > 600 ? st.Text.Substring(0, 600) + "..." : st.Text);
             foreach (var (text, href) in st.Links)
             {
-                var target = href;
                 Act(d + 1, $"link: {text} -> {href}", () =>
                 {
-                    var url = Uri.TryCreate(new Uri(st.Url ?? "about:blank"), target, out var u) ? u.AbsoluteUri : target;
+                    var url = Uri.TryCreate(new Uri(st.Url ?? "about:blank"), href, out var u) ? u.AbsoluteUri : href;
                     _ = Navigate(web, url);
                 });
             }

@@ -24,7 +24,6 @@ namespace Rg.Plugins.Popup.Contracts
         IReadOnlyList<PopupPage> PopupStack { get; }
         Task PushAsync(PopupPage page, bool animate = true);
         Task PopAsync(bool animate = true);
-        Task PopAllAsync(bool animate = true);
     }
 }
 
@@ -103,14 +102,6 @@ namespace Rg.Plugins.Popup.Services
             if (_stack.Count == 0)
                 throw new IndexOutOfRangeException("No Page in PopupStack");
             return Remove(_stack[_stack.Count - 1], animate);
-        }
-
-        public async Task PopAllAsync(bool animate = true)
-        {
-            if (_stack.Count == 0)
-                throw new IndexOutOfRangeException("No Page in PopupStack");
-            while (_stack.Count > 0)
-                await Remove(_stack[_stack.Count - 1], animate);
         }
 
         Task Remove(PopupPage page, bool animate)

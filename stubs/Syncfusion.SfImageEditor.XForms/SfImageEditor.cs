@@ -94,8 +94,6 @@ namespace Syncfusion.SfImageEditor.XForms
     public class ImageSavingEventArgs : EventArgs
     {
         public Stream Stream { get; internal set; }
-
-        public bool Cancel { get; set; }
     }
 
     public static class ImageEditorResourceManager

@@ -22,7 +22,7 @@ namespace Syncfusion.SfPdfViewer.XForms
         public SfPdfViewer()
         {
             Toolbar = new Toolbar(this);
-            save.Clicked += (s, e) => DocumentSaveInitiated?.Invoke(this, new DocumentSaveInitiatedEventArgs { SaveStream = InputFileStream });
+            save.Clicked += (s, e) => DocumentSaveInitiated?.Invoke(this, new DocumentSaveInitiatedEventArgs());
             Content = new StackLayout { Children = { document, save } };
             ShowDocument();
         }
@@ -69,7 +69,6 @@ namespace Syncfusion.SfPdfViewer.XForms
 
     public class DocumentSaveInitiatedEventArgs : EventArgs
     {
-        public Stream SaveStream { get; internal set; }
     }
 
     public static class PdfViewerResourceManager

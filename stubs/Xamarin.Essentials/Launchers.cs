@@ -1,6 +1,5 @@
 // Stands in for Xamarin.Essentials Browser, Launcher, Email and Share: what the phone would open is recorded in DeviceStandIn.Opened and printed.
 using System;
-using System.Linq;
 using System.Threading.Tasks;
 
 namespace Xamarin.Essentials
@@ -47,7 +46,6 @@ namespace Xamarin.Essentials
 
     public class FeatureNotSupportedException : NotSupportedException
     {
-        public FeatureNotSupportedException() { }
         public FeatureNotSupportedException(string message) : base(message) { }
     }
 

@@ -3,16 +3,13 @@ using System.Windows.Input;
 using SkiaSharp;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using ZXing;
 
 namespace ZXing.Net.Mobile.Forms
 {
-    public delegate void ScanResultDelegate(Result result);
-
     /// <summary>
     /// When scanning starts (<see cref="IsScanning"/> and <see cref="IsAnalyzing"/> both true) the view takes the next picture
-    /// from <see cref="DeviceStandIn.PickedFiles"/>, decodes it with ZXing.Net and, if it holds a code, raises
-    /// <see cref="OnScanResult"/> and runs <see cref="ScanResultCommand"/> with the <see cref="Result"/>.
+    /// from <see cref="DeviceStandIn.PickedFiles"/>, decodes it with ZXing.Net and, if it holds a code, runs
+    /// <see cref="ScanResultCommand"/> with the <see cref="Result"/>.
     /// No picture, or one without a code, gives no result.
     /// </summary>
     public class ZXingScannerView : View
@@ -25,19 +22,12 @@ namespace ZXing.Net.Mobile.Forms
             BindableProperty.Create(nameof(IsAnalyzing), typeof(bool), typeof(ZXingScannerView), true, BindingMode.TwoWay,
                 propertyChanged: (b, o, n) => ((ZXingScannerView)b).OnScanStateChanged());
 
-        public static readonly BindableProperty ResultProperty =
-            BindableProperty.Create(nameof(Result), typeof(Result), typeof(ZXingScannerView), null, BindingMode.OneWayToSource);
-
         public static readonly BindableProperty ScanResultCommandProperty =
             BindableProperty.Create(nameof(ScanResultCommand), typeof(ICommand), typeof(ZXingScannerView));
-
-        public event ScanResultDelegate OnScanResult;
 
         public bool IsScanning { get => (bool)GetValue(IsScanningProperty); set => SetValue(IsScanningProperty, value); }
 
         public bool IsAnalyzing { get => (bool)GetValue(IsAnalyzingProperty); set => SetValue(IsAnalyzingProperty, value); }
-
-        public Result Result { get => (Result)GetValue(ResultProperty); set => SetValue(ResultProperty, value); }
 
         public ICommand ScanResultCommand { get => (ICommand)GetValue(ScanResultCommandProperty); set => SetValue(ScanResultCommandProperty, value); }
 
@@ -72,8 +62,6 @@ namespace ZXing.Net.Mobile.Forms
             var result = path == null ? null : Decode(path);
             if (result == null)
                 return;
-            Result = result;
-            OnScanResult?.Invoke(result);
             if (ScanResultCommand?.CanExecute(result) ?? false)
                 ScanResultCommand.Execute(result);
         }
