@@ -138,7 +138,7 @@ namespace LanlaLor.Tests
             var form = app.WaitFor("Согласен с условиями");
             Assert.Contains("entry Фамилия ребёнка: \"Смирнов\"", form);
             Assert.Contains("entry Отчество ребёнка: \"Андреевич\"", form);
-            Assert.Contains("entry Телефон: \"+79161234567\"", form);
+            Assert.Contains($"entry Телефон: \"{Seed.Phone}\"", form);
             Assert.DoesNotContain("Название соревнования", form);
             Assert.Contains("[ Оплатить ] (disabled)", form);
             app.Tap("checkbox");

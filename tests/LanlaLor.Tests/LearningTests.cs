@@ -239,8 +239,8 @@ namespace LanlaLor.Tests
             using var app = Open("Учебные материалы", "Учебные материалы");
             app.Phone.Pick(app.Phone.Find("picker"), 1);
             app.WaitFor("Основы тактики");
-            var screen = app.Tap("(tap) Основы тактики");
-            screen = app.WaitFor("carousel 1/4");
+            app.Tap("(tap) Основы тактики");
+            var screen = app.WaitFor("carousel 1/4");
             Assert.Contains("== Основы тактики ==", screen);
             Assert.Contains("Расстановка 2-3-1", screen);
             var carousel = app.Phone.Find("carousel");
@@ -271,8 +271,8 @@ namespace LanlaLor.Tests
             TapBelow(app, "Сколько полевых игроков", "radio"); // 5: wrong
             TapBelow(app, "Что относится к прессингу", "checkbox"); // Отбор мяча only: wrong
             TapBelow(app, "Контратака начинается", "radio"); // Отбора мяча: right
-            var result = app.Tap("Отправить");
-            result = app.WaitFor("== Результат теста ==");
+            app.Tap("Отправить");
+            var result = app.WaitFor("== Результат теста ==");
             Assert.Contains("Правильных ответов: 1 из 3", result);
             Assert.Contains("Результат: 33", result);
             Assert.Contains("[ Вернуться к материалу ]", result);

@@ -63,8 +63,8 @@ namespace LanlaLor.Tests
         public void AWrongOrEmptyPasswordStaysOnAuthorization()
         {
             using var app = new AppSession();
-            var screen = app.SignIn(password: "wrong");
-            screen = app.WaitFor("toast: Неверный номер телефона или пароль");
+            app.SignIn(password: "wrong");
+            var screen = app.WaitFor("toast: Неверный номер телефона или пароль");
             Assert.Contains("[ Войти ]", screen);
             Assert.Null(SettingsService.AuthorizeToken);
 

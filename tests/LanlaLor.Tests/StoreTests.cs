@@ -19,8 +19,7 @@ namespace LanlaLor.Tests
         {
             OpenStore(app);
             app.Tap("shopping-cart");
-            var screen = app.Phone.WaitFor(s => s.Contains("Общая стоимость") && !s.Contains("loading:"), TimeSpan.FromSeconds(20));
-            return screen;
+            return app.Phone.WaitFor(s => s.Contains("Общая стоимость") && !s.Contains("loading:"), TimeSpan.FromSeconds(20));
         }
 
         static JsonObject[] Orders(AppSession app) =>

@@ -70,10 +70,9 @@ namespace LanlaLor.Tests
         public void VisitsOfASubscriptionOrTheEmptyState()
         {
             using var app = OpenSubscriptions();
-            var screen = app.Screen;
             // The third card is the lesson subscription with three visits.
             app.Phone.Tap(app.Phone.Find("Посещения") + 2);
-            screen = app.WaitFor("Дата");
+            var screen = app.WaitFor("Дата");
             Assert.Equal(3, screen.Split("Группа").Length - 1);
             Assert.Contains("U-10 Север", screen);
             // On the group's lesson days (Mon, Wed, Fri at 18:00), within the subscription's period (from 20 days ago).
@@ -92,14 +91,14 @@ namespace LanlaLor.Tests
         {
             using var app = OpenSubscriptions();
             app.Tap("Купить абонемент");
-            var screen = app.WaitFor("Выберите тип абонемента");
+            app.WaitFor("Выберите тип абонемента");
             app.Phone.Pick(app.Phone.Find("picker : 8 занятий"), 1);
             app.Phone.WaitIdle();
-            screen = app.Screen;
+            var screen = app.Screen;
             Assert.Contains("Безлимит на месяц", screen);
             Assert.Contains("6 000,00".Substring(2), screen);
             app.Phone.Pick(app.Phone.Find("picker : Безлимит на месяц") + 1, 2); // the month after next
-            screen = app.Tap("Купить");
+            app.Tap("Купить");
             screen = app.WaitFor("Подтвердить");
             Assert.Contains("Ученик: Максим Смирнов", screen);
             Assert.Contains("Группа: U-10 Север", screen);
