@@ -219,6 +219,37 @@ namespace LanlaLor.Tests
         }
 
         [Fact]
+        public void SelectionWithAFileThatTheServerRefusesEndsTheLoadingOnTheForm()
+        {
+            using var app = OpenSelection();
+            var file = Path.Combine(DeviceStandIn.Folder, "video.mp4");
+            File.WriteAllText(file, "a short video");
+            app.Type("Школа", "Юниор");
+            app.Type("Рост", "150");
+            app.Type("Вес", "40");
+            app.Type("entry Email:", "max@mail.example");
+            app.Type("Город", "Москва");
+            DeviceStandIn.PickedFiles.Enqueue(file);
+            app.Tap("Прикрепить файл");
+            app.WaitFor("video.mp4");
+            app.Tap("checkbox [ ]");
+            app.Post("/test/reset"); // the server forgets the sign-in, so it refuses the form with 401
+
+            var log = new StringWriter();
+            var stdout = Console.Out;
+            Console.SetOut(log); // the commands print what they throw
+            try
+            {
+                app.Tap("Отправить анкету");
+                app.Phone.WaitFor(s => s.Contains("[ Отправить анкету ]") && !s.Contains("loading:"), TimeSpan.FromSeconds(20));
+                app.Phone.WaitIdle();
+            }
+            finally { Console.SetOut(stdout); }
+            Assert.DoesNotContain("Exception", log.ToString());
+            Assert.Empty(Store(app, "Selections"));
+        }
+
+        [Fact]
         public void SelectionNeedsTheRequiredFieldsAndTheTerms()
         {
             using var app = OpenSelection();

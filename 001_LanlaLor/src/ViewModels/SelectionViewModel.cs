@@ -158,15 +158,15 @@ namespace LanlaLor.ViewModels
             ShowLoading();
 
             // With a file attached, the form goes first with WaitingForTheFiles set. The returned
-            // id is then used to upload the file. If the id does not parse or is 0, requestResult
-            // stays null and the Status check below throws.
+            // id is then used to upload the file. If the form is refused or the id does not parse
+            // or is 0, requestResult stays null and the send counts as failed.
             if (FileBytes != null)
             {
                 Model.WaitingForTheFiles = true;
 
                 var resultSelectionId = await AccountDataService.SendSelection(Model, CancellationToken);
 
-                if (int.TryParse(resultSelectionId.Data.ToString(), out var selectionId))
+                if (int.TryParse(resultSelectionId.Data?.ToString(), out var selectionId))
                     if (selectionId != default)
                         requestResult = await AccountDataService.SendSelection(selectionId, FileName, FileBytes, CancellationToken);
             }
@@ -177,7 +177,7 @@ namespace LanlaLor.ViewModels
             // shown to the user.
             HideLoading();
 
-            if (requestResult.Status == RequestStatus.Ok)
+            if (requestResult?.Status == RequestStatus.Ok)
             {
                 // Анкета отправлена, ожидайте звонка
                 await ShowAlert("", Tx.T("Pages_Selection_SendMessage"));

@@ -42,6 +42,7 @@ namespace LanlaLor.UI.Pages.Store
             // without characteristics take no space.
             characteristicsLayout.SetBinding(VisualElement.IsVisibleProperty, nameof(StoreOrderObject.ItemCharacteristicValues), converter: new ListIsNotNullOrEmptyConverter());
             characteristicsLayout.SetBinding(BindableLayout.ItemsSourceProperty, nameof(StoreOrderObject.ItemCharacteristicValues));
+            BindableLayout.SetItemTemplate(characteristicsLayout, CharacteristicValueTemplate);
 
             var quantityLayout = new StackLayout { Orientation = StackOrientation.Horizontal };
             // The whole quantity row is disabled while the payment system processes the order, so
