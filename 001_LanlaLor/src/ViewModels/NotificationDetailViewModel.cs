@@ -54,8 +54,9 @@ namespace LanlaLor.ViewModels
                 if (lessons.Status == RequestStatus.Ok && lessons.Data != null)
                 {
                     // Matching is by substring, so plan id 12 also matches a link that contains
-                    // 123; the first match in the returned order wins.
-                    var lesson = lessons.Data.FirstOrDefault(x => Notification.MainLink.Contains(x.LessonPlanId.ToString()));
+                    // 123; the first match in the returned order wins. An entry without a plan
+                    // (an event, a lesson with no plan) matches no link.
+                    var lesson = lessons.Data.FirstOrDefault(x => x.LessonPlanId != null && Notification.MainLink.Contains(x.LessonPlanId.ToString()));
                     if (lesson != null)
                     {
                         await NavigateToAsync(PageNameEnum.LessonScheme, parameters: new System.Collections.Generic.Dictionary<string, object> { ["Lesson"] = lesson });
